@@ -1,0 +1,10 @@
+using zenmetor.Telbeto;
+
+public class GetLeaderboardEntriesResponse : BaseResponse<GetLeaderboardEntriesResponse>
+{
+    public GetLeaderboardEntriesResponse()
+    {
+    }
+
+    public LeaderboardData LeaderboardData { get; set; }
+}

@@ -1,0 +1,11 @@
+using zenmetor.Telbeto;
+
+/// <summary>
+/// Derives from the Telbeto response type, so no JSON helper is inherited.
+/// </summary>
+public class UpdateLeagueUserDataResponse : CustomGameServerMessageResponse
+{
+    public UpdateLeagueUserDataResponse()
+    {
+    }
+}
