@@ -14,7 +14,7 @@ public class AddDraftPickToOwnedAction : GameAction
 	
 	private int _quantity;
 	
-	public AddDraftPickToOwnedAction (DraftPick dp, System.Action<bool> callback)
+	public AddDraftPickToOwnedAction (DraftPick dp, System.Action<bool> callback = null)
 	{
 		this._callback = callback;
 		

@@ -307,7 +307,7 @@ public class AppManager : MonoBehaviour
 	public IEnumerator InitStorageManager()
 	{
 
-		StorageManager.Init();
+		StartCoroutine(StorageManager.Init());
 		// Waits with no timeout until storage reports OK. If it never does, this coroutine never
 		// ends.
 		while(StorageManager.State != StorageManagerState.OK)

@@ -18,7 +18,7 @@ public class ApplyCurrencyDeltaAction : GameAction
 	
 	private int _delta;
 	
-	public ApplyCurrencyDeltaAction (ECurrencyType type, int delta, System.Action<bool> callback)
+	public ApplyCurrencyDeltaAction (ECurrencyType type, int delta, System.Action<bool> callback = null)
 	{	
 		this._callback = callback;
 		

@@ -14,7 +14,7 @@ public class ApplyPlayersAndDraftPicksAction : GameAction
 	private System.Action<bool> _callback;
 	
 
-	public ApplyPlayersAndDraftPicksAction (List<PlayerData> playersToAdd, List<DraftPick> draftPicksToAdd, List<DraftPick> draftPicksToRemove, System.Action<bool> callback)
+	public ApplyPlayersAndDraftPicksAction (List<PlayerData> playersToAdd, List<DraftPick> draftPicksToAdd, List<DraftPick> draftPicksToRemove, System.Action<bool> callback = null)
 	{
 		this._callback = callback;
 		

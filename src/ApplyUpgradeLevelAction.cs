@@ -13,7 +13,7 @@ public class ApplyUpgradeLevelAction : GameAction
 	
 	private int _level;
 	
-	public ApplyUpgradeLevelAction (EUpgradeCategory category, int level, System.Action<bool> callback)
+	public ApplyUpgradeLevelAction (EUpgradeCategory category, int level, System.Action<bool> callback = null)
 	{
 		this._callback = callback;
 		

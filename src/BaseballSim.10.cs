@@ -96,6 +96,8 @@ public partial class BaseballSim : MonoBehaviour
 		AlmostWalk,
 		AlmostStrikeout,
 		Normal,
+		None,
+		DontKnow = None,
 	};
 	
 	public enum ESpecialPostPlayInfoToShow

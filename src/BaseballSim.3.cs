@@ -6,7 +6,7 @@ using UnityEngine;
 /// Unity component for the play simulation. This method turns a finished play's hitResult into
 /// scoreboard, inning-log and stat changes.
 /// </summary>
-public class BaseballSim : MonoBehaviour
+public partial class BaseballSim : MonoBehaviour
 {
     /// <summary>
     /// Called at end of play to update scoreboard based on hitResult. Return true if runner comes home to score.
@@ -40,7 +40,7 @@ public class BaseballSim : MonoBehaviour
       if (ShouldTheCurrentHitResultGetANewInningLogPlay())
       {
         if (menOnBaseID == string.Empty)
-          AppManager.Instance.ActiveGame.CurrentInningLog.AddPlay(batterName, oldOuts);
+          AppManager.Instance.ActiveGame.CurrentInningLog.AddPlay(batterName, oldOuts, null);
         else
           AppManager.Instance.ActiveGame.CurrentInningLog.AddPlay(batterName, oldOuts, menOnBaseID);
       }

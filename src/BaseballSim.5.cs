@@ -766,7 +766,7 @@ public partial class BaseballSim : MonoBehaviour
 		currentPitcherData = AppManager.Instance.StorageManager.PlayerDataList.getByID(teamData.Pitcher);
 		EPitcherFatigue fatigue = GetPitcherFatigueForTeamsCurrentPitcher(teamData);
 		// Any level beyond Fresh counts as fatiguing.
-		if (fatigue != EPitcherFatigue.Fresh) {
+		if (fatigue != EPitcherFatigue.Strong) {
 			bResult = true;
 		}
 		

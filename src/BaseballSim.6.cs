@@ -2,11 +2,8 @@ using System;
 using System.Text;
 using System.Xml.Schema;
 using System.Security.Cryptography;
-using Zenmetor.Analytics;
 using Zenmetor.Localization;
-using Localization;
 using UnityEngine;
-using SoundManagerNamespace;
 
 public partial class BaseballSim : MonoBehaviour
 {
@@ -1296,7 +1293,7 @@ public partial class BaseballSim : MonoBehaviour
 		int iSpeedRatingBatter = batterData.SpeedRating;
 		
 		// Only a normal infield alignment with empty bases allows a hit in the hole.
-		if (fieldingManager.defenseTypeInfield != FieldingManager.DefenseType.Normal)
+		if (fieldingManager.defenseTypeInfield != FieldingManager.DefenseType.Straightaway)
 		{
 			return false;
 		}

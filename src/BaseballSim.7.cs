@@ -44,7 +44,7 @@ public partial class BaseballSim : MonoBehaviour
             int iOkayBaseStealingRunnerRequiredMinimumSpeedForSteal = 4;
             int iGoodRunnerOnSecondRequiredMinimumSpeedForSteal = 8;
 
-            if (eConsiderStealingFrequency == Gameplan.EFrequency.Rarely)
+            if (eConsiderStealingFrequency == Gameplan.EFrequency.Rare)
             {
                 iGoodBaseStealingRunnerNeededRunDifferentialMaxMagnitude = 2;
                 iGoodBaseStealingRunnerRequiredMinimumSpeedForSteal = 9;
@@ -652,7 +652,7 @@ public partial class BaseballSim : MonoBehaviour
                 int iBallsThreeStrikesTwoOkayBatterRequiredMaximumHittingRating = 4;
                 int iBallsThreeStrikesTwoGoodBatterRequiredMaximumHittingRating = 6;
 
-                if (eConsiderBuntingFrequency == Gameplan.EFrequency.Rarely)
+                if (eConsiderBuntingFrequency == Gameplan.EFrequency.Rare)
                 {
                     iGoodBuntersMaxTotalBuntAdvantageNeeded = 1;
                     iBallsThreeStrikesTwoGoodBuntRequiredMinimumInningToConsiderBunting = 9;
@@ -829,7 +829,7 @@ public partial class BaseballSim : MonoBehaviour
             int iInningNeededToInfieldInWithRunnerOnThird = 5;
             int iInningNeededToInfieldInWithOrama = 8;
 
-            if (eInfieldTeamGameplanFrequency == Gameplan.EFrequency.Rarely)
+            if (eInfieldTeamGameplanFrequency == Gameplan.EFrequency.Rare)
             {
                 iMinRunDiffToPlayInfieldIn = -1;
                 iMinRunDiffToPlayInfieldInWithRunnerOnThird = 0;
@@ -891,7 +891,7 @@ public partial class BaseballSim : MonoBehaviour
             }
 
             int iPowerRatingRequiredForShift = 8;
-            if (eInfieldShiftFrequency == Gameplan.EFrequency.Rarely)
+            if (eInfieldShiftFrequency == Gameplan.EFrequency.Rare)
             {
                 iPowerRatingRequiredForShift = 11;
             }

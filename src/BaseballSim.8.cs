@@ -657,7 +657,7 @@ public partial class BaseballSim : MonoBehaviour {
 				int iMinimumInningToConsider = 7;
 				int iMaximumDiffToConsider = 3;
 				bool bNeedPitcherToBePitchingLongRelief = false;
-				if (eFreqIW == Gameplan.EFrequency.None) {
+				if (eFreqIW == Gameplan.EFrequency.Rare) {
 					// Don't let pitchers do stuff automatically, since
 					// they might want to challenge opposing hitters
 					iMinimumInningToConsider = 9;

@@ -648,7 +648,7 @@ public partial class BaseballSim : MonoBehaviour
                     return true;
                 }
             }
-            else if (hitResult == EHitResult.Homer)
+            else if (hitResult == EHitResult.HomeRun)
             {
                 // Power 9 or more always shows and 4 or less never does.
                 float pickedNum = Random.Range(4.2f, 8.2f);   // Tight range
@@ -855,7 +855,7 @@ public partial class BaseballSim : MonoBehaviour
         {
             retVal = string.Format(Strings.GetString("Great Hit! {0} Hitting: {1}"), playerDataToShow.Lastname, iRating);
         }
-        else if (hitResult == EHitResult.Homer)
+        else if (hitResult == EHitResult.HomeRun)
         {
             retVal = string.Format(Strings.GetString("Great HR! {0} Power: {1}"), playerDataToShow.Lastname, iRating);
         }

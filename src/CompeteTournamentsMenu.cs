@@ -61,7 +61,7 @@ public class CompeteTournamentsMenu : ShellMenu
 				{
 					// A tournament shows if it is public, or if its DivisionRankID is at least the
 					// user's division rank, and only while its status is "Active".
-					if ((bracketTournamentToDisplay.Availability == AvailabilityState.Public) || (bracketTournamentToDisplay.DivisionRankID >= AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank))
+					if ((bracketTournamentToDisplay.Availability == BracketTournament.EAvailability.All) || (bracketTournamentToDisplay.DivisionRankID >= AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank))
 					{
 						if(bracketTournamentToDisplay.Status.Equals("Active"))
 						{

@@ -12,7 +12,7 @@ public class CreateGameFromAttributesAction : GameAction
 	
 	private StartGameParams _pars;
 	
-	public CreateGameFromAttributesAction (StartGameParams pars, System.Action<bool> callback)
+	public CreateGameFromAttributesAction (StartGameParams pars, System.Action<bool> callback = null)
 	{
 		this._callback = callback;
 		_pars = pars;

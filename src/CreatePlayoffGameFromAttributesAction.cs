@@ -10,7 +10,7 @@ public class CreatePlayoffGameFromAttributesAction : GameAction
 	
 	private GameData	_gameData;
 	
-	public CreatePlayoffGameFromAttributesAction (GameData gameData, System.Action<bool> callback)
+	public CreatePlayoffGameFromAttributesAction (GameData gameData, System.Action<bool> callback = null)
 	{
 		this._callback = callback;
 		this._gameData = gameData;

@@ -447,7 +447,7 @@ public class DialogOpenDraftPick : UIDialog
 		bool num = AppManager.Instance.StorageManager.UserData.AddNewlyAcquiredPlayerToTeam(playerToBuy.ID, out rosterPos);
 		if (num)
 		{
-			AppManager.Instance.StorageManager.SaveRosterInactivePlayersFranchiseRosterAndMaybeUserTieredSpendingData(deltaFranchiseRoster: false, null);
+			AppManager.Instance.StorageManager.SaveRosterInactivePlayersFranchiseRosterAndMaybeUserTieredSpendingData(bSaveUserTieredSpendingData: false, null);
 		}
 		AppManager.Instance.StorageManager.SaveDraftPicksOwned(OnDraftPickOpenComplete);
 	}

@@ -29,6 +29,12 @@ public class FieldingManager : MonoBehaviour
         DefenseTypesCount
     }
 
+    public const int PITCHER_IND = (int)DefensePosition.Pitcher;
+    public const int CATCHER_IND = (int)DefensePosition.Catcher;
+    public const int SHORTSTOP_IND = (int)DefensePosition.Shortstop;
+    public const int LEFTFIELD_IND = (int)DefensePosition.LeftField;
+    public const int RIGHTFIELD_IND = (int)DefensePosition.RightField;
+
     public static List<List<Vector3>> TeamDefensePositions = new List<List<Vector3>>()
     {
         new List<Vector3>(){

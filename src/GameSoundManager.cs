@@ -269,7 +269,7 @@ public class GameSoundManager
     }
 
     // ======================================================================
-    public void PlayHitBall(Vector3 pos, bool bBallHitVeryWell, bool bBallHitVeryPoorly) {
+    public void PlayHitBall(Vector3 pos, bool bBallHitVeryWell = false, bool bBallHitVeryPoorly = false) {
         
         if (bBallHitVeryWell) {
             ballHitGreatEffect.Play(pos);

@@ -15,7 +15,7 @@ public partial class GameplayManager : MonoBehaviour
 		if(isLoading)
 			return;
 		
-		StorageManager sm = AppManager.Instance.StorageManager;
+		BaseStorageManager sm = AppManager.Instance.StorageManager;
 
 		{
 			// This does not return, so the state switch below still runs on a frame with a network

@@ -12,7 +12,7 @@ public partial class GameplayManager : MonoBehaviour
 		int oldState = state;
 		state = newState;
 
-        if ( state == STATE_SHOW_PITCHER_POPUP || state == STATE_NEW_HIT_DATA || state == STATE_DO_ADVANCED_OPTIONS || state == STATE_SHOW_PINCH_HITTER_SELECTION || state == STATE_SHOW_PINCH_RUNNER_SELECTION )
+        if ( state == STATE_SHOW_PITCHER_INFO || state == STATE_SHOW_BATTER_INFO || state == STATE_SHOW_CHOOSE_STRATEGY_DIALOG || state == STATE_SHOW_PINCH_HITTER_SELECTION || state == STATE_SHOW_PINCH_RUNNER_SELECTION )
 		{
 			HUDController.Instance.EnableOrDisableExitButton( true );
 		}
@@ -24,7 +24,7 @@ public partial class GameplayManager : MonoBehaviour
 
 		switch( state )
 		{
-			case STATE_NEW_BATTER:
+			case STATE_PRE_PITCH:
 				// Every per-at-bat swing flag is cleared here. Flags left from the previous batter
 				// would otherwise colour the strike text and crowd reactions of the next pitch.
 				Reset();
@@ -251,7 +251,7 @@ public partial class GameplayManager : MonoBehaviour
 				soundManager.StartBackgroundCrowd(fCrowdVolume);
 				break;
 
-			case STATE_PITCHER_PRE_WINDUP:
+			case STATE_PITCHER_WINDING_UP:
                 // Sets the countdown that is run down elsewhere until the pitcher releases the
                 // ball.
                 timeRemainingTilPitcherReleasesPitch = PITCHER_WINDUP_TIL_RELEASE_TIME;
@@ -263,7 +263,7 @@ public partial class GameplayManager : MonoBehaviour
 
 				break;
 
-			case STATE_PITCH_THROWN:
+			case STATE_PICKOFF_ATTEMPT:
                 HUDController.Instance.DimScoreboard( true );
 
                 // The pickoff throw is carried out here, at the moment the pitch state begins,
@@ -280,7 +280,7 @@ public partial class GameplayManager : MonoBehaviour
                 preCutToBaseTime = 0.25f;
 				break;
 
-			case STATE_PITCH_IN_AIR:
+			case STATE_PITCH_IN_THE_AIR:
 				fieldingManager.Ball.EnableTrail( true );
 				fieldingManager.Pitcher.ReleaseBall();
 				// The ball is launched on the trajectory, flight time and spin prepared before
@@ -302,7 +302,7 @@ public partial class GameplayManager : MonoBehaviour
 
 				break;
 
-			case STATE_SHOW_PITCHER_POPUP:
+			case STATE_SHOW_PITCHER_INFO:
 				// While the top half is being played, the home team is in the field, so its
 				// pitcher is shown; in the bottom half, the visitors' pitcher is shown.
 				string teamName;
@@ -327,7 +327,7 @@ public partial class GameplayManager : MonoBehaviour
 			// iBasesGainedByRunnersBeforeExtraBaseChoice records how far runners already moved: 1
 			// on a single, 2 on a double, 0 on a tag-up. The camera tracking index later uses this
 			// value.
-			case STATE_SHOW_RUNNER_OR_OFFENSE_EXTRA_BASE_CHOICES_POPUP:
+			case STATE_DECIDE_RUNNER_EXTRA_BASE:
 				string text13 = string.Empty;
 				string text14 = string.Empty;
 				string text15 = string.Empty;
@@ -416,7 +416,7 @@ public partial class GameplayManager : MonoBehaviour
                                                                         new Action( DecideRunnerGoChoiceAndUpdateStates ), new Action( DecideRunnerStayChoice ) );
 				break;
 
-			case STATE_NEW_HIT_DATA:
+			case STATE_SHOW_BATTER_INFO:
 				Reset();
                 isBunting = false;
                 practiceSwingEnabled = true;
@@ -493,7 +493,7 @@ public partial class GameplayManager : MonoBehaviour
 				PlayOrganRallyIfAppropriate();
 				break;
 
-            case STATE_TUTORIAL_SUCCESS:
+            case SHOW_TUTORIAL_DIALOG_FOR_CURRENT_STEP:
                 Reset();
                 isBunting = false;
 
@@ -547,7 +547,7 @@ public partial class GameplayManager : MonoBehaviour
 
 					AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusStartTime = AppManager.Instance.StorageManager.CurrentDateTime();
                     AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusDaysSoFar = 0;
-                    AppManager.Instance.StorageManager.SaveMiscUserData();
+                    AppManager.Instance.StorageManager.SaveMiscUserData( null );
                 }
                 else
                 {
@@ -569,7 +569,7 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowTutorialPopup( tutTitle, tutText, new Action( DismissTutorialPopup ) );
                 break;
 
-            case STATE_TUTORIAL_FAILURE:
+            case SHOW_TUTORIAL_TRY_AGAIN_DIALOG:
                 int iTutorialStepPopupRequested = AppManager.Instance.ActiveGame.TutorialStep;
 
                 string tutTitle2 = Strings.GetString( "Try Again:" );
@@ -590,7 +590,7 @@ public partial class GameplayManager : MonoBehaviour
                 break;
 
 
-            case STATE_DO_ADVANCED_OPTIONS:
+            case STATE_SHOW_CHOOSE_STRATEGY_DIALOG:
 				Reset();
 				if ( UnityEngine.Random.Range( 0, 20 ) <= 3 )
 				{
@@ -716,7 +716,7 @@ public partial class GameplayManager : MonoBehaviour
                 PlayOrganRallyIfAppropriate();
                 break;
 
-			case STATE_POST_PLAY_SHOW_INNING_END:
+			case STATE_SHOW_END_OF_INNING:
                 StoreGameSilent( false );
                 baseballSim.CreditTeamPitcherWithInningPitchedForFatigueComputation();
 
@@ -838,7 +838,7 @@ public partial class GameplayManager : MonoBehaviour
 				break;
 
 
-            case STATE_SHOW_START_OF_GAME_COMPLETE:
+            case STATE_SHOW_START_OF_GAME_ICE_WRAP_CHOICE:
 				// if the user has any ice wraps, then we'll ask if they want to use or not use an ice wrap.
 
 				if ( AppManager.Instance.StorageManager.UserData.ConsumablesOwned.HowManyOwned( CONSUMABLE_CATEGORY_ICE_WRAP ) > 0 )
@@ -851,7 +851,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
                 break;
 
-            case STATE_DO_HANDICAP_CHOICE:
+            case STATE_SHOW_HANDICAP_CHOICE:
                 // The handicap size is the absolute difference between the two division ranks. For
                 // ranks 2 and 5, it is 3.
                 int iHandicapDivRankDiff = AppManager.Instance.ActiveGame.VisitingTeamDivisionRank - AppManager.Instance.ActiveGame.HomeTeamDivisionRank;
@@ -862,7 +862,7 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowHandicapChoicePopup( iHandicapDivRankDiff, new Action( EnableHandicap ), new Action( DismissHandicapPopup ) );
                 break;
 
-            case STATE_SHOW_CHOOSE_GAME_LENGTH:
+            case SHOW_GAME_LENGTH_CHOICE:
                 bool bEnableShortGameButton = true;
                 bool bEnableLongGameButton = true;
 
@@ -888,11 +888,11 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowChooseGameLengthPopup( bEnableShortGameButton, bEnableLongGameButton, new Action( OnShortGameSelected ), new Action( OnFullGameSelected ) );
                 break;
 
-            case STATE_DO_AUTO_SIM:
+            case STATE_SHOW_MATCHUP_SCREEN:
                 HUDController.Instance.ShowMatchupPopup( new Action( OnAutoMatchupComplete ), true );
                 break;
 
-            case STATE_DO_YOU_WANT_TO_BUY_ICE_WRAP_YES_NO_FLOW:
+            case STATE_SHOW_DO_YOU_WANT_TO_BUY_AN_ICE_WRAP:
                 string doYouWantToBuyIceWrapString = Strings.GetString( "You currently don't have any Ice Wraps!" );
                 bool useGoldNotCash2;
                 // Any currency type other than SOFT is shown as gold.
@@ -908,7 +908,7 @@ public partial class GameplayManager : MonoBehaviour
 				HUDController.Instance.ShowDoYouWantToBuyInGameFlowPopup( doYouWantToBuyIceWrapString, buySingleConsumableCost, useGoldNotCash2, false, true, new Action( PurchaseAndUseIceWrap ), new Action( TransitionToShowStartOfGameIceWrapChoice ) );
                 break;
 
-			case STATE_DO_YOU_WANT_TO_RETRY_TOURNEY_GAME_YES_NO_FLOW:
+			case STATE_SHOW_DO_YOU_WANT_TO_BUY_ANOTHER_CHANCE_IN_TOURNAMENT_GAME:
 				bool bUseGoldNotCash;
 				int iCostOfContinuing;
 
@@ -919,19 +919,19 @@ public partial class GameplayManager : MonoBehaviour
 				HUDController.Instance.ShowDoYouWantToRestartATournamentGame( Strings.GetString( "Try Again?" ), Strings.GetString( "Stay in the Tournament and restart this game!" ), Strings.GetString( "No Thanks!" ), iCostOfContinuing, bUseGoldNotCash, new Action( TryToRestartTournamentGame ), new Action( DontRestartTournamentGame ) );
 				break;
 
-            case STATE_DO_YOU_WANT_TO_START_A_REMATCH_YES_NO_FLOW:
+            case STATE_SHOW_DO_YOU_WANT_A_REMATCH:
                 string doYouWantARematchDialogTitle = Strings.GetString( "Start a Rematch ?" );
                 string doYouWantARematchDialogText1 = Strings.GetString( "Yes!" );
                 string doYouWantARematchDialogText2 = Strings.GetString( "Not Now" );
                 HUDController.Instance.Show2ChoicesPopup( doYouWantARematchDialogTitle, doYouWantARematchDialogText1, doYouWantARematchDialogText2, new Action( CreateARematch ), new Action( TransitionToNotYourTurn ) );
                 break;
 
-            case STATE_SHOW_NOT_YOUR_TURN:
+            case STATE_NOT_YOUR_TURN:
                 HUDController.Instance.ShowNotYourTurnPopup( new Action( DismissNotYourTurnPopup ), bOverrideInningLogText );
                 break;
 
 
-			case STATE_SHOW_NEW_PITCHING_CHANGE_CONFIRMATION:
+			case STATE_SHOW_PITCHING_CHANGE_CONFIRMATION:
 				PlayerData newPitcherData;
 				// In the middle of an inning, the visitors are about to take the field, so their
 				// pitcher is the one changing; otherwise the home pitcher is.
@@ -947,7 +947,7 @@ public partial class GameplayManager : MonoBehaviour
 				HUDController.Instance.ShowNewPitcherPopup( string.Format( newPitcherConfirmationText, newPitcherData.Lastname ), newPitcherData.ID, new Action( DismissPitchingChangeConfirmationPopup ) );
 				break;
 
-            case STATE_SHOW_NEW_PINCH_RUNNER_CONFIRMATION:
+            case STATE_SHOW_RUNNER_CHANGE_CONFIRMATION:
                 PlayerData newPinchRunnerData;
                 if ( AppManager.Instance.ActiveGame.ManOnBase(1) )
                 {
@@ -963,16 +963,16 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowNewPitcherPopup( string.Format( newPitcherConfirmationText, newPinchRunnerData.Lastname ), newPinchRunnerData.ID, new Action( DismissPinchRunnerChangeConfirmationPopup ) );
                 break;
 
-            case STATE_STORE_GAME:
+            case STATE_END_OF_CURRENT_SESSION:
                 StoreGameToServer();
                 break;
 
-            case STATE_TAKING_OFF_BUNT_CONFIRMATION:
+            case STATE_SHOW_TAKING_OFF_BUNT_CONFIRMATION:
                 string takingBuntOffString = Strings.GetString( "\n2 Strikes\n\nBatter is no longer bunting" );
                 HUDController.Instance.ShowTextPopup( takingBuntOffString, new Action( DismissTakingOffBuntConfirmationPopup ) );
                 break;
 
-			case STATE_SHOW_CHANGE_PITCHER_POPUP:
+			case STATE_SHOW_PITCHER_STATUS:
 				PlayerData pitcherData2;
 				TeamData teamMaybeChangingPitchers;
 
@@ -1030,7 +1030,7 @@ public partial class GameplayManager : MonoBehaviour
                 }
 				break;
 
-            case STATE_DO_YOU_WANT_TO_BUY_ENERGY_BAR_YES_NO_FLOW:
+            case STATE_SHOW_DO_YOU_WANT_TO_BUY_AN_ENERGY_BAR:
                 string doyouWantToBuyEnergyBarString = Strings.GetString( "You currently don't have any Energy Bars!" );
                 bool useGoldNotCash;
                 if ( buySingleConsumableCurrency == ECurrencyType.SOFT )
@@ -1045,7 +1045,7 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowDoYouWantToBuyInGameFlowPopup( doyouWantToBuyEnergyBarString, buySingleConsumableCost, useGoldNotCash, true, false, new Action( ChangePitcherPurchaseAndUseEnergyBar ), new Action( TransitionToShowPitcherStatus ) );
                 break;
 
-			case STATE_SHOW_CHANGE_PITCHER_SELECTION_POPUP:
+			case STATE_SHOW_PITCHER_SELECTION:
 				PlayerData currentPitcher;
 				if ( AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Middle )
 				{
@@ -1090,7 +1090,7 @@ public partial class GameplayManager : MonoBehaviour
                                                                         new Action( ChangePitcherSelectionChoice1 ), new Action( ChangePitcherSelectionChoice2 ), new Action( ChangePitcherSelectionKeepGoing ) );
 				break;
 
-			case STATE_SHOW_PINCH_HITTER_SELECTION_POPUP:
+			case STATE_SHOW_PINCH_HITTER_SELECTION:
 				if ( AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top )
 				{
 					teamMaybeChangingPitchers = AppManager.Instance.ActiveGame.VisitingTeam;
@@ -1158,7 +1158,7 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowChangePinchHitterSelectionPopup( currentHitter, pinchHitter1, pinchHitter2, new Action( ChangePinchHitterSelectionChoice1 ), new Action( ChangePinchHitterSelectionChoice2 ), new Action( ChangePinchHitterSelectionKeepGoing ), true );
 				break;
 
-			case STATE_SHOW_PINCH_RUNNER_SELECTION_POPUP:
+			case STATE_SHOW_PINCH_RUNNER_SELECTION:
 				if ( AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top )
 				{
 					teamMaybeChangingPitchers = AppManager.Instance.ActiveGame.VisitingTeam;
@@ -1237,7 +1237,7 @@ public partial class GameplayManager : MonoBehaviour
 				HUDController.Instance.ShowChangePinchHitterSelectionPopup( currentRunner, pinchHitter1, pinchHitter2, new Action( ChangePinchRunnerSelectionChoice1 ), new Action( ChangePinchRunnerSelectionChoice2 ), new Action( ChangePinchHitterSelectionKeepGoing ), false );
 				break;
 
-			case STATE_SHOW_DEBUG_INFO_POPUP:
+			case STATE_SHOW_DEBUG_INFO:
 				string debugInfoText = "Debug: K/BB Cred V: {0}/{1} H: {2}/{3}\nPulls: {4}/{5}  Push: {6}/{7}  Weak {8}/{9}\nHits Expected: {10}  Actual {11}\nBB Exp {12} Actl {13} / H {14}  2B {15}  HR {16}";
 				string debugMessage = String.Format( debugInfoText, AppManager.Instance.ActiveGame.VisitingTeam.BattingStrikeoutCredits, AppManager.Instance.ActiveGame.VisitingTeam.BattingWalkCredits, AppManager.Instance.ActiveGame.HomeTeam.BattingStrikeoutCredits, AppManager.Instance.ActiveGame.HomeTeam.BattingWalkCredits,
 									AppManager.Instance.ActiveGame.Scoreboard.HitsOnPulledBalls, AppManager.Instance.ActiveGame.Scoreboard.BallPulledFair, AppManager.Instance.ActiveGame.Scoreboard.HitsOnPushedBalls, AppManager.Instance.ActiveGame.Scoreboard.BallPushedFair,
@@ -1250,7 +1250,7 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowTextPopup( debugMessage, new Action( DismissDebugInfoPopup ) );
 				break;
 
-            case STATE_SHOW_GAME_EARNINGS_AND_PROGRESSIONS_INFO_POPUP:
+            case STATE_SHOW_REWARDS_AND_PROGRESSION_STATUS:
                 // Cleared on entry, so a reward decided for this game is shown only once.
                 bRewardJustDetermined = false;
 
@@ -1545,7 +1545,7 @@ public partial class GameplayManager : MonoBehaviour
                                                                gamePrizePopupLine3, gamePrizeResultPopupLine4a, gamePrizeResultPopupLine5a, new Action( DismissGamePrizeAndProgressionInfoPopup ) );
 				break;
 
-			case STATE_SHOW_PROGRESSION_REWARDS_POPUP:
+			case STATE_SHOW_PROGRESSION_CHAMPIONSHIP_AND_REWARDS:
                 if ( AppManager.Instance.StorageManager.UserData.UserProgressionData.JustWonPlayoffsForHighestDivChampionship )
                 {
                     gamePrizePopupLine1 = Strings.GetString( "You Won the Championship!" );
@@ -1566,7 +1566,7 @@ public partial class GameplayManager : MonoBehaviour
 				string reward3Name = string.Empty;
 				string reward4Name = string.Empty;
 				// Slots 1 to 3 hold the championship rewards saved in
-				// STATE_SAVE_PROGRESSION_REWARDS. Slot 4 holds the normal end-of-game reward.
+				// DETERMINE_AND_SAVE_PROGRESSION_CHAMPIONSHIP_REWARDS. Slot 4 holds the normal end-of-game reward.
 				for ( int i = 1; i <= 4; i++ )
 				{
 					int quantity;
@@ -1696,7 +1696,7 @@ public partial class GameplayManager : MonoBehaviour
 				                                           new Action( DismissEndOfGamePopup ) );
 				break;
 
-            case STATE_SAVE_USER_PROGRESSION:
+            case STATE_UPDATE_PROGRESSION_DATA_FOR_USER:
                 bool useServerForUserProgression;
                 if ( AppManager.Instance.ActiveGame.Matchup == MatchType.TournamentSimulation )
                 {
@@ -1740,7 +1740,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				break;
 
-			case STATE_SAVE_PROGRESSION_REWARDS:
+			case DETERMINE_AND_SAVE_PROGRESSION_CHAMPIONSHIP_REWARDS:
                 // Champion rewards are drawn for slots 1 to 3. Their results are stored in fields
                 // so the progression rewards popup can show them later.
                 progressionReward1 = AppManager.Instance.RewardsManager.GetRewardForProgressionChampionshipWin( 1, out iProgressionReward1Quantity );
@@ -1754,7 +1754,7 @@ public partial class GameplayManager : MonoBehaviour
                 UpdateAndSaveUserDataProgressionLevelUpRewardsToServer( true );
                 break;
 
-			case STATE_SAVE_USER_STATS:
+			case STATE_UPDATE_STATS_FOR_USER_TEAM_AND_PLAYERS:
 				AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser( AppManager.Instance.ActiveGame );
 
 				UpdateUserAchievementsAsAppropriate( true );
@@ -1762,7 +1762,7 @@ public partial class GameplayManager : MonoBehaviour
 				SaveUserStatsToServer();
 				break;
 
-			case STATE_SAVE_CURRENCIES_AND_CONSUMABLES:
+			case STATE_UPDATE_USER_REWARDS:
                 bool userWon;
                 if ( AppManager.Instance.StorageManager.UserData.ID == AppManager.Instance.ActiveGame.VisitingTeam.UserID )
                 {
@@ -1876,11 +1876,11 @@ public partial class GameplayManager : MonoBehaviour
                 HUDController.Instance.ShowUpdatedScorePopup( menwareOrdinalString, scoreString, firstSecondString, new Action<ControlStateController>( DismissUpdatedScorePopup ) );
                 break;
 
-			case STATE_DO_ATBAT_EXPECTATION:
+			case STATE_PRE_AT_BAT:
 				baseballSim.ComputeAndSetAtBatExpectedStyle( fieldingManager.Pitcher.Data, fieldingManager.Batter.Data, AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed );
 				break;
 
-			case STATE_PITCH_CALL:
+			case STATE_POST_PITCH:
 				HUDController.Instance.playerInfo.ShowSpeedInfo( fSpeedCurrentPitch );
 
 				if ( baseballSim.hitResult != BaseballSim.EHitResult.WildPitch && baseballSim.hitResult != BaseballSim.EHitResult.PassedBall )
@@ -2279,7 +2279,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				break;
 
-			case STATE_PITCH_HIT:
+			case STATE_HIT_IN_THE_AIR:
 				// Keeps the time the ball has already been in flight since contact, so the
 				// relaunched hit ball carries on from the same moment instead of restarting.
 				float timeExisted = fieldingManager.Ball.CurrentTime() - hitBallTime;
@@ -2330,13 +2330,13 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				break;
 
-			case STATE_DO_DETERMINE_OUTFIELD_PLAYER_RUN_PATH_FROM_HIT:
+			case STATE_HIT_FIELDED_IN_OUTFIELD:
 				if ( !baseballSim.IsPlayOverHitFieldedInOutfield() )
 				{
                 }
 				break;
 
-            case STATE_DO_DETERMINE_RUNNER_RUN_PATH_FROM_HIT:
+            case STATE_HIT_LANDS:
 				fieldingManager.LetRunnersKnowThatHitBallLanded();
 				if ( baseballSim.hitResult == BaseballSim.EHitResult.Triple
 				    || baseballSim.hitResult == BaseballSim.EHitResult.DoubleRunnersScore 
@@ -2362,7 +2362,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				break;
 
-			case STATE_HANDLE_CUTS_FOR_BALL_CAUGHT_ON_FLY:
+			case STATE_HIT_CAUGHT_ON_FLY:
                 soundManager.PlayUmpOutAfterBriefDelay( Vector3.zero );
 
 				// The catch reaction plays when the crowd is loud, on the third out, on a lineout,
@@ -2432,7 +2432,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				break;
 
-			case STATE_FIELDING_STARTED_AFTER_FLYBALL_OUT_ON_RUNNER:
+			case STATE_FIELDED_BALL_AT_FIRST_BASE:
                 PlayUmpSafeOrOutCallAsNeededWhenBallAtBase( 1 );
 				PlayCrowdReactionToSafeOrOutCallAsNeededWhenBallAtBase( 1 );
 
@@ -2441,7 +2441,7 @@ public partial class GameplayManager : MonoBehaviour
                 	fieldingManager.RestartFieldersWhenBallAtBase( 1, iFieldingPlayerWithBall );
 				}
                 break;
-			case STATE_FIELDING_STARTED_AFTER_FLYBALL_OUT_ON_2ND_RUNNER:
+			case STATE_FIELDED_BALL_AT_SECOND_BASE:
                 PlayUmpSafeOrOutCallAsNeededWhenBallAtBase( 2 );
 				PlayCrowdReactionToSafeOrOutCallAsNeededWhenBallAtBase( 2 );
 
@@ -2450,7 +2450,7 @@ public partial class GameplayManager : MonoBehaviour
                 	fieldingManager.RestartFieldersWhenBallAtBase( 2, iFieldingPlayerWithBall );
 				}
                 break;
-			case STATE_FIELDING_STARTED_AFTER_FLYBALL_OUT_ON_3RD_RUNNER:
+			case STATE_FIELDED_BALL_AT_THIRD_BASE:
                 PlayUmpSafeOrOutCallAsNeededWhenBallAtBase( 3 );
 				PlayCrowdReactionToSafeOrOutCallAsNeededWhenBallAtBase( 3 );
 
@@ -2459,7 +2459,7 @@ public partial class GameplayManager : MonoBehaviour
                 	fieldingManager.RestartFieldersWhenBallAtBase( 3, iFieldingPlayerWithBall );
 				}
                 break;
-			case STATE_FIELDING_STARTED_AFTER_FLYBALL_OUT_ON_4TH_RUNNER:
+			case STATE_FIELDED_BALL_AT_HOME:
                 PlayUmpSafeOrOutCallAsNeededWhenBallAtBase( 4 );
 				PlayCrowdReactionToSafeOrOutCallAsNeededWhenBallAtBase( 4 );
 
@@ -2469,7 +2469,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
                 break;
 
-			case STATE_HANDLE_CUTS_FOR_BALL_CAUGHT_ON_GROUND:
+			case STATE_HIT_FIELDED_IN_INFIELD:
                 if ( !baseballSim.IsPlayOverHitFieldedInInfield() )
                 {
 	                fieldingManager.StartFieldersAfterGrounderFielded( iFieldingPlayerWithBall );
@@ -2481,24 +2481,24 @@ public partial class GameplayManager : MonoBehaviour
                 }
 				break;
 
-			case STATE_FIELDING_STARTED_AFTER_ERROR:
+			case STATE_REACT_TO_FLY_BALL_ERROR:
 				fieldingManager.LetRunnersKnowThatHitBallLanded();
                 fieldingManager.RestartFieldersAfterFlyBallError( iFieldingPlayerWithBall );
                 soundManager.PlayAnnouncerOhMy( Vector3.zero, true );
 				HaveCrowdReactToError( false );
 				break;
 
-			case STATE_FIELDING_STARTED_AFTER_THROW_ERROR:
+			case STATE_REACT_TO_GROUNDER_OR_THROWING_ERROR:
                 fieldingManager.RestartFieldersAfterGrounderOrThrowingError( iFieldingPlayerWithBall );
 				soundManager.PlayAnnouncerOhMy( Vector3.zero, true );
 				HaveCrowdReactToError( false );
 				break;
 
-			case STATE_DO_IN_PLAY_CUTS_TO_ADDITIONAL_RUNNER:
+			case STATE_WAITING_FOR_NEXT_FIELDING_PLAY_TO_COMPLETE:
 
 				break;
 
-			case STATE_DO_IN_PLAY_CUT_TO_RUNNER_OR_FIELD:
+			case STATE_WAITING_FOR_KEY_RUNNER_TO_COMPLETE:
                 if ( isStealing == true )
 				{
 					inPlayCameraCutToRunnerTime = STEAL_PRE_CAMERA_CUT_TIME;
@@ -2536,7 +2536,7 @@ public partial class GameplayManager : MonoBehaviour
 				break;
 
 
-			case STATE_SHOW_RATE_GAME_YES_NO_FLOW:
+			case STATE_SHOW_RATE_DIALOG:
 				// TStore builds skip the rating dialog and finish the rate flow at once.
 				if ( AJavaTools.Properties.IsBuildTStore() )
 				{
@@ -2548,7 +2548,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				break;
 
-			case STATE_END_OF_PLAY_MESSAGES:
+			case STATE_END_OF_PLAY:
 				fieldingManager.Ball.EnableTrail( false );
 
                 ballLandTime = END_OF_PLAY_STATE_TIME;
@@ -2642,7 +2642,7 @@ public partial class GameplayManager : MonoBehaviour
                     soundManager.PlayUmpFoulAfterBriefDelay( Vector3.zero );
                 }
 
-                if ( ( baseballSim.hitResult == BaseballSim.EHitResult.HomeRunOffFence || baseballSim.hitResult == BaseballSim.EHitResult.HomeRunWeak )
+                if ( ( baseballSim.hitResult == BaseballSim.EHitResult.HomeRun || baseballSim.hitResult == BaseballSim.EHitResult.HomeRunWeak )
                      && !baseballSim.IsHitResultAFoul() )
                 {
                     HUDController.Instance.ShowPlayResultForHomeRunWithEffects( result, fieldingManager.Batter.Data );
@@ -2674,7 +2674,7 @@ public partial class GameplayManager : MonoBehaviour
                 {
                     if ( didRunsScore )
                     {
-						HUDController.Instance.ShowPlayResultForRunScoredPlayWithEffects( result );
+						HUDController.Instance.ShowPlayResultForRunScoredPlayWithEffects( result, fieldingManager.Batter.Data );
                     }
                     else
                     {
@@ -2687,7 +2687,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				else if ( didRunsScore )
                 {
-					HUDController.Instance.ShowPlayResultForRunScoredPlayWithEffects( result );
+					HUDController.Instance.ShowPlayResultForRunScoredPlayWithEffects( result, fieldingManager.Batter.Data );
 				}
                 else
 				{

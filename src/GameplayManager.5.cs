@@ -1,6 +1,5 @@
 using System;
 using Zenmetor.Localization;
-using SoundManagerLibrary;
 using UnityEngine;
 
 public partial class GameplayManager:MonoBehaviour
@@ -172,7 +171,7 @@ public partial class GameplayManager:MonoBehaviour
         // 0.5 to 0.9.
         float volume = soundManager.CrowdCurrentVolume();
         float newVolume = volume + 0.4f;
-        soundManager.SetBackgroundCrowdVolumeGradual( newVolume );
+        soundManager.SetBackgroundCrowdVolumeGradual( newVolume, true );
         
         if( cameraManager.state != CameraManager.State.FollowingBall )
         {

@@ -16,25 +16,25 @@ public partial class GameplayManager : MonoBehaviour
 		
 		switch(reward)
 		{
-		case GameplayManager.RewardType.Nothing:
+		case RewardType.Nothing:
 			RewardsSaveComplete(true);
 			break;
-		case GameplayManager.RewardType.SoftCurrency:
+		case RewardType.SoftCurrency:
 			AppManager.Instance.StorageManager.ApplyCurrencyDelta(ECurrencyType.SOFT, iRewardQuantity, RewardsSaveComplete);
 			break;
-		case GameplayManager.RewardType.HardCurrency:
+		case RewardType.HardCurrency:
 			AppManager.Instance.StorageManager.ApplyCurrencyDelta(ECurrencyType.HARD, iRewardQuantity, RewardsSaveComplete);
 			break;
-		case GameplayManager.RewardType.Number1DraftPick:
-		case GameplayManager.RewardType.FirstRoundDraftPick:
-		case GameplayManager.RewardType.SecondRoundDraftPick:
-		case GameplayManager.RewardType.LateRoundDraftPick:
+		case RewardType.Number1DraftPick:
+		case RewardType.FirstRoundDraftPick:
+		case RewardType.SecondRoundDraftPick:
+		case RewardType.LateRoundDraftPick:
 			string strPickID;
-			if (reward == GameplayManager.RewardType.Number1DraftPick)
+			if (reward == RewardType.Number1DraftPick)
 				strPickID = "NumberOneDraftPick";
-			else if (reward == GameplayManager.RewardType.FirstRoundDraftPick)
+			else if (reward == RewardType.FirstRoundDraftPick)
 				strPickID = "FirstRoundDraftPick";
-			else if (reward == GameplayManager.RewardType.SecondRoundDraftPick)
+			else if (reward == RewardType.SecondRoundDraftPick)
 				strPickID = "SecondRoundDraftPick";
 			else
 				strPickID = "LateRoundDraftPick";
@@ -54,18 +54,18 @@ public partial class GameplayManager : MonoBehaviour
 				RewardsSaveComplete(true);
 			}
 			break;
-		case GameplayManager.RewardType.EnergyBar:
-		case GameplayManager.RewardType.BonusGame:
-		case GameplayManager.RewardType.IceWrap:
-		case GameplayManager.RewardType.FranchisePlayerCoin:
+		case RewardType.EnergyBar:
+		case RewardType.BonusGame:
+		case RewardType.IceWrap:
+		case RewardType.FranchisePlayerCoin:
 			string strConsumableCategory;
-			if (reward == GameplayManager.RewardType.EnergyBar)
+			if (reward == RewardType.EnergyBar)
 				strConsumableCategory = CONSUMABLE_CATEGORY_ENERGY_BAR;
-			else if (reward == GameplayManager.RewardType.BonusGame)
+			else if (reward == RewardType.BonusGame)
 				strConsumableCategory = CONSUMABLE_CATEGORY_BONUS_GAME;
-			else if (reward == GameplayManager.RewardType.IceWrap)
+			else if (reward == RewardType.IceWrap)
 				strConsumableCategory = CONSUMABLE_CATEGORY_ICE_WRAP;
-			else if (reward == GameplayManager.RewardType.FranchisePlayerCoin)
+			else if (reward == RewardType.FranchisePlayerCoin)
 				strConsumableCategory = CONSUMABLE_CATEGORY_FRANCHISE_PLAYER_COIN;
 			else
 				break;  // Should never get here.
@@ -156,25 +156,25 @@ public partial class GameplayManager : MonoBehaviour
 		
 		switch(userProgressionRewardToSaveNext)
 		{
-		case GameplayManager.RewardType.Nothing:
+		case RewardType.Nothing:
 			UserProgressionRewardSaveComplete(true);
 			break;
-		case GameplayManager.RewardType.SoftCurrency:
+		case RewardType.SoftCurrency:
 			AppManager.Instance.StorageManager.ApplyCurrencyDelta(ECurrencyType.SOFT, iUserProgressionRewardToSaveAmount, UserProgressionRewardSaveComplete);
 			break;
-		case GameplayManager.RewardType.HardCurrency:
+		case RewardType.HardCurrency:
 			AppManager.Instance.StorageManager.ApplyCurrencyDelta(ECurrencyType.HARD, iUserProgressionRewardToSaveAmount, UserProgressionRewardSaveComplete);
 			break;
-		case GameplayManager.RewardType.Number1DraftPick:
-		case GameplayManager.RewardType.FirstRoundDraftPick:
-		case GameplayManager.RewardType.SecondRoundDraftPick:
-		case GameplayManager.RewardType.LateRoundDraftPick:
+		case RewardType.Number1DraftPick:
+		case RewardType.FirstRoundDraftPick:
+		case RewardType.SecondRoundDraftPick:
+		case RewardType.LateRoundDraftPick:
 			string strPickID;
-			if (userProgressionRewardToSaveNext == GameplayManager.RewardType.Number1DraftPick)
+			if (userProgressionRewardToSaveNext == RewardType.Number1DraftPick)
 				strPickID = "NumberOneDraftPick";
-			else if (userProgressionRewardToSaveNext == GameplayManager.RewardType.FirstRoundDraftPick)
+			else if (userProgressionRewardToSaveNext == RewardType.FirstRoundDraftPick)
 				strPickID = "FirstRoundDraftPick";
-			else if (userProgressionRewardToSaveNext == GameplayManager.RewardType.SecondRoundDraftPick)
+			else if (userProgressionRewardToSaveNext == RewardType.SecondRoundDraftPick)
 				strPickID = "SecondRoundDraftPick";
 			else
 				strPickID = "LateRoundDraftPick";
@@ -193,18 +193,18 @@ public partial class GameplayManager : MonoBehaviour
 				UserProgressionRewardSaveComplete(true);
 			}
 			break;
-		case GameplayManager.RewardType.EnergyBar:
-		case GameplayManager.RewardType.BonusGame:
-		case GameplayManager.RewardType.IceWrap:
-		case GameplayManager.RewardType.FranchisePlayerCoin:
+		case RewardType.EnergyBar:
+		case RewardType.BonusGame:
+		case RewardType.IceWrap:
+		case RewardType.FranchisePlayerCoin:
 			string strConsumableCategory;
-			if (userProgressionRewardToSaveNext == GameplayManager.RewardType.EnergyBar)
+			if (userProgressionRewardToSaveNext == RewardType.EnergyBar)
 				strConsumableCategory = CONSUMABLE_CATEGORY_ENERGY_BAR;
-			else if (userProgressionRewardToSaveNext == GameplayManager.RewardType.BonusGame)
+			else if (userProgressionRewardToSaveNext == RewardType.BonusGame)
 				strConsumableCategory = CONSUMABLE_CATEGORY_BONUS_GAME;
-			else if (userProgressionRewardToSaveNext == GameplayManager.RewardType.IceWrap)
+			else if (userProgressionRewardToSaveNext == RewardType.IceWrap)
 				strConsumableCategory = CONSUMABLE_CATEGORY_ICE_WRAP;
-			else if (userProgressionRewardToSaveNext == GameplayManager.RewardType.FranchisePlayerCoin)
+			else if (userProgressionRewardToSaveNext == RewardType.FranchisePlayerCoin)
 				strConsumableCategory = CONSUMABLE_CATEGORY_FRANCHISE_PLAYER_COIN;
 			else
 				break;  // Should never get here.
@@ -461,7 +461,7 @@ public partial class GameplayManager : MonoBehaviour
 				}
 				else
 				{
-					teamDataToUpdateAsNeeded.RosterData = InsertFranchiseRosterDataPlayersIntoTeamRosterForGame(AppManager.Instance.StorageManager.UserData.FranchiseRosterData, teamDataToUpdateAsNeeded.RosterData);
+					teamDataToUpdateAsNeeded.RosterData = InsertFranchiseRosterDataPlayersIntoTeamRosterForGame(AppManager.Instance.StorageManager.UserData.FranchiseRosterData, teamDataToUpdateAsNeeded.RosterData, null);
 				}
 
 				// Need to deduct 1 game from active franchise players that are in the game that are on YOUR team only.
@@ -577,7 +577,7 @@ public partial class GameplayManager : MonoBehaviour
 		// GroundOut and HomeRunWeak skip the run-count call. A weak home run that scores runs
 		// falls through to the home run or grand slam call below. The double play call plays only
 		// when no run-count branch was taken.
-		if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.GroundOut && hitResult != BaseballSim.EHitResult.HomeRunWeak)
+		if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.GroundOutRunnersAdvance && hitResult != BaseballSim.EHitResult.HomeRunWeak)
 		{
 			if (iRunsThatScored == 1)
 			{
@@ -639,7 +639,7 @@ public partial class GameplayManager : MonoBehaviour
 			case BaseballSim.EHitResult.BuntPopout:
 			case BaseballSim.EHitResult.PoorBuntLeadRunnerOut:
 			case BaseballSim.EHitResult.InfieldInGrounderLeadRunnerOut:
-				soundManager.PlayAnnouncerOhMy(vUsePosIn3DSpaceOfAnnouncer);
+				soundManager.PlayAnnouncerOhMy(vUsePosIn3DSpaceOfAnnouncer, false);
 				break;
 			}
 		}
@@ -655,7 +655,7 @@ public partial class GameplayManager : MonoBehaviour
 		
 		// Run cheers need fewer than two outs on the play; with two or more outs, the boo branch
 		// below plays instead.
-		if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.GroundOut && hitResult != BaseballSim.EHitResult.HomeRunWeak && iOutsOnPlay < 2)
+		if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.GroundOutRunnersAdvance && hitResult != BaseballSim.EHitResult.HomeRunWeak && iOutsOnPlay < 2)
 		{
 			if (iRunsThatScored == 1)
 			{

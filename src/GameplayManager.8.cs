@@ -760,7 +760,7 @@ public partial class GameplayManager : MonoBehaviour
         {
             if(!AppManager.Instance.StorageManager.UserData.MiscUserData.FlaggedAsCheater)
             {
-                AppManager.Instance.StorageManager.AddToLeaderboardEntry(inningLog.HitsCount, inningLog.RunsCount, 0 /* No time stat for this metric */);
+                AppManager.Instance.StorageManager.AddToLeaderboardEntry(inningLog.HitsCount, inningLog.RunsCount, 0 /* No time stat for this metric */, null);
             }
 
             //Wipe from leaderboards
@@ -768,12 +768,12 @@ public partial class GameplayManager : MonoBehaviour
             {
                 if(inningLog.RunsCount > 0)
                 {
-                    AppManager.Instance.StorageManager.RemoveLeaderboardEntry(ELeaderboardType.Runs);
+                    AppManager.Instance.StorageManager.RemoveLeaderboardEntry(ELeaderboardType.Runs, null);
                 }
 
                 if(inningLog.HitsCount > 0)
                 {
-                    AppManager.Instance.StorageManager.RemoveLeaderboardEntry(ELeaderboardType.Hits);
+                    AppManager.Instance.StorageManager.RemoveLeaderboardEntry(ELeaderboardType.Hits, null);
                 }
             }
         }

@@ -1522,7 +1522,7 @@ public class HUDController : MonoBehaviour {
 			//need to recalculate stats, since we skipped some games without awarding stats (due to resignation)
 			GameplayManager.Instance.baseballSim.UpdateEndOfGamePlayerStats();
 			AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser(AppManager.Instance.ActiveGame);
-			AppManager.Instance.StorageManager.SaveUserStatsData();
+			AppManager.Instance.StorageManager.SaveUserStatsData(null);
 			
 			GameplayManager.Instance.UpdateUserAchievementsAsAppropriate(true);
 		}
@@ -1564,7 +1564,7 @@ public class HUDController : MonoBehaviour {
 			}
 			else
 			{
-				AppManager.Instance.StorageManager.SaveUserProgressionData();
+				AppManager.Instance.StorageManager.SaveUserProgressionData(null);
 			}
 		}
 		AppManager.Instance.StorageManager.SaveActiveGame(resignCallback);

@@ -7,7 +7,7 @@ public class SaveUniformsOwnedAction : GameAction
     // Called with "bool success"
     private System.Action<bool> _callback;
 
-    public SaveUniformsOwnedAction(System.Action<bool> callback)
+    public SaveUniformsOwnedAction(System.Action<bool> callback = null)
     {
         _callback = callback;
     }

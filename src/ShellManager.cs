@@ -1212,7 +1212,7 @@ public class ShellManager : MonoBehaviour
         }
     }
 
-    public void ShowNotificationDialog(string message, Action<bool> postOKAction)
+    public void ShowNotificationDialog(string message, Action<bool> postOKAction = null)
     {
         GameObject child = Instantiate(notificationDialogPrefab) as GameObject;
         child.transform.parent = popupsRoot;
@@ -1460,7 +1460,7 @@ public class ShellManager : MonoBehaviour
         }        
     }
 
-    public void ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode mode, Action<bool> callback)
+    public void ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode mode, Action<bool> callback = null)
     {
         GameObject child = Instantiate(purchaseCurrencyDialogPrefab) as GameObject;
         child.transform.parent = popupsRoot;

@@ -1,5 +1,4 @@
 using System;
-using Zenmetor.IAP;
 using Zenmetor.Localization;
 using Zenmetor.RuntimeContent;
 

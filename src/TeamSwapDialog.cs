@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zenmetor.IAP;
 using Zenmetor.Localization;
 using Zenmetor.RuntimeContent;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Zenmetor.IAP;
 using Zenmetor.Localization;
 using Zenmetor.RuntimeContent;
 using UnityEngine;

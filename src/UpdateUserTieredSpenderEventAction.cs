@@ -8,7 +8,7 @@ public class UpdateUserTieredSpenderEventAction : GameAction
     private System.Action<bool> _callback;
     int _iCurrency;
 
-    public UpdateUserTieredSpenderEventAction(int iCurrency, System.Action<bool> callback)
+    public UpdateUserTieredSpenderEventAction(int iCurrency, System.Action<bool> callback = null)
     {
         _callback = callback;
         _iCurrency = iCurrency;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using BaseballLeague;
 using System;
 using System.Xml.Serialization;
 using zenmetor.Telbeto;
@@ -84,7 +83,7 @@ public class UserData
     /// This constructor sets only ID and Name. Every other member is null except the fields that
     /// have initializers: stats, game list, league list and nudges.
     /// </summary>
-    public UserData( PlayerInfo playerInfo )
+    public UserData( zenmetor.Telbeto.PlayerInfo playerInfo )
     {
         ID = playerInfo.playerId;
         Name = playerInfo.nickName;

@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine.MonoBehaviour (Unity engine): coroutines and Invoke timers, run by EngineHost.
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_awoken;
+		internal bool m_live;
+		internal bool m_started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = EngineHost.FindMethod(GetType(), methodName);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
+			return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+		}
+		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName, null); }
+		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, null, routine); }
+		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
+
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour m_owner;
+		internal string m_methodName;
+		internal IEnumerator m_routine;
+		internal System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
+		internal object m_wait;
+		internal float m_resumeAt;
+		internal int m_lastFrame = -1;
+		internal bool m_done;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float m_seconds;
+		public WaitForSeconds(float seconds) { m_seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction
+	{
+	}
+}
