@@ -47,7 +47,7 @@ public abstract class BaseStorageManager
     /// Represents a method that saves 'user favorite team' stats
     /// </summary>
     /// <param name="callback">is the action to perform when this completes</param>
-    public abstract void SaveUserStatsData(Action<bool> callback = null);
+    public abstract void SaveUserStatsData(Action<bool> callback);
 
     /// <summary>
     /// Represents a method that saves how much the user has spent in IAPs throughout their lifetime
@@ -59,7 +59,7 @@ public abstract class BaseStorageManager
     /// Represents a method that saves the user's progression data
     /// </summary>
     /// <param name="callback">is the action to perform when this completes</param>
-    public abstract void SaveUserProgressionData(Action<bool> callback = null);
+    public abstract void SaveUserProgressionData(Action<bool> callback);
 
     /// <summary>
     /// Represents a method that saves the user's achievement data
@@ -112,7 +112,7 @@ public abstract class BaseStorageManager
     /// Represents a method that refreshes a game lists
     /// </summary>
     /// <param name="callback">is the action to perform when this completes</param>
-    public abstract void RefreshGameList(Action<bool> callback = null);
+    public abstract void RefreshGameList(Action<bool> callback);
 
     /// <summary>
     /// Represents a method that loads the information for a game specified by the game meta data
@@ -183,7 +183,7 @@ public abstract class BaseStorageManager
     /// </summary>
     /// <param name="type">is the type of currency being applied</param>
     /// <param name="delta">is the amount of the delta to apply (positive to increment, negative to decrement)</param>
-    public abstract void ApplyCurrencyDelta(ECurrencyType type, int delta, Action<bool> callback = null, bool suppressCurrencyFailDialog = false);
+    public abstract void ApplyCurrencyDelta(ECurrencyType type, int delta, Action<bool> callback, bool suppressCurrencyFailDialog = false);
 
     /// <summary>
     /// Represents a method that checks to see if a player has enough money
@@ -456,7 +456,7 @@ public abstract class BaseStorageManager
     /// <param name="runs"></param>
     /// <param name="wins"></param>
     /// <param name="callback"></param>
-    public abstract void AddToLeaderboardEntry(int hits, int runs, int wins, Action<bool> callback = null);
+    public abstract void AddToLeaderboardEntry(int hits, int runs, int wins, Action<bool> callback);
 
     /// <summary>
     /// Represents a method that gets leaderboard entries
@@ -469,7 +469,7 @@ public abstract class BaseStorageManager
     /// </summary>
     /// <param name="leaderboardType"></param>
     /// <param name="callback"></param>
-    public abstract void RemoveLeaderboardEntry(ELeaderboardType leaderboardType, Action<bool> callback = null);
+    public abstract void RemoveLeaderboardEntry(ELeaderboardType leaderboardType, Action<bool> callback);
 
     /// <summary>
     /// Represents a method that gets the opponents for a given bracket tournament
@@ -499,7 +499,7 @@ public abstract class BaseStorageManager
     /// <summary>
     /// Represents a method that will save a generic attribute through the server
     /// </summary>
-    public abstract void SaveUserAttribute<T>(Serializable<T> attribute, Action<bool> callback = null)
+    public abstract void SaveUserAttribute<T>(Serializable<T> attribute, Action<bool> callback)
         where T : Serializable<T>;
 
     /// <summary>
@@ -536,7 +536,7 @@ public abstract class BaseStorageManager
     /// Represents a method that refreshes leagues data (scores, expirations, etc.)
     /// </summary>
     /// <param name="callback"></param>
-    public abstract void RefreshLeagues(Action<bool> callback = null);
+    public abstract void RefreshLeagues(Action<bool> callback);
     
     /// <summary>
     /// Represents a method that accepts game invites

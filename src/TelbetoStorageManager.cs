@@ -962,7 +962,7 @@ public class TelbetoStorageManager : BaseStorageManager
 	}
 	
 	// Saves updates to user stats to telbeTo.
-	public override void SaveUserStatsData(System.Action <bool> callback)
+	public override void SaveUserStatsData(System.Action <bool> callback = null)
 	{
 		ActionSequence loadDataSequence = new ActionSequence();		
 		loadDataSequence.Add(new SaveUserStatsAction(callback));		
@@ -1139,7 +1139,7 @@ public class TelbetoStorageManager : BaseStorageManager
 	
 	//Refresh the user's game list, may be triggered by pull-to-refresh
 	//Callback can be null!
-	public override void RefreshGameList(System.Action <bool> callback)
+	public override void RefreshGameList(System.Action <bool> callback = null)
 	{
 		ActionSequence actionSequence = new ActionSequence();
 		actionSequence.Add( new RefreshGameListAction(callback) );
@@ -1193,7 +1193,7 @@ public class TelbetoStorageManager : BaseStorageManager
 	}
 	
 	// User miscellaneous data
-	public override void SaveMiscUserData( System.Action <bool> callback)
+	public override void SaveMiscUserData( System.Action <bool> callback = null)
 	{
 		new SaveMiscUserDataAction(callback).Start();
 	}
@@ -2137,7 +2137,7 @@ public class TelbetoStorageManager : BaseStorageManager
 	}
 	
 	// Subtracts value from a player's currency balance.  Note:  Negative value to subtract!
-	public override void ApplyCurrencyDelta(ECurrencyType type, int delta, System.Action <bool> callback, bool suppressCurrencyFailDialog=false)
+	public override void ApplyCurrencyDelta(ECurrencyType type, int delta, System.Action <bool> callback = null, bool suppressCurrencyFailDialog=false)
 	{		
 		NetworkPopupsManager.Instance.ShowNetworkProgress();	
 		
@@ -3122,7 +3122,7 @@ public class TelbetoStorageManager : BaseStorageManager
         }   
     }
 	
-	public override void SaveUserAttribute<T>(Serializable<T> attribute, System.Action <bool> callback)
+	public override void SaveUserAttribute<T>(Serializable<T> attribute, System.Action <bool> callback = null)
 	{
 		// Without a login, nothing is sent and the callback gets false straight away.
 		if(Telbeto.Instance.loginType == LoginType.NONE)
@@ -3433,7 +3433,7 @@ public class TelbetoStorageManager : BaseStorageManager
         }
     }
     
-    public override void RefreshLeagues(System.Action <bool> callback)
+    public override void RefreshLeagues(System.Action <bool> callback = null)
     {
         ActionSequence actionSequence = new ActionSequence();
         actionSequence.Add(new RefreshLeagueListAction(callback));

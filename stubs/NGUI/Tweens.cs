@@ -22,7 +22,6 @@ public abstract class UITweener : IgnoreTimeScale
 
 	public Style style = Style.Once;
 	public float duration = 1f;
-	public float delay;
 	public bool ignoreTimeScale = true;
 	public int tweenGroup;
 	public GameObject eventReceiver;
@@ -31,17 +30,10 @@ public abstract class UITweener : IgnoreTimeScale
 
 	float mFactor;
 	float mDirection = 1f;
-	bool mStarted;
-	float mStartTime;
-
-	public float tweenFactor { get { return mFactor; } }
 
 	void Update()
 	{
 		float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
-		float now = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-		if (!mStarted) { mStarted = true; mStartTime = now + delay; }
-		if (now < mStartTime) return;
 		mFactor += duration > 0f ? mDirection * delta / duration : mDirection;
 		if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
 		else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
@@ -70,11 +62,9 @@ public abstract class UITweener : IgnoreTimeScale
 	}
 	public void Reset()
 	{
-		mStarted = false;
 		mFactor = mDirection < 0f ? 1f : 0f;
 		Sample(mFactor, false);
 	}
-	public void Toggle() { Play(mDirection < 0f); }
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
@@ -82,7 +72,6 @@ public abstract class UITweener : IgnoreTimeScale
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
 		comp.mFactor = 0f;
 		comp.mDirection = 1f;
 		comp.duration = duration;

@@ -10,7 +10,7 @@ public class UIWidget : MonoBehaviour
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public virtual Material material { get; set; }
 	public virtual Texture mainTexture { get; set; }
-	public virtual Vector2 relativeSize { get { return Vector2.one; } }
+	public virtual Vector2 relativeSize { get { return new Vector2(1f, 1f); } }
 	public virtual void MakePixelPerfect() { }
 }
 

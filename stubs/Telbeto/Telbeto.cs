@@ -181,11 +181,10 @@ namespace zenmetor.Telbeto
 			Reply(callback, message);
 		}
 
-		// names == null reads all of the player's attributes.
-		public void GetAttributes(string playerId, List<string> names, Action<GetAttributesMessage> callback)
+		public void GetAttributes(string playerId, Action<GetAttributesMessage> callback)
 		{
 			GetAttributesMessage message = new GetAttributesMessage();
-			TelbetoServer.GetAttributes(Me, playerId, names, message.response);
+			TelbetoServer.GetAttributes(Me, playerId, message.response);
 			Reply(callback, message);
 		}
 
@@ -220,10 +219,10 @@ namespace zenmetor.Telbeto
 		}
 
 		// Other players whose score under matchmakingId lies in [minScore, maxScore].
-		public void FindMatchmakingPlayers(string matchmakingId, long minScore, long maxScore, int maxResults, Action<FindMatchmakingPlayersMessage> callback)
+		public void GetMatchmakingPlayers(string matchmakingId, long minScore, long maxScore, int maxResults, Action<GetMatchmakingPlayersMessage> callback)
 		{
-			FindMatchmakingPlayersMessage message = new FindMatchmakingPlayersMessage();
-			TelbetoServer.FindMatchmakingPlayers(Me, matchmakingId, minScore, maxScore, maxResults, message.response);
+			GetMatchmakingPlayersMessage message = new GetMatchmakingPlayersMessage();
+			TelbetoServer.GetMatchmakingPlayers(Me, matchmakingId, minScore, maxScore, maxResults, message.response);
 			Reply(callback, message);
 		}
 
@@ -243,6 +242,13 @@ namespace zenmetor.Telbeto
 			Reply(callback, message);
 		}
 
+		public void GetGroupAttributes(string groupId, Action<GetGroupAttributesMessage> callback)
+		{
+			GetGroupAttributesMessage message = new GetGroupAttributesMessage();
+			TelbetoServer.GetGroupAttributes(Me, groupId, message.response);
+			Reply(callback, message);
+		}
+
 		public void SetGroupAttributes(string groupId, List<GroupAttribute> attributes, Action<SetGroupAttributesMessage> callback)
 		{
 			SetGroupAttributesMessage message = new SetGroupAttributesMessage();
@@ -250,10 +256,10 @@ namespace zenmetor.Telbeto
 			Reply(callback, message);
 		}
 
-		public void InviteToGroup(string groupId, string playerId, Action<InviteToGroupMessage> callback)
+		public void SendJoinGroupInvite(string groupId, string playerId, Action<SendJoinGroupInviteMessage> callback)
 		{
-			InviteToGroupMessage message = new InviteToGroupMessage();
-			TelbetoServer.InviteToGroup(Me, groupId, playerId, message.response);
+			SendJoinGroupInviteMessage message = new SendJoinGroupInviteMessage();
+			TelbetoServer.SendJoinGroupInvite(Me, groupId, playerId, message.response);
 			Reply(callback, message);
 		}
 
@@ -288,10 +294,10 @@ namespace zenmetor.Telbeto
 			Reply(callback, message);
 		}
 
-		public void DeleteLeaderboardEntry(string leaderboardName, string entityId, Action<DeleteLeaderboardEntryMessage> callback)
+		public void RemoveLeaderboardEntry(string leaderboardName, string entityId, Action<RemoveLeaderboardEntryMessage> callback)
 		{
-			DeleteLeaderboardEntryMessage message = new DeleteLeaderboardEntryMessage();
-			TelbetoServer.DeleteLeaderboardEntry(Me, leaderboardName, entityId, message.response);
+			RemoveLeaderboardEntryMessage message = new RemoveLeaderboardEntryMessage();
+			TelbetoServer.RemoveLeaderboardEntry(Me, leaderboardName, entityId, message.response);
 			Reply(callback, message);
 		}
 

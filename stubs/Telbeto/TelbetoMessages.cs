@@ -21,8 +21,7 @@ namespace zenmetor.Telbeto
 
 	public class GetAttributesResponse : TelbetoResponse
 	{
-		public string playerId { get; set; }
-		public string nickName { get; set; }
+		public PlayerInfo playerInfo { get; set; }
 		public List<PlayerAttribute> attributes { get; set; }
 	}
 	public class GetAttributesMessage : TelbetoMessage<GetAttributesResponse> { }
@@ -42,11 +41,11 @@ namespace zenmetor.Telbeto
 	public class SetMatchmakingScoresResponse : TelbetoResponse { }
 	public class SetMatchmakingScoresMessage : TelbetoMessage<SetMatchmakingScoresResponse> { }
 
-	public class FindMatchmakingPlayersResponse : TelbetoResponse
+	public class GetMatchmakingPlayersResponse : TelbetoResponse
 	{
 		public List<PlayerInfo> players { get; set; }
 	}
-	public class FindMatchmakingPlayersMessage : TelbetoMessage<FindMatchmakingPlayersResponse> { }
+	public class GetMatchmakingPlayersMessage : TelbetoMessage<GetMatchmakingPlayersResponse> { }
 
 	public class SearchForPlayersResponse : TelbetoResponse
 	{
@@ -66,11 +65,17 @@ namespace zenmetor.Telbeto
 	}
 	public class GetMyGroupsMessage : TelbetoMessage<GetMyGroupsResponse> { }
 
+	public class GetGroupAttributesResponse : TelbetoResponse
+	{
+		public List<GroupAttribute> attributes { get; set; }
+	}
+	public class GetGroupAttributesMessage : TelbetoMessage<GetGroupAttributesResponse> { }
+
 	public class SetGroupAttributesResponse : TelbetoResponse { }
 	public class SetGroupAttributesMessage : TelbetoMessage<SetGroupAttributesResponse> { }
 
-	public class InviteToGroupResponse : TelbetoResponse { }
-	public class InviteToGroupMessage : TelbetoMessage<InviteToGroupResponse> { }
+	public class SendJoinGroupInviteResponse : TelbetoResponse { }
+	public class SendJoinGroupInviteMessage : TelbetoMessage<SendJoinGroupInviteResponse> { }
 
 	public class GetMyReceivedGroupInvitesResponse : TelbetoResponse
 	{
@@ -96,8 +101,8 @@ namespace zenmetor.Telbeto
 	}
 	public class ApplyDeltaToLeaderboardEntryMessage : TelbetoMessage<ApplyDeltaToLeaderboardEntryResponse> { }
 
-	public class DeleteLeaderboardEntryResponse : TelbetoResponse { }
-	public class DeleteLeaderboardEntryMessage : TelbetoMessage<DeleteLeaderboardEntryResponse> { }
+	public class RemoveLeaderboardEntryResponse : TelbetoResponse { }
+	public class RemoveLeaderboardEntryMessage : TelbetoMessage<RemoveLeaderboardEntryResponse> { }
 
 	public class ForgotEmailPasswordResponse : TelbetoResponse { }
 	public class ForgotEmailPasswordMessage : TelbetoMessage<ForgotEmailPasswordResponse> { }

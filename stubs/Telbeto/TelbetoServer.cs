@@ -237,10 +237,8 @@ namespace zenmetor.Telbeto
 			}
 		}
 
-		// names == null reads all of the player's attributes.
-		public static void GetAttributes(string caller, string playerId, List<string> names, GetAttributesResponse response)
+		public static void GetAttributes(string caller, string playerId, GetAttributesResponse response)
 		{
-			response.playerId = playerId;
 			response.attributes = new List<PlayerAttribute>();
 			if (!Ok(response, caller)) return;
 			Player player = GetPlayer(playerId);
@@ -249,13 +247,10 @@ namespace zenmetor.Telbeto
 				Fail(response, ErrorCode.NOT_FOUND, "No such player");
 				return;
 			}
-			response.nickName = player.nickName;
+			response.playerInfo = Info(player);
 			foreach (KeyValuePair<string, object> attribute in player.attributes)
 			{
-				if (names == null || names.Contains(attribute.Key))
-				{
-					response.attributes.Add(new PlayerAttribute { name = attribute.Key, value = attribute.Value });
-				}
+				response.attributes.Add(new PlayerAttribute { name = attribute.Key, value = attribute.Value });
 			}
 		}
 
@@ -309,7 +304,7 @@ namespace zenmetor.Telbeto
 			}
 		}
 
-		public static void FindMatchmakingPlayers(string caller, string matchmakingId, long minScore, long maxScore, int maxResults, FindMatchmakingPlayersResponse response)
+		public static void GetMatchmakingPlayers(string caller, string matchmakingId, long minScore, long maxScore, int maxResults, GetMatchmakingPlayersResponse response)
 		{
 			response.players = new List<PlayerInfo>();
 			if (!Ok(response, caller) || !MatchmakingScores.ContainsKey(matchmakingId)) return;
@@ -366,6 +361,18 @@ namespace zenmetor.Telbeto
 			return attributes;
 		}
 
+		public static void GetGroupAttributes(string caller, string groupId, GetGroupAttributesResponse response)
+		{
+			response.attributes = new List<GroupAttribute>();
+			if (!Ok(response, caller)) return;
+			if (!Groups.ContainsKey(groupId))
+			{
+				Fail(response, ErrorCode.NOT_FOUND, "No group " + groupId);
+				return;
+			}
+			response.attributes = Attributes(Groups[groupId]);
+		}
+
 		private static Group MyGroup(string caller, string groupId, TelbetoResponse response)
 		{
 			Group group;
@@ -388,7 +395,7 @@ namespace zenmetor.Telbeto
 			}
 		}
 
-		public static void InviteToGroup(string caller, string groupId, string playerId, InviteToGroupResponse response)
+		public static void SendJoinGroupInvite(string caller, string groupId, string playerId, SendJoinGroupInviteResponse response)
 		{
 			Group group = MyGroup(caller, groupId, response);
 			if (group == null) return;
@@ -465,13 +472,13 @@ namespace zenmetor.Telbeto
 			{
 				if (entityIds == null || entityIds.Contains(entityId))
 				{
-					response.entries.Add(new RankedLeaderboardEntry { entityId = entityId, value = board[entityId], rank = Rank(board, entityId) });
+					response.entries.Add(new RankedLeaderboardEntry { entityId = entityId, score = board[entityId], rank = Rank(board, entityId) });
 				}
 			}
 			response.entries.Sort((a, b) => a.rank.CompareTo(b.rank));
 		}
 
-		public static void DeleteLeaderboardEntry(string caller, string name, string entityId, DeleteLeaderboardEntryResponse response)
+		public static void RemoveLeaderboardEntry(string caller, string name, string entityId, RemoveLeaderboardEntryResponse response)
 		{
 			if (!Ok(response, caller)) return;
 			if (!Board(name).Remove(entityId))

@@ -89,7 +89,7 @@ namespace zenmetor.Telbeto
 	public class RankedLeaderboardEntry
 	{
 		public string entityId { get; set; }
-		public long value { get; set; }
+		public long score { get; set; }
 		public int rank { get; set; }
 	}
 

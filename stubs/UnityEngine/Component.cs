@@ -10,7 +10,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
@@ -31,11 +30,7 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 
 		public Collider collider { get { return m_gameObject.collider; } }
-		public Camera camera { get { return m_gameObject.camera; } }
-		public Renderer renderer { get { return m_gameObject.renderer; } }
-		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
-		public Animation animation { get { return m_gameObject.animation; } }
-		public AudioSource audio { get { return m_gameObject.audio; } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class Behaviour : Component

@@ -5,17 +5,8 @@ namespace UnityEngine
 {
 	public sealed class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { LogError(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void Break() { }
 	}
 }

@@ -32,11 +32,12 @@ namespace UnityEngine
 
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject go in s_objects.ToArray())
-				if (!go.m_destroyed && go.transform.parent == null && !go.m_keep) DestroyNow(go);
 			Action builder;
 			if (!s_scenes.TryGetValue(name, out builder)) { Debug.Log("Scene '" + name + "' has no builder registered; nothing loaded."); return; }
+			foreach (GameObject go in s_objects.ToArray())
+				if (!go.m_destroyed && go.transform.parent == null && !go.m_keep) DestroyNow(go);
 			Application.s_loadedLevelName = name;
+			Time.LevelLoaded();
 			builder();
 		}
 		internal static void RequestScene(string name)
@@ -245,13 +246,6 @@ namespace UnityEngine
 			}
 			return got;
 		}
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (Type t in a.GetTypes())
-					if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
-			return null;
-		}
 
 		// Coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -365,7 +359,6 @@ namespace UnityEngine
 			go.m_isAsset = false;
 			go.m_activeSelf = src.m_activeSelf;
 			go.layer = src.layer;
-			go.tag = src.tag;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.transform.SetParentRaw(parent);

@@ -12,12 +12,7 @@ namespace UnityEngine
 		internal bool m_isAsset;
 		Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
@@ -31,7 +26,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public string tag { get; set; }
 
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
@@ -61,7 +55,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(EngineHost.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -150,11 +143,6 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
 		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.Object (Unity engine): identity, name, the "destroyed object == null" rule, Instantiate/Destroy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -55,13 +53,6 @@ namespace UnityEngine
 			copy.name = original.name + "(Clone)";
 			return copy;
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return copy;
-		}
 
 		public static Object FindObjectOfType(Type type)
 		{
@@ -80,10 +71,5 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-	}
-
-	public class ScriptableObject : Object
-	{
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 		static Dictionary<string, object> Values { get { if (s_values == null) Load(); return s_values; } }
 
-		// One line per key: type letter, escaped key, escaped value.
+		// One line per key: type letter (i or s), escaped key, escaped value.
 		internal static void Load()
 		{
 			s_values = new Dictionary<string, object>();
@@ -25,7 +25,6 @@ namespace UnityEngine
 				if (parts.Length != 3) continue;
 				string key = Uri.UnescapeDataString(parts[1]), value = Uri.UnescapeDataString(parts[2]);
 				if (parts[0] == "i") s_values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				else if (parts[0] == "f") s_values[key] = float.Parse(value, CultureInfo.InvariantCulture);
 				else s_values[key] = value;
 			}
 		}
@@ -34,7 +33,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+				string type = kv.Value is int ? "i" : "s";
 				string value = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				sb.Append(type).Append('\t').Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(value)).Append('\n');
 			}
@@ -48,16 +47,10 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key) { return Get(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 }

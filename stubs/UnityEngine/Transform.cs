@@ -32,9 +32,6 @@ namespace UnityEngine
 		{
 			get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -44,18 +41,10 @@ namespace UnityEngine
 				return m_parent == null ? local : m_parent.localToWorldMatrix * local;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 		public Vector3 TransformPoint(Vector3 position) { return localToWorldMatrix.MultiplyPoint3x4(position); }
-		public Vector3 InverseTransformPoint(Vector3 position) { return worldToLocalMatrix.MultiplyPoint3x4(position); }
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
+		public Vector3 InverseTransformPoint(Vector3 position) { return localToWorldMatrix.inverse.MultiplyPoint3x4(position); }
 
 		public void Rotate(Vector3 axis, float angle) { m_localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void Rotate(Vector3 eulerAngles) { m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 translation) { m_localPosition += m_localRotation * translation; }
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Transform parent
 		{
@@ -86,19 +75,9 @@ namespace UnityEngine
 			m_parent = value;
 			if (value != null) value.m_children.Add(this);
 		}
-		public void SetParent(Transform p) { parent = p; }
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true;
-			return false;
-		}
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_children.ToArray()) child.parent = null;
-		}
 
 		public Transform Find(string name)
 		{

@@ -1,0 +1,47 @@
+/// <summary>
+/// Counted statistics of a player or a team. BattingAverage, BattingAverageVsLHP/VsRHP,
+/// OnBasePercentage and SluggingPercentage are not counted: BaseballStatFormat computes them from
+/// the counts.
+/// </summary>
+public enum EStats
+{
+	GamesPlayed,
+	GamesStarted,
+	PlateAppearances,
+	AtBats,
+	Hits,
+	Doubles,
+	Triples,
+	HomeRuns,
+	Runs,
+	RBIs,
+	Walks,
+	HitByPitches,
+	SacrificeBunts,
+	SacrificeFlies,
+	StolenBases,
+	CaughtStealing,
+	Errors,
+	OutfieldAssists,
+	AtBatsVsLHP,
+	HitsVsLHP,
+	AtBatsVsRHP,
+	HitsVsRHP,
+	OutsPitched,
+	TotalBattersFaced,
+	AtBatsPitched,
+	PitchingHitsAllowed,
+	PitchingWalks,
+	PitchingHitByPitches,
+	PitchingStrikeouts,
+	EarnedRuns,
+	CompleteGames,
+	Shutouts,
+	Holds,
+	BlownSaves,
+	BattingAverage,
+	BattingAverageVsLHP,
+	BattingAverageVsRHP,
+	OnBasePercentage,
+	SluggingPercentage
+}

@@ -1,0 +1,19 @@
+public enum ELeaderboardType
+{
+	Wins,
+	Runs,
+	Hits
+}
+
+public enum ELeaderboardScope
+{
+	Daily,
+	Weekly,
+	AllTime
+}
+
+public enum ELeaderboardRecency
+{
+	Current,
+	Previous
+}
