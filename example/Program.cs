@@ -17,7 +17,10 @@ public static class Program
 		outfit.BatterMaterial = outfit.RunnerMaterial = outfit.UserCapMaterial = outfit.HelmetMaterial = new Material();
 		outfit.PitcherMaterial = outfit.FielderMaterial = outfit.EnemyCapMaterial = new Material();
 		managers.AddComponent<AppManager>().OutfitManager = outfit;
-		managers.AddComponent<NetworkPopupsManager>();
+		NetworkPopupsManager popups = managers.AddComponent<NetworkPopupsManager>();
+		popups.dialogNetworkProgress = EngineHost.Prefab<UIDialog>();
+		popups.dialogNetworkRetry = EngineHost.Prefab<DialogOk>();
+		popups.dialogIAPInProgress = EngineHost.Prefab<DialogIAPInProgress>();
 		managers.AddComponent<NotificationsManager>();
 
 		GameObject boot = new GameObject("Boot");

@@ -30,6 +30,14 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action builder) { s_scenes[name] = builder; }
 
+		/// <summary>A prefab: a GameObject asset outside the scene, for a scene builder to hand a serialized prefab field.</summary>
+		public static GameObject Prefab<T>() where T : Component
+		{
+			GameObject go = new GameObject(typeof(T).Name, true);
+			go.AddComponent<T>();
+			return go;
+		}
+
 		public static void LoadScene(string name)
 		{
 			Action builder;

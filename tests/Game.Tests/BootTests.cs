@@ -1,0 +1,24 @@
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void NewDeviceGetsTheNewUserDefaultsAndASecondBootLogsTheSameUserBackIn()
+	{
+		GameHost.Boot();
+		Configuration configuration = GameHost.Storage.Configuration;
+		UserData user = GameHost.User;
+		Assert.Equal(configuration.NewUserDefaults.DefaultSoftCurrency, user.SoftCurrency);
+		Assert.Equal(configuration.NewUserDefaults.DefaultHardCurrency, user.HardCurrency);
+		Assert.Equal(configuration.TutorialUserData.RosterData.ToXML(), user.RosterData.ToXML());
+		string strID = user.ID;
+
+		bool bSpent = false;
+		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.SOFT, -500, delegate(bool b) { bSpent = b; });
+		GameHost.StepUntil(() => bSpent);
+
+		GameHost.Boot(false);
+		Assert.Equal(strID, GameHost.User.ID);
+		Assert.Equal(configuration.NewUserDefaults.DefaultSoftCurrency - 500, GameHost.User.SoftCurrency);
+	}
+}
