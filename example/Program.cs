@@ -16,6 +16,30 @@ public static class Program
 		// Missing art: blank placeholders.
 		outfit.BatterMaterial = outfit.RunnerMaterial = outfit.UserCapMaterial = outfit.HelmetMaterial = new Material();
 		outfit.PitcherMaterial = outfit.FielderMaterial = outfit.EnemyCapMaterial = new Material();
+		outfit.HatPrefab = outfit.HelmetPrefab = outfit.GlovePrefab = EngineHost.Prefab<MeshRenderer>();
+		outfit.FieldPlayerPrefab = EngineHost.Prefab<Player>();
+		outfit.PitcherPrefab = EngineHost.Prefab<Pitcher>();
+		outfit.BatterPrefab = EngineHost.Prefab<Batter>();
+		Batter batter = outfit.BatterPrefab.GetComponent<Batter>();
+		batter.batModel = EngineHost.PrefabChild(outfit.BatterPrefab, "Bat").gameObject;
+		batter.batModel.AddComponent<Rigidbody>();
+		batter.batters = new Batter.BatterData[2];
+		for (int i = 0; i < 2; i++)
+		{
+			batter.batters[i] = new Batter.BatterData();
+			batter.batters[i].root = EngineHost.PrefabChild(outfit.BatterPrefab, "Rig" + i).gameObject;
+			batter.batters[i].bat = batter.batters[i].root.AddComponent<Bat>();
+		}
+		outfit.RunnerPrefab = EngineHost.Prefab<Runner>();
+		outfit.HandToBallAdapterPrefab = EngineHost.Prefab<MeshRenderer>();
+		EngineHost.PrefabChild(outfit.HandToBallAdapterPrefab, "BallPoint");
+		GameObject model = EngineHost.Prefab<PlayerModelInfo>();
+		PlayerModelInfo modelInfo = model.GetComponent<PlayerModelInfo>();
+		modelInfo.Animator = model.AddComponent<Animator>();
+		modelInfo.HatAttachPoint = EngineHost.PrefabChild(model, "Head");
+		modelInfo.LeftWrist = EngineHost.PrefabChild(model, "LeftWrist");
+		modelInfo.RightWrist = EngineHost.PrefabChild(model, "RightWrist");
+		foreach (EBodyType body in Enum.GetValues(typeof(EBodyType))) EngineHost.RegisterResource("Players/Player_" + body, model);
 		managers.AddComponent<AppManager>().OutfitManager = outfit;
 		NetworkPopupsManager popups = managers.AddComponent<NetworkPopupsManager>();
 		popups.dialogNetworkProgress = EngineHost.Prefab<UIDialog>();
@@ -36,12 +60,12 @@ public static class Program
 		EngineHost.RegisterScene("Boot", BuildBootScene);
 	}
 
-	/// <summary>Loads Boot and steps frames until storage is Ready or Problem; calls back with each new loading text.</summary>
+	/// <summary>Loads Boot and steps frames until storage is Ready or Problem, and the boot script's last steps; calls back with each new loading text.</summary>
 	public static bool Boot(Action<string> onLoadingText)
 	{
 		EngineHost.LoadScene("Boot");
 		string strShown = null;
-		return EngineHost.StepUntil(delegate
+		bool bDone = EngineHost.StepUntil(delegate
 		{
 			if (LoadingLabel != null && LoadingLabel.text != strShown)
 			{
@@ -51,13 +75,14 @@ public static class Program
 			StorageManagerState state = AppManager.Instance == null ? StorageManagerState.NotInitialized : AppManager.Instance.StorageManager.State;
 			return state == StorageManagerState.Ready || state == StorageManagerState.Problem;
 		}, 3000);
+		EngineHost.Step(30);
+		return bDone;
 	}
 
 	public static void Main()
 	{
 		Setup();
 		Boot(delegate(string text) { Console.WriteLine("Loading: " + text); });
-		EngineHost.Step(30);
 
 		TelbetoStorageManager storage = AppManager.Instance.StorageManager;
 		Console.WriteLine("Storage: " + storage.State);

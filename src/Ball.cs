@@ -68,11 +68,6 @@ public class Ball : MonoBehaviour
 		}
 	}
 
-	public bool IsTrailEnabled
-	{
-		get { return trailEnabled; }
-	}
-
 	public void Launch(List<Vector3> newTrajectory, float flightDuration, float startTime)
 	{
 		owner = null;

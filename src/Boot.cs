@@ -42,6 +42,8 @@ public class Boot : MonoBehaviour
 		yield return StartCoroutine(app.InitializeIAP());
 		yield return StartCoroutine(app.InitOutfitManager());
 
+		// From here a resume may reboot (AppManager.OnApplicationPause); before, it would restart a boot in progress.
+		app.AllowRestart = true;
 		Loading.LoadMenu();
 	}
 }

@@ -34,7 +34,7 @@ public class CheckIfUserIsWaitingForAMatchAction : GameAction
 		if(zenmetor.Telbeto.ErrorCode.SUCCESS == message.response.status) {
 			if(message.response.entries.Count > 0) {
 				// user was previously waiting for match
-				AppManager.Instance.StorageManager.UserData.WantsToPlay = false;
+				AppManager.Instance.StorageManager.UserData.WantsToPlay = true;
 			}
 			else {
 				// user wasn't waiting for match

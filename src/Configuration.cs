@@ -75,7 +75,7 @@ public partial class PlayoffRosters : Serializable<PlayoffRosters>
 /// </summary>
 [Serializable]
 [XmlRootAttribute("Configuration")]
-public partial class Configuration
+public partial class Configuration : Serializable<Configuration>
 {
 	public Configuration()
 	{

@@ -385,7 +385,7 @@ public class DialogPurchaseCurrency : UIDialog
 
     private void ConvertHardCurrencyCallback(HardToSoftConversionPack pack)
     {
-
+        AppManager.Instance.StorageManager.ConvertHardCurrency(pack, DialogCallback);
     }
 
     void DialogCallback(bool success)

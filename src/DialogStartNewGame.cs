@@ -574,8 +574,8 @@ public class DialogStartNewGame : UIDialog
 	}
 
 	/// <summary>
-	/// Despite its name, this runs the same Facebook connect or friend flow as
-	/// StartGameWithFacebook.
+	/// Device-login users are sent to email registration, as in ChallengeByEmail; others get the
+	/// email challenge dialog.
 	/// </summary>
 	public void StartGameWithEmail()
 	{
@@ -593,11 +593,11 @@ public class DialogStartNewGame : UIDialog
 		
 		if (AppManager.Instance.StorageManager.GetLoginType() == StorageManagerLoginType.Device)
 		{
-			ShellManager.Instance.FacebookConnect(true);
+			ShellManager.Instance.ShowEmailRegistrationDialog();
 		}
 		else
 		{
-			ShellManager.Instance.StartGameWithFacebookFriend();
+			ShellManager.Instance.ShowChallengeUserDialog(DialogChallengeUser.ChallengeType.EMAIL);
 		}
 	}
 

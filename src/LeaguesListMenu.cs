@@ -112,7 +112,7 @@ public class LeaguesListMenu : ShellMenu
 				}
                 else
                 {
-                        ShellManager.Instance.ShowNotEnoughCurrencyDialog(true, ShowStoreSoft);
+                        ShellManager.Instance.ShowNotEnoughCurrencyDialog(false, ShowStoreSoft);
                 }
 			}
 		}

@@ -31,11 +31,6 @@ public class Pitcher : Player
 		get { return (Data != null) ? Data.Handedness : EHandedness.Right; }
 	}
 
-	public EDeliveryType DeliveryType
-	{
-		get { return deliveryType; }
-	}
-
 	public void SetDeliveryType(EDeliveryType type)
 	{
 		deliveryType = type;

@@ -96,11 +96,6 @@ public class Player : MonoBehaviour
 		get { return modelInfo; }
 	}
 
-	public string CurrentAnimationName
-	{
-		get { return currentAnimationName; }
-	}
-
 	protected virtual void Awake()
 	{
 		cachedTransform = transform;
@@ -462,7 +457,7 @@ public class Player : MonoBehaviour
 		heldBall = null;
 	}
 
-	public bool HasBall()
+	private bool HasBall()
 	{
 		return heldBall != null && heldBall.Owner == this;
 	}

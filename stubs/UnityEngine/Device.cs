@@ -37,6 +37,8 @@ namespace UnityEngine
 		// No assets ship: a GameObject asset is a blank placeholder outside the scene, a texture a blank texture.
 		public static Object Load(string path)
 		{
+			Object asset;
+			if (EngineHost.s_resources.TryGetValue(path, out asset)) return asset;
 			return new GameObject(path.Substring(path.LastIndexOf('/') + 1), true);
 		}
 		public static Object Load(string path, Type systemTypeInstance)

@@ -37,6 +37,16 @@ namespace UnityEngine
 			go.AddComponent<T>();
 			return go;
 		}
+		/// <summary>The host's, not Unity's: gives a prefab an empty child (a bone, an attach point).</summary>
+		public static Transform PrefabChild(GameObject prefab, string name)
+		{
+			GameObject go = new GameObject(name, true);
+			go.transform.SetParentRaw(prefab.transform);
+			return go.transform;
+		}
+		/// <summary>The host's, not Unity's: a placeholder prefab that Resources.Load returns for the path.</summary>
+		public static void RegisterResource(string path, Object asset) { s_resources[path] = asset; }
+		internal static Dictionary<string, Object> s_resources = new Dictionary<string, Object>();
 
 		public static void LoadScene(string name)
 		{
@@ -79,6 +89,8 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_pendingDestroy.Clear();
 			s_pendingScene = null;
+			s_resources.Clear();
+			s_scenes.Clear();
 			OpenedUrls.Clear();
 			Application.s_loadedLevelName = "";
 			Time.Reset();
@@ -388,6 +400,17 @@ namespace UnityEngine
 			foreach (Transform child in src.transform.m_children) CloneObject(child.gameObject, go.transform, map, clones);
 			return go;
 		}
+		// A serialized plain class inside a component (an array element) is copied with it, its references re-pointed.
+		static object CloneSerialized(object o, Dictionary<object, object> map)
+		{
+			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+			foreach (FieldInfo f in copy.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				object v = f.GetValue(copy), mapped;
+				if (v != null && map.TryGetValue(v, out mapped)) f.SetValue(copy, mapped);
+			}
+			return copy;
+		}
 		static void Repoint(Component c, Dictionary<object, object> map)
 		{
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -405,6 +428,7 @@ namespace UnityEngine
 						{
 							object e = a.GetValue(i);
 							if (e != null && map.TryGetValue(e, out mapped)) a.SetValue(mapped, i);
+							else if (e != null && !(e is Object) && !(e is string) && e.GetType().IsClass && e.GetType().IsSerializable) a.SetValue(CloneSerialized(e, map), i);
 						}
 						f.SetValue(c, a);
 					}

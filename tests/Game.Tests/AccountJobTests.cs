@@ -1,0 +1,235 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using zenmetor.Telbeto;
+
+public class AccountJobTests
+{
+	// The menu scene's shell, with the popups root its dialogs are opened under.
+	private static ShellManager Shell()
+	{
+		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
+		shell.popupsRoot = new GameObject("Popups").transform;
+		return shell;
+	}
+
+	// A dialog prefab (with the controller that dismisses it) whose named widget and object fields each get a child of their own.
+	private static GameObject Dialog<T>(params string[] fields) where T : Component
+	{
+		GameObject prefab = EngineHost.Prefab<T>();
+		T dialog = prefab.GetComponent<T>();
+		prefab.AddComponent<ControlStateController>();
+		foreach (string field in fields)
+		{
+			System.Reflection.FieldInfo info = typeof(T).GetField(field);
+			GameObject widget = new GameObject(field);
+			widget.transform.parent = prefab.transform;
+			info.SetValue(dialog, info.FieldType == typeof(GameObject) ? (object)widget : widget.AddComponent(info.FieldType));
+		}
+		return prefab;
+	}
+
+	private static T Popup<T>(ShellManager shell) where T : Component
+	{
+		return shell.popupsRoot.GetComponentInChildren<T>();
+	}
+
+	[Fact]
+	public void Job05_ChangeNickname()
+	{
+		GameHost.Boot();
+		TelbetoServer.Player other = TelbetoServer.LoginDevice("other-device", "GOOGLE_PLAY");
+		ShellManager shell = Shell();
+		shell.changeNicknameDialogPrefab = Dialog<DialogChangeNickname>("nicknameInput", "messageLabel");
+		CommonFooter footer = new GameObject("Footer").AddComponent<CommonFooter>();
+		footer.UserNameLabel = footer.gameObject.AddComponent<UILabel>();
+		EngineHost.Step();
+
+		footer.SendMessage("OnNameTapped");
+		DialogChangeNickname dialog = Popup<DialogChangeNickname>(shell);
+		Assert.Equal(GameHost.User.Name, dialog.nicknameInput.text);
+		Assert.True(GameHost.User.UserStatData.HasChangedHisName);
+
+		string strPrompt = dialog.messageLabel.text;
+		dialog.nicknameInput.text = other.nickName;
+		dialog.SaveAction();
+		GameHost.StepUntil(() => dialog.messageLabel.text != strPrompt);
+		Assert.Contains(other.nickName + "1", dialog.messageLabel.text);
+
+		dialog.nicknameInput.text = "Sluggers";
+		dialog.SaveAction();
+		GameHost.StepUntil(() => dialog == null);
+		Assert.Equal("Sluggers", GameHost.User.Name);
+		Assert.Equal("Sluggers", TelbetoServer.GetPlayer(GameHost.User.ID).nickName);
+		Assert.Equal("SLUGGERS", footer.UserNameLabel.text);
+	}
+
+	[Fact]
+	public void Job04_EmailAccountRegisterLoginPasswordLogout()
+	{
+		GameHost.Boot();
+		TelbetoServer.Player other = TelbetoServer.LoginDevice("other-device", "GOOGLE_PLAY");
+		TelbetoServer.RegisterEmail(other.playerId, "pro@example.com", "secret");
+		string strID = GameHost.User.ID;
+		ShellManager shell = Shell();
+		shell.createEmailAccountPrefab = Dialog<DialogCreateEmailAccount>("message", "email", "password", "passwordConfirmation");
+		shell.emailLoginPrefab = Dialog<DialogEmailLogin>("ErrorMessage", "email", "password");
+		shell.forgotEmailPasswordDialogPrefab = Dialog<DialogForgotEmailPassword>("message", "email");
+		shell.changeEmailPasswordDialogPrefab = Dialog<DialogChangeEmailPassword>("message", "oldPassword", "newPassword", "newPasswordConfirmation");
+		shell.notificationDialogPrefab = Dialog<DialogNotification>("_info");
+		shell.dialogAreYouSurePrefab = Dialog<DialogAreYouSure>("textLabel", "choice1Label", "choice2Label");
+		EngineHost.Step();
+
+		// Register: the device account gets the e-mail credential.
+		shell.ShowEmailRegistrationDialog();
+		DialogCreateEmailAccount create = Popup<DialogCreateEmailAccount>(shell);
+		create.email.text = "Me@Example.com";
+		create.password.text = create.passwordConfirmation.text = "pw1";
+		create.CreateEmailAccount();
+		GameHost.StepUntil(() => Popup<DialogNotification>(shell) != null && GameHost.Storage.State == StorageManagerState.Ready);
+		Assert.Equal("Successfully created account", Popup<DialogNotification>(shell)._info.text);
+		Assert.Equal(StorageManagerLoginType.Email, GameHost.Storage.GetLoginType());
+		Assert.Equal(strID, GameHost.User.ID);
+		Assert.Equal("me@example.com", TelbetoServer.GetPlayer(strID).email);
+		Popup<DialogNotification>(shell).OKAction();
+		EngineHost.Step();
+
+		// Forgot and change password.
+		shell.ShowEmailLoginDialog();
+		Popup<DialogEmailLogin>(shell).ForgotPasswordAction();
+		DialogForgotEmailPassword forgot = Popup<DialogForgotEmailPassword>(shell);
+		forgot.email.text = "ME@example.com";
+		forgot.SendAction();
+		GameHost.StepUntil(() => forgot == null);
+		Assert.Equal("A new password was sent to me@example.com", Popup<DialogNotification>(shell)._info.text);
+		Popup<DialogNotification>(shell).OKAction();
+		shell.ShowChangeEmailPasswordDialog("me@example.com");
+		DialogChangeEmailPassword change = Popup<DialogChangeEmailPassword>(shell);
+		change.oldPassword.text = "pw1";
+		change.newPassword.text = change.newPasswordConfirmation.text = "pw2";
+		change.ChangeAction();
+		GameHost.StepUntil(() => change == null);
+		Assert.Equal("pw2", TelbetoServer.GetPlayer(strID).password);
+		Popup<DialogNotification>(shell).OKAction();
+		EngineHost.Step();
+
+		// Log out: back to the device login.
+		shell.EmailLogout();
+		Popup<DialogAreYouSure>(shell).Choice2Action();
+		GameHost.StepUntil(() => GameHost.Storage.GetLoginType() == StorageManagerLoginType.Device && GameHost.Storage.State == StorageManagerState.Ready);
+
+		// Log in: a wrong password keeps the dialog open with the error; the right one loads that account.
+		shell.ShowEmailLoginDialog();
+		DialogEmailLogin login = Popup<DialogEmailLogin>(shell);
+		login.email.text = "Pro@example.com";
+		login.password.text = "wrong";
+		login.EmailLogin();
+		GameHost.StepUntil(() => login.ErrorMessage.text == "Invalid username or password" && GameHost.Storage.State == StorageManagerState.Ready);
+		login.password.text = "secret";
+		login.EmailLogin();
+		GameHost.StepUntil(() => GameHost.Storage.State == StorageManagerState.Ready && GameHost.User.ID == other.playerId);
+		Assert.Equal(StorageManagerLoginType.Email, GameHost.Storage.GetLoginType());
+		Assert.Equal(GameHost.Storage.Configuration.NewUserDefaults.DefaultSoftCurrency, GameHost.User.SoftCurrency);
+	}
+
+	[Fact]
+	public void Job02_ResumeBackgroundAndNetworkRecovery()
+	{
+		GameHost.Boot();
+		AppManager app = AppManager.Instance;
+		ShellManager shell = Shell();
+		GameHost.StepUntil(() => app.AllowRestart);
+		string strID = GameHost.User.ID;
+
+		// A short trip to the background: on resume the game invites that came in meanwhile are accepted.
+		app.SendMessage("OnApplicationPause", true);
+		TelbetoServer.Player other = TelbetoServer.LoginDevice("other-device", "GOOGLE_PLAY");
+		TelbetoServer.Group game = new TelbetoServer.Group { groupId = "game1", groupType = "Game", ownerId = other.playerId };
+		game.members.Add(other.playerId);
+		TelbetoServer.Groups[game.groupId] = game;
+		TelbetoServer.Invites.Add(new TelbetoServer.Invite { invitationId = "invite1", groupId = game.groupId, senderId = other.playerId, recipientId = strID });
+		EngineHost.Step(30);
+		app.SendMessage("OnApplicationPause", false);
+		GameHost.StepUntil(() => game.members.Contains(strID));
+		Assert.Equal(StorageManagerState.Ready, GameHost.Storage.State);
+
+		// The connection drops: the shell offers a retry, and tapping it logs back in.
+		GameHost.Storage.OnTelbetoDisconnected(DisconnectReason.CONNECTION_LOST, "lost");
+		GameHost.StepUntil(() => NetworkPopupsManager.Instance.GetComponentInChildren<DialogOk>() != null);
+		Assert.Equal(StorageManagerState.Stop, GameHost.Storage.State);
+		NetworkPopupsManager.Instance.GetComponentInChildren<DialogOk>().Close();
+		GameHost.StepUntil(() => GameHost.Storage.State == StorageManagerState.Ready);
+
+		// Away longer than half an hour: the game reboots from Boot and loads the same user again.
+		UserData before = GameHost.User;
+		app.SendMessage("OnApplicationPause", true);
+		EngineHost.Step(30 * 60 * 30 + 30);
+		app.SendMessage("OnApplicationPause", false);
+		Assert.NotEqual(StorageManagerState.Ready, GameHost.Storage.State);
+		GameHost.StepUntil(() => GameHost.Storage.State == StorageManagerState.Ready, 3000);
+		Assert.NotSame(before, GameHost.User);
+		Assert.Equal(strID, GameHost.User.ID);
+	}
+
+	[Fact]
+	public void Job03_FacebookConnectPlayAFriendAndLogout()
+	{
+		// The friend: a second device whose account is tied to a Facebook id.
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "device-2");
+		GameHost.Boot();
+		TelbetoServer.Player friend = TelbetoServer.GetPlayer(GameHost.User.ID);
+		TelbetoServer.RegisterFacebook(friend.playerId, "fb-friend");
+		Telbeto.Instance.Logout(null);
+		EngineHost.Step();
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
+		File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+		GameHost.Boot(false);
+		string strID = GameHost.User.ID;
+		ShellManager shell = Shell();
+		shell.errorMessagePrefab = Dialog<DialogErrorMessage>("_info", "_title");
+		shell.dialogAreYouSurePrefab = Dialog<DialogAreYouSure>("textLabel", "choice1Label", "choice2Label");
+		GameObject select = Dialog<FacebookFriendSelect>("InstalledFriendsArea", "NotInstalledFriendsArea", "InstalledFriendsTable", "NotInstalledFriendsTable",
+			"FacebookFriendsActive", "FacebookFriendsInactive", "InviteFriendsActive", "InviteFriendsInactive");
+		select.GetComponent<FacebookFriendSelect>().facebookFriendPrefab = EngineHost.Prefab<FacebookFriend>();
+		select.GetComponent<FacebookFriendSelect>().facebookFriendCheckboxPrefab = EngineHost.Prefab<FacebookFriendCheckbox>();
+		shell.facebookFriendSelectDialogPrefab = select;
+		DialogStartNewGame start = new GameObject("StartNewGame").AddComponent<DialogStartNewGame>();
+		EngineHost.Step();
+
+		// Signed out of Facebook: the connect fails with a message and the device account stays.
+		start.StartGameWithFacebook();
+		GameHost.StepUntil(() => Popup<DialogErrorMessage>(shell) != null && GameHost.Storage.State == StorageManagerState.Ready);
+		Assert.Equal("Login to Facebook failed", Popup<DialogErrorMessage>(shell)._info.text);
+		Assert.Equal(StorageManagerLoginType.Device, GameHost.Storage.GetLoginType());
+		Assert.Equal(strID, GameHost.User.ID);
+		Assert.Null(Popup<FacebookFriendSelect>(shell));
+
+		try
+		{
+			// Signed in on the plug-in: the connect ties Facebook to this account, and the friends it reports can be played.
+			ASocial_Wrapper.Instance.Facebook.id = "fb-me";
+			ASocial_Wrapper.Instance.Facebook.status = FacebookStatus.COMPLETE;
+			EngineHost.Step(30);
+			start.StartGameWithFacebook();
+			GameHost.StepUntil(() => GameHost.Storage.GetLoginType() == StorageManagerLoginType.Facebook && GameHost.Storage.State == StorageManagerState.Ready);
+			Assert.Equal(strID, GameHost.User.ID);
+			Assert.Equal("fb-me", TelbetoServer.GetPlayer(strID).facebookId);
+			shell.FBFriendDriver(new FacebookFQLQueryEventArgs("[{\"name\":\"Pal\",\"is_app_user\":true,\"pic_square\":\"\",\"uid\":\"fb-friend\"},"
+				+ "{\"name\":\"Stranger\",\"is_app_user\":false,\"pic_square\":\"\",\"uid\":\"fb-other\"}]"));
+			GameHost.StepUntil(() => Popup<FacebookFriend>(shell) != null);
+			Popup<FacebookFriend>(shell).DoAction();
+			GameHost.StepUntil(() => TelbetoServer.Invites.Exists(i => i.senderId == strID && i.recipientId == friend.playerId));
+			Assert.Contains(strID, TelbetoServer.Groups[TelbetoServer.Invites[0].groupId].members);
+
+			// Log out of Facebook: back on the device login.
+			shell.FacebookLogout();
+			Popup<DialogAreYouSure>(shell).Choice2Action();
+			GameHost.StepUntil(() => GameHost.Storage.GetLoginType() == StorageManagerLoginType.Device && GameHost.Storage.State == StorageManagerState.Ready);
+		}
+		finally
+		{
+			ASocial_Wrapper.Instance = new ASocial_Wrapper();
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+using zenmetor.Telbeto;
+
+public class ActionTests
+{
+	[Fact]
+	public void SaveRosterStoresToTheServerAndTheNextLoginLoadsItBack()
+	{
+		GameHost.Boot();
+		RosterData roster = GameHost.User.RosterData;
+		string strCatcher = roster.GetID(ERosterPositionType.Catcher);
+		roster.Swap(ERosterPositionType.Catcher, ERosterPositionType.FirstBase);
+		bool bSaved = false;
+		GameHost.Storage.SaveRosterData(delegate(bool b) { bSaved = b; });
+		GameHost.StepUntil(() => bSaved);
+
+		GameHost.Boot(false);
+		Assert.Equal(strCatcher, GameHost.User.RosterData.GetID(ERosterPositionType.FirstBase));
+		Assert.Equal(roster.ToXML(), GameHost.User.RosterData.ToXML());
+	}
+
+	[Fact]
+	public void AFailedStepStopsItsSequence_GoldTheServerRefusesToTakeBuysNoCash()
+	{
+		GameHost.Boot();
+		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
+		shell.popupsRoot = new GameObject("Popups").transform;
+		shell.notEnoughCurrencyDialogPrefab = EngineHost.Prefab<DialogNotEnoughCurrency>();
+		HardToSoftConversionPack pack = GameHost.Storage.Configuration.HardToSoftConversionPacks.Items[0];
+		// The gold was spent elsewhere: the server holds less than the pack costs.
+		TelbetoServer.Player me = TelbetoServer.GetPlayer(GameHost.User.ID);
+		me.currencies[(int)ECurrencyType.HARD] = pack.HardCost - 1;
+		long iCash = GameHost.User.SoftCurrency;
+		bool bCalledBack = false;
+
+		GameHost.Storage.ConvertHardCurrency(pack, delegate(bool b) { bCalledBack = true; });
+		GameHost.StepUntil(() => shell.popupsRoot.GetComponentInChildren<DialogNotEnoughCurrency>() != null);
+		EngineHost.Step(10);
+		Assert.False(bCalledBack);
+		Assert.Equal(iCash, GameHost.User.SoftCurrency);
+		Assert.Equal(iCash, me.currencies[(int)ECurrencyType.SOFT]);
+	}
+}

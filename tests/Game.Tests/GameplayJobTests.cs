@@ -1,0 +1,321 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using zenmetor.Telbeto;
+
+// Jobs 28-34: the games themselves, on a Gameplay scene built here (the scene is not written).
+public class GameplayJobTests
+{
+	static GameplayManager gameplay;
+	static HUDController hud;
+	static System.Collections.Generic.List<int> states = new System.Collections.Generic.List<int>();
+
+	static void Boot()
+	{
+		gameplay = null;
+		states.Clear();
+		GameHost.Boot();
+		EngineHost.Step(30);
+		EngineHost.RegisterScene("Gameplay", BuildGameplayScene);
+	}
+
+	/// <summary>What the Gameplay scene holds: the gameplay manager with its sim, field and camera, and the HUD with the dialogs it opens.</summary>
+	static void BuildGameplayScene()
+	{
+		GameObject go = new GameObject("Gameplay");
+		hud = go.AddComponent<HUDController>();
+		hud.pitchTypeList = go.AddComponent<UIPopupList>();
+		hud.handsList = go.AddComponent<UIPopupList>();
+		hud.batterHandsList = go.AddComponent<UIPopupList>();
+		hud.hitInterfaceController = new GameObject("Hit").AddComponent<ControlStateController>();
+		hud.buntInterfaceController = new GameObject("Bunt").AddComponent<ControlStateController>();
+		hud.popupsRoot = new GameObject("Popups").transform;
+		hud.dialogTutorialPrefab = Dialog<DialogTutorial>();
+		hud.dialogBatterInfoPrefabCentered = Dialog<DialogBatterCentered>();
+		hud.dialogFirstTurnPrefab = Dialog<DialogFirstTurn>();
+		hud.dialogMatchupPrefab = Dialog<DialogMatchUp>();
+		hud.dialogEndOfInningPrefab = Dialog<DialogEndOfInning>();
+		hud.dialogEndOfGamePrefab = Dialog<DialogEndOfGame>();
+		hud.dialogOkPrefab = hud.dialogPause = Dialog<DialogOk>();
+		hud.dialog2ChoicesPrefab = Dialog<Dialog2Choices>();
+		hud.dialogPostGamePrizePrefab = Dialog<DialogPostGamePrize>();
+		hud.dialogRateGamePrefab = Dialog<DialogRateGame>();
+		hud.dialogUpdatedScore = Dialog<DialogUpdatedScore>();
+		hud.dialogResignationConfirmationPrefab = Dialog<DialogResignationConfirmation>();
+		hud.dialogRematchInGamePrefab = Dialog<DialogRematchInGame>();
+		hud.dialogStartOfInningPrefab = Scene<DialogStartOfInning>();
+		hud.dialogNotYourTurnPrefab = Scene<DialogNotYourTurn>();
+		hud.logRoot = hud.smallLogRoot = hud.popupsRoot;
+		hud.logEntryPrefab = hud.homeRunLogEntryPrefab = hud.tripleLogEntryPrefab = hud.doubleLogEntryPrefab = hud.singleLogEntryPrefab = hud.smallLogEntryPrefab = Dialog<LogEntry>();
+		hud.logEntryPrefab.AddComponent<ControlStateController>();
+		hud.playerInfo = Scene<PlayerInfo>().GetComponent<PlayerInfo>();
+		hud.doublePlayLogEntryPrefab = hud.runScoredLogEntryPrefab = hud.errorLogEntryPrefab = hud.strikeoutLogEntryPrefab = hud.walkLogEntryPrefab = hud.logEntryPrefab;
+		gameplay = go.AddComponent<GameplayManager>();
+		gameplay.baseballSim = go.AddComponent<BaseballSim>();
+		gameplay.baseballSim.targetBox = go.AddComponent<TargetBox>();
+		gameplay.baseballSim.targetBox.width = 1.5f;
+		gameplay.baseballSim.targetBox.height = 2f;
+		gameplay.OnStateChange += delegate(int iNew, int iOld) { states.Add(iNew); };
+		gameplay.fieldingManager = go.AddComponent<FieldingManager>();
+		gameplay.fieldingManager.Ball = new GameObject("Ball").AddComponent<Ball>();
+		gameplay.cameraManager = go.AddComponent<CameraManager>();
+		foreach (FieldInfo f in typeof(GameplayManager).GetFields())
+			if (f.FieldType == typeof(AudioSource)) f.SetValue(gameplay, go.AddComponent<AudioSource>());
+	}
+
+	/// <summary>A dialog prefab whose labels, sliders, textures and child objects are all wired (blank art).</summary>
+	static GameObject Dialog<T>() where T : Component
+	{
+		GameObject prefab = EngineHost.Prefab<T>();
+		T dialog = prefab.GetComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.GetValue(dialog) != null) continue;
+			if (f.FieldType == typeof(GameObject)) f.SetValue(dialog, EngineHost.PrefabChild(prefab, f.Name).gameObject);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(dialog, EngineHost.PrefabChild(prefab, f.Name));
+			else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace == null && !f.FieldType.IsAbstract && f.FieldType.Assembly == typeof(UILabel).Assembly)
+				f.SetValue(dialog, EngineHost.PrefabChild(prefab, f.Name).gameObject.AddComponent(f.FieldType));
+		}
+		return prefab;
+	}
+
+	/// <summary>A wired object of the scene itself (not a prefab).</summary>
+	static GameObject Scene<T>() where T : Component
+	{
+		return (GameObject)UnityEngine.Object.Instantiate(Dialog<T>());
+	}
+
+	static T Shown<T>() where T : UnityEngine.Object
+	{
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	static ShellManager Shell()
+	{
+		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
+		shell.enabled = false;
+		return shell;
+	}
+
+	[Fact]
+	public void Job28_TutorialGame()
+	{
+		Boot();
+		Shell().StartTutorialGame();
+		GameHost.StepUntil(delegate { return Shown<DialogTutorial>() != null; }, 60);
+
+		GameData game = AppManager.Instance.ActiveGame;
+		Assert.True(game.IsTutorial);
+		Assert.Equal(EInningHalf.Top, game.Scoreboard.InningHalf);
+		Assert.Equal("Welcome!  Learn to Play:", Shown<DialogTutorial>().titleLabel.text);
+	}
+
+	/// <summary>Steps frames as the user would play: swings as each pitch leaves the hand, dismisses the batter card.</summary>
+	static void PlayUntil(Func<bool> done)
+	{
+		GameHost.StepUntil(delegate
+		{
+			if (states.Contains(GameplayManager.STATE_PITCH_IN_THE_AIR)) hud.HitPressed();
+			states.Clear();
+			DialogBatterCentered info = Shown<DialogBatterCentered>();
+			if (info != null) { info.OKAction(); UnityEngine.Object.Destroy(info.gameObject); }
+			return done();
+		}, 2000);
+	}
+
+	static bool Tutorial(string strTitle)
+	{
+		foreach (DialogTutorial dialog in UnityEngine.Object.FindObjectsOfType(typeof(DialogTutorial)))
+			if (dialog.titleLabel.text == strTitle) return true;
+		return false;
+	}
+
+	[Fact]
+	public void Job30_PitchSwingHitAndField()
+	{
+		Boot();
+		Shell().StartTutorialGame();
+		GameHost.StepUntil(delegate { return Shown<DialogTutorial>() != null; }, 60);
+		Shown<DialogTutorial>().Close();
+
+		// Three pitches, three swings that miss: strike one, two, and the batter is out.
+		string strLog = "", strLast = null;
+		PlayUntil(delegate
+		{
+			LogEntry entry = Shown<LogEntry>();
+			if (entry != null && entry.TextLabel.text != strLast) strLog += (strLast = entry.TextLabel.text) + "|";
+			return Tutorial("Try Again:");
+		});
+		Assert.Contains("Strike!\nSwung Too Early|", strLog);
+		Assert.Contains("Strike 2!\nSwung Too Early|", strLog);
+		Assert.Contains("Strikeout!|", strLog);
+		Assert.Equal(0, AppManager.Instance.ActiveGame.TutorialStep);
+	}
+
+	/// <summary>A playoff game against the shipped playoff side (the user at home, the top halves simulated), made on the server and opened in the Gameplay scene.</summary>
+	static GameData StartSimGame()
+	{
+		GameData started = null;
+		Shell().StartPlayoffGame(delegate(GameData game) { started = game; });
+		GameHost.StepUntil(delegate { return started != null; });
+		GameHost.Storage.LoadActiveGame(started.ToMetaData(), delegate(bool bOk) { Loading.LoadGameplay(); });
+		GameHost.StepUntil(delegate { return gameplay != null && Shown<GameplayManager>() != null; });
+		return AppManager.Instance.ActiveGame;
+	}
+
+	/// <summary>The game as the server stand-in holds it.</summary>
+	static GameData ServerGame(string strID)
+	{
+		TelbetoServer.Group group = TelbetoServer.Groups[strID];
+		object data;
+		if (group.attributes.TryGetValue(ETelbeToGroupAttributeKey.GameDataCompressed.ToString(), out data)) data = DataCompression.DecompressString((byte[])data);
+		else data = group.attributes[ETelbeToGroupAttributeKey.GameData.ToString()];
+		return Serializable<GameData>.FromXML((string)data);
+	}
+
+	static void StepUntilState(int iState)
+	{
+		bool bReached = false;
+		GameHost.StepUntil(delegate { bReached |= states.Contains(iState); states.Clear(); return bReached; }, 1000);
+	}
+
+	[Fact]
+	public void Job29_SessionStartAndPreGameChoices()
+	{
+		Boot();
+		Consumable wrap = new Consumable();
+		wrap.Category = GameplayManager.CONSUMABLE_CATEGORY_ICE_WRAP;
+		GameHost.User.ConsumablesOwned.Items.Add(wrap);
+		GameHost.User.PitchingRotationData = new PitchingRotationData();
+		GameHost.User.PitchingRotationData.RecentStarts.Add(0);
+		string strAce = GameHost.User.RosterData.GetID(ERosterPositionType.SP1);
+
+		// The ace pitched last time, so the game starts SP2; the first turn offers the ice wrap.
+		GameData game = StartSimGame();
+		StepUntilState(GameplayManager.STATE_SHOW_START_OF_GAME_ICE_WRAP_CHOICE);
+		Assert.Equal(GameHost.User.RosterData.GetID(ERosterPositionType.SP2), game.HomeTeam.Pitcher);
+
+		Shown<DialogFirstTurn>().UseWrapAction();
+		StepUntilState(GameplayManager.STATE_SHOW_START_OF_INNING);
+		Assert.Equal(strAce, game.HomeTeam.Pitcher);
+		Assert.Equal(0, GameHost.User.ConsumablesOwned.HowManyOwned(GameplayManager.CONSUMABLE_CATEGORY_ICE_WRAP));
+		string strServer = (string)TelbetoServer.GetPlayer(GameHost.User.ID).attributes[ETelbeToPlayerAttributeKey.ConsumablesOwned.ToString()];
+		Assert.DoesNotContain(GameplayManager.CONSUMABLE_CATEGORY_ICE_WRAP, strServer);
+	}
+
+	[Fact]
+	public void Job31_AtBatAndDefensiveDecisions()
+	{
+		Boot();
+		GameData game = LoadPlayoffGame();
+		AppManager.Instance.GameManager.UpdateScoreboardForNewInning(game, false);
+		BaseballSim sim = new GameObject("Sim").AddComponent<BaseballSim>();
+		sim.Init(new GameObject("Field").AddComponent<FieldingManager>());
+
+		// Pitching change for the home side in the field: the first reliever takes over, the starter is listed as used.
+		string strStarter = game.HomeTeam.Pitcher, strReliever = sim.GetIDForChangePitcher(true);
+		sim.ManualPutInNewPitcher(true);
+		Assert.Equal(strReliever, game.HomeTeam.Pitcher);
+		Assert.NotEqual(strStarter, strReliever);
+		Assert.True(sim.HasPitcherBeenUsedByTeam(strStarter, game.HomeTeam));
+
+		// Pinch hitter for the visitors' next batter.
+		TeamData batting = game.VisitingTeam;
+		PlayerData sub = GameHost.Storage.PlayerDataList.getByID(batting.RosterData.GetID(ERosterPositionType.Sub1));
+		sim.ManualPutInPinchHitter(sub, batting);
+		Assert.Equal(sub.ID, batting.BattingOrder[batting.NextBatterSlot]);
+		Assert.True(sim.HasSubBeenUsedYet(sub.ID, batting));
+	}
+
+	[Fact]
+	public void Job32_HalfInningSimulation()
+	{
+		Boot();
+		GameData game = StartSimGame();
+		StepUntilState(GameplayManager.STATE_SHOW_START_OF_GAME_ICE_WRAP_CHOICE);
+		Shown<DialogFirstTurn>().DoneAction();
+
+		// The top half is simulated to its third out, then the turn is saved and the user's bottom half starts.
+		StepUntilState(GameplayManager.STATE_DO_SIMULATION_FOR_HALF_INNING);
+		StepUntilState(GameplayManager.STATE_SHOW_START_OF_INNING);
+		Assert.Equal(EInningHalf.Bottom, game.Scoreboard.InningHalf);
+		Assert.Equal(0, game.Scoreboard.Outs);
+		Assert.True(game.LastInningLog.InningIsComplete);
+		Assert.Equal(game.VisitingTeam.Name, game.LastInningLog.BattingTeamName);
+		Assert.Equal(1, game.HomeTeam.CurrentPitcherInningsPitched);
+
+		GameData saved = ServerGame(game.ID);
+		Assert.Equal(EInningHalf.Bottom, saved.Scoreboard.InningHalf);
+		Assert.Equal(game.Scoreboard.VisitingTeamScore, saved.Scoreboard.VisitingTeamScore);
+		Assert.Equal(1, saved.HomeTeam.CurrentPitcherInningsPitched);
+	}
+
+	/// <summary>A playoff game made on the server and loaded as the active game, not yet opened.</summary>
+	static GameData LoadPlayoffGame()
+	{
+		GameData started = null;
+		Shell().StartPlayoffGame(delegate(GameData g) { started = g; });
+		GameHost.StepUntil(delegate { return started != null; });
+		bool bLoaded = false;
+		GameHost.Storage.LoadActiveGame(started.ToMetaData(), delegate(bool bOk) { bLoaded = bOk; });
+		GameHost.StepUntil(delegate { return bLoaded; });
+		return AppManager.Instance.ActiveGame;
+	}
+
+	[Fact]
+	public void Job33_EndOfTurnPauseAndResign()
+	{
+		Boot();
+		GameData game = StartSimGame();
+		StepUntilState(GameplayManager.STATE_SHOW_START_OF_GAME_ICE_WRAP_CHOICE);
+
+		hud.PausePressed();
+		Assert.True(hud.IsPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Shown<DialogOk>().Close();
+		Assert.False(hud.IsPaused);
+		Assert.Equal(1f, Time.timeScale);
+
+		// Resigning a playoff game at 0-0 forfeits it 9-0 and counts as a loss.
+		hud.ShowResignGameConfirmation(null, null, true);
+		DialogResignationConfirmation confirm = Shown<DialogResignationConfirmation>();
+		confirm.force = true;
+		confirm.YesAction();
+		GameHost.StepUntil(delegate { return ServerGame(game.ID).Complete; });
+		GameData saved = ServerGame(game.ID);
+		Assert.Equal(GameHost.User.ID, saved.ResignedBy);
+		Assert.Equal(game.VisitingTeam.UserID, saved.WinnerID);
+		Assert.Equal(9, saved.Scoreboard.VisitingTeamScore);
+		Assert.Equal(0, saved.Scoreboard.HomeTeamScore);
+		Assert.Equal(1, GameHost.User.UserStatData.OverallLosses);
+	}
+
+	[Fact]
+	public void Job34_GameEndAndRewards()
+	{
+		Boot();
+		// The game comes back won 5-2 after nine innings, before the user's post-game update.
+		GameData game = LoadPlayoffGame();
+		game.Scoreboard.Inning = 9;
+		game.Scoreboard.HomeTeamScore = 5;
+		game.Scoreboard.VisitingTeamScore = 2;
+		game.MarkComplete();
+		game.LastInningLog = game.CurrentInningLog;
+		Loading.LoadGameplay();
+
+		GameHost.StepUntil(delegate { return Shown<DialogEndOfGame>() != null; });
+		Shown<DialogEndOfGame>().Close();
+		GameHost.StepUntil(delegate { return Shown<DialogPostGamePrize>() != null; });
+
+		// The division's win payoff (seeded draw): an energy bar, kept on the server.
+		DialogPostGamePrize prize = Shown<DialogPostGamePrize>();
+		Assert.Equal("You Earned a Prize:", prize.PrizeTitleLabel.text);
+		Assert.Equal("An Energy Bar", prize.PrizeTextLabel.text);
+		Assert.Equal(1, GameHost.User.ConsumablesOwned.HowManyOwned(GameplayManager.CONSUMABLE_CATEGORY_ENERGY_BAR));
+		string strServer = (string)TelbetoServer.GetPlayer(GameHost.User.ID).attributes[ETelbeToPlayerAttributeKey.ConsumablesOwned.ToString()];
+		Assert.Contains(GameplayManager.CONSUMABLE_CATEGORY_ENERGY_BAR, strServer);
+		Assert.Equal(1, GameHost.User.UserStatData.OverallWins);
+		Assert.True(game.HomeTeamUserDataPostGameUpdate);
+	}
+}

@@ -1,0 +1,301 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class ShellJobTests
+{
+	/// <summary>A prefab with component T whose unset widget, object and controller fields get a child of their own.</summary>
+	static GameObject Prefab<T>() where T : Component
+	{
+		GameObject go = EngineHost.Prefab<T>();
+		Fill(go.GetComponent<T>());
+		return go;
+	}
+
+	static T Fill<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab"))
+				continue;
+			GameObject child = new GameObject(f.Name);
+			child.transform.parent = c.transform;
+			if (f.FieldType == typeof(GameObject))
+				f.SetValue(c, child);
+			else if (f.FieldType == typeof(Transform))
+				f.SetValue(c, child.transform);
+			else if (f.FieldType == typeof(UILabel) || f.FieldType == typeof(UISprite) || f.FieldType == typeof(UITexture) || f.FieldType == typeof(Collider)
+				|| f.FieldType == typeof(ControlStateController) || f.FieldType == typeof(UIVTable) || f.FieldType == typeof(UIXTable))
+				f.SetValue(c, child.AddComponent(f.FieldType));
+			else
+				UnityEngine.Object.DestroyImmediate(child);
+		}
+		return c;
+	}
+
+	static GameObject RosterItemPrefab()
+	{
+		GameObject go = Prefab<TeamRosterItem>();
+		go.GetComponent<TeamRosterItem>().StarRatingPrefab = Prefab<StarRating>();
+		return go;
+	}
+
+	static T Popup<T>(ShellManager shell) where T : Component
+	{
+		T[] popups = shell.popupsRoot.GetComponentsInChildren<T>();
+		return popups[popups.Length - 1];
+	}
+
+	static T Menu<T>(ShellManager shell) where T : ShellMenu
+	{
+		T menu = Fill(new GameObject(typeof(T).Name).AddComponent<T>());
+		menu.parent = shell;
+		return menu;
+	}
+
+	/// <summary>The shell as the menu scene holds it: the games menu with its row prefabs, popups root and the dialogs the start-up may open.</summary>
+	static ShellManager Shell()
+	{
+		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
+		GamesMenu games = Menu<GamesMenu>(shell);
+		games.headerPrefab = Prefab<NewGameItem>();
+		games.matchMeItemPrefab = Prefab<MatchMeItem>();
+		games.gameItemPrefab = Prefab<GameInProgressItem>();
+		games.leagueGameItemPrefab = Prefab<GameLeagueItem>();
+		shell.mainMenu = games;
+		shell.dialogLoginStreakPrefab = Prefab<DialogLoginStreak>();
+		return shell;
+	}
+
+	static T Row<T>(ShellMenu menu) where T : Component
+	{
+		return menu.GetComponentsInChildren<T>(true)[0];
+	}
+
+	/// <summary>Boots the given device (keeping the server) as a user who has tried the tutorial, with its shell loaded.</summary>
+	static ShellManager BootShell(string strDevice)
+	{
+		// Another device: the client's session of the last one ends first.
+		bool bOut = false;
+		zenmetor.Telbeto.Telbeto.Instance.Logout(delegate { bOut = true; });
+		EngineHost.StepUntil(() => bOut, 10);
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", strDevice);
+		System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+		GameHost.Boot(false);
+		GameHost.User.UserStatData.HasTriedTutorial = true;
+		ShellManager shell = Shell();
+		GameHost.StepUntil(() => !shell.IsLoading());
+		return shell;
+	}
+
+	[Fact]
+	public void Job06_ShellStartUpAndGamesList()
+	{
+		zenmetor.Telbeto.TelbetoServer.Reset();
+		try
+		{
+			ShellManager shell = BootShell("device-1");
+			string strFirst = GameHost.User.ID;
+			Assert.Same(shell.mainMenu, shell.ActiveMenu);
+			Assert.Equal("NEW GAME", Row<NewGameItem>(shell.mainMenu).title.text);
+
+			// Match Me with nobody waiting: the user waits on the server's random-match board, and still does after a restart.
+			Row<MatchMeItem>(shell.mainMenu).ButtonAction();
+			GameHost.StepUntil(() => GameHost.User.WantsToPlay);
+			Assert.True(zenmetor.Telbeto.TelbetoServer.Leaderboards["RANDOM_MATCH"].ContainsKey(strFirst));
+			shell = BootShell("device-1");
+			Assert.True(GameHost.User.WantsToPlay);
+
+			// Cancelling takes the user off the board (no screen of the first commit calls it); Match Me puts them back.
+			bool bCancelled = false;
+			GameHost.Storage.CancelRandomMatching(delegate(bool b) { bCancelled = b; });
+			GameHost.StepUntil(() => bCancelled);
+			Assert.False(GameHost.User.WantsToPlay);
+			Assert.False(zenmetor.Telbeto.TelbetoServer.Leaderboards["RANDOM_MATCH"].ContainsKey(strFirst));
+			Row<MatchMeItem>(shell.mainMenu).ButtonAction();
+			GameHost.StepUntil(() => GameHost.User.WantsToPlay);
+
+			// A second device's Match Me takes the waiting user as opponent.
+			shell = BootShell("device-2");
+			string strSecond = GameHost.User.ID;
+			Row<MatchMeItem>(shell.mainMenu).ButtonAction();
+			GameHost.StepUntil(() => GameHost.User.GameList.ToList().Count == 1);
+			Assert.False(zenmetor.Telbeto.TelbetoServer.Leaderboards["RANDOM_MATCH"].ContainsKey(strFirst));
+
+			// Back on the first device a resume takes the invitation, and the list shows the game; the badge counts it when it is the user's turn.
+			shell = BootShell("device-1");
+			AppManager.Instance.gameObject.SendMessage("OnApplicationPause", false);
+			GameHost.StepUntil(() => shell.mainMenu.GetComponentsInChildren<GameInProgressItem>().Length == 1);
+			Assert.False(GameHost.User.WantsToPlay);
+			GameMetaData gmd = GameHost.User.GameList.ToList()[0];
+			GameInProgressItem item = Row<GameInProgressItem>(shell.mainMenu);
+			Assert.Equal(gmd.YourTurnGame() ? "Play" : "Info", item.ActionLabel.text);
+			AppManager.Instance.ComputeAndSetNotifications();
+			Assert.Equal(gmd.YourTurnGame() ? 1 : -1, Zenmetor.PushNotifications.PushNotifications.GetInstance().BadgeNumber);
+
+			// An opponent idle for a day can be nudged: the server pushes them the reminder and the row turns to Info.
+			Assert.True(gmd.TheirTurnGame());
+			gmd.LastUpdatedTime = GameHost.Storage.CurrentDateTime().AddDays(-2);
+			shell.mainMenu.Refresh();
+			item = ((GamesMenu)shell.mainMenu).table.GetItemInstance(gmd.ID).GetComponent<GameInProgressItem>();
+			Assert.Equal("Nudge", item.ActionLabel.text);
+			item.ButtonAction();
+			GameHost.StepUntil(() => item.ActionLabel.text == "Info");
+			Assert.Contains(gmd.ID, GameHost.User.Nudges);
+			Assert.Equal(strSecond, zenmetor.Telbeto.TelbetoServer.PushNotifications[zenmetor.Telbeto.TelbetoServer.PushNotifications.Count - 1].recipientId);
+
+			// Expiring the idle game marks it on the server as expiring for the opponent (no screen of the first commit calls it).
+			bool bExpired = false;
+			GameHost.Storage.ExpireGame(gmd, delegate(bool b) { bExpired = b; });
+			GameHost.StepUntil(() => bExpired);
+			bool bRefreshed = false;
+			GameHost.Storage.RefreshGameList(delegate(bool b) { bRefreshed = b; });
+			GameHost.StepUntil(() => bRefreshed);
+			Assert.Equal(strSecond, GameHost.User.GameList.ToList()[0].NeedToExpireFor);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
+		}
+	}
+
+	[Fact]
+	public void Job07_TeamRosterSwapInfoAndRotation()
+	{
+		GameHost.Boot();
+		RosterData roster = GameHost.User.RosterData;
+		string strStarter = roster.GetID(ERosterPositionType.SP1);
+		string strInactive = "38";
+		GameHost.User.InactivePlayers.PlayerIds.Add(strInactive);
+		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
+		TeamPitchersMenu pitchers = Menu<TeamPitchersMenu>(shell);
+		pitchers.rosterItemPrefab = RosterItemPrefab();
+		pitchers.rosterTitlePrefab = Prefab<TeamRosterSectionTitleItem>();
+		shell.teamPitchersMenu = pitchers;
+		shell.teamSwapDialog = Prefab<TeamSwapDialog>();
+		TeamSwapDialog swapPrefab = shell.teamSwapDialog.GetComponent<TeamSwapDialog>();
+		swapPrefab.rosterItemPrefab = RosterItemPrefab();
+		swapPrefab.rosterTitlePrefab = pitchers.rosterTitlePrefab;
+		swapPrefab.rosterItemForSwap = RosterItemPrefab();
+		swapPrefab.rosterItemForSwap.transform.parent = swapPrefab.transform;
+		shell.playerInfoDialogPrefab = Prefab<DialogPlayerInfo>();
+		shell.playerInfoDialogPrefab.GetComponent<DialogPlayerInfo>().StarRatingPrefab = Prefab<StarRating>();
+		shell.playerInfoDialogPrefab.GetComponent<DialogPlayerInfo>().PlayerInfoStatPrefab = Prefab<PlayerInfoStatItem>();
+		shell.mainMenu = pitchers;
+		GameHost.StepUntil(() => !shell.IsLoading());
+		shell.TeamPitchersPressed();
+
+		// The rotation lists the starter; its info shows the player, and its swap offers the inactive pitcher.
+		TeamRosterItem row = pitchers.table.GetItemInstance(strStarter).GetComponent<TeamRosterItem>();
+		row.InfoAction();
+		PlayerData starter = GameHost.Storage.PlayerDataList.getByID(strStarter);
+		Assert.Equal((starter.Firstname + " " + starter.Lastname).ToUpper(), Popup<DialogPlayerInfo>(shell).Name.text);
+		Popup<DialogPlayerInfo>(shell).SwapAction();
+		TeamSwapDialog swap = Popup<TeamSwapDialog>(shell);
+		swap.table.GetItemInstance(strInactive).GetComponent<TeamRosterItem>().SwapAction();
+		GameHost.StepUntil(() => pitchers.table.GetItemInstance(strInactive) != null);
+
+		Assert.Equal(strInactive, roster.GetID(ERosterPositionType.SP1));
+		Assert.Contains(strStarter, GameHost.User.InactivePlayers.PlayerIds);
+		Assert.DoesNotContain(strInactive, GameHost.User.InactivePlayers.PlayerIds);
+		GameHost.Boot(false);
+		Assert.Equal(strInactive, GameHost.User.RosterData.GetID(ERosterPositionType.SP1));
+		Assert.Contains(strStarter, GameHost.User.InactivePlayers.PlayerIds);
+	}
+
+	static void Select(UIXTable table, string strID)
+	{
+		for (int i = 0; i < table.GetColumnsCount(); i++)
+		{
+			table.SetSelection(i, 0);
+			if (strID.Equals(table.GetSelectedItemId()))
+				return;
+		}
+		Assert.Fail("no item " + strID);
+	}
+
+	[Fact]
+	public void Job08_UniformsBuyAndActivate()
+	{
+		GameHost.Boot();
+		string strFirstActive = GameHost.User.ActiveUniform.ID;
+		Assert.DoesNotContain("2", GameHost.User.UniformsOwned.Items);
+		bool bPaid = false;
+		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.HARD, 20, delegate(bool b) { bPaid = b; });
+		GameHost.StepUntil(() => bPaid);
+		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
+		StoreUniformsMenu store = Menu<StoreUniformsMenu>(shell);
+		store.uniformPrefab = Prefab<UniformItem>();
+		TeamStatusMenu status = Menu<TeamStatusMenu>(shell);
+		status.uniformPrefab = store.uniformPrefab;
+		shell.storeUniformsMenu = store;
+		shell.teamStatusMenu = status;
+		shell.mainMenu = store;
+		shell.uniformPurchasedPrefab = Prefab<DialogUniformPurchased>();
+		GameHost.StepUntil(() => !shell.IsLoading());
+
+		// The store shows the unowned uniform's price; buying it charges that, saves it owned and makes it active.
+		shell.StoreUniformsPressed();
+		Select(store.table, "2");
+		Assert.True(store.buyRoot.activeSelf);
+		Assert.Equal("30", store.priceLabel.text);
+		store.gameObject.SendMessage("OnBuyUniformClick");
+		GameHost.StepUntil(() => "2".Equals(GameHost.User.ActiveUniform.ID) && shell.popupsRoot.GetComponentsInChildren<DialogUniformPurchased>().Length == 1);
+		Assert.Equal("2", Popup<DialogUniformPurchased>(shell)._itemInfo.text);
+		Assert.True(store.activeRoot.activeSelf);
+		Assert.Equal(10, GameHost.User.HardCurrency);
+
+		// The team's uniforms now list both; activating the first one again is saved.
+		shell.TeamUniformsPressed();
+		Assert.Equal(2, status.table.GetColumnsCount());
+		Select(status.table, strFirstActive);
+		status.OnUniformClick();
+		EngineHost.Step(10);
+		GameHost.Boot(false);
+		Assert.Contains("2", GameHost.User.UniformsOwned.Items);
+		Assert.Equal(strFirstActive, GameHost.User.ActiveUniform.ID);
+		Assert.Equal(10, GameHost.User.HardCurrency);
+	}
+
+	[Fact]
+	public void Job09_TeamUpgrades()
+	{
+		GameHost.Boot();
+		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
+		StoreUpgradesMenu store = Menu<StoreUpgradesMenu>(shell);
+		store.UpgradeItemPrefab = Prefab<UpgradeItem>();
+		store.draftPicksHeaderPrefab = Prefab<DraftPicksHeader>();
+		shell.storeUpgradesMenu = store;
+		shell.teamUpgradesMenu = Menu<ShellMenu>(shell);
+		shell.mainMenu = store;
+		shell.upgradePurchasedPrefab = Prefab<DialogUpgradePurchased>();
+		shell.notEnoughCurrencyDialogPrefab = Prefab<DialogNotEnoughCurrency>();
+		GameHost.StepUntil(() => !shell.IsLoading());
+		shell.StoreUpgradesPressed();
+
+		// The store offers the next level at its price; buying it with cash raises the level and charges the cash.
+		UpgradeItem item = Array.Find(store.table.GetComponentsInChildren<UpgradeItem>(), x => x.nameLabel.text == "HITTING COACH");
+		Assert.Equal("LEVEL 0", item.levelLabel.text);
+		Assert.Equal("1000", item.softPriceLabel.text);
+		item.BuySoftAction();
+		GameHost.StepUntil(() => shell.popupsRoot.GetComponentsInChildren<DialogUpgradePurchased>().Length == 1);
+		Assert.Equal(1, GameHost.User.UpgradesOwned.GetUpgradeLevel(EUpgradeCategory.HittingCoach));
+		Assert.Equal(500, GameHost.User.SoftCurrency);
+
+		// Buying the next level again with too little gold changes nothing and says so.
+		DialogUpgradePurchased dialog = Popup<DialogUpgradePurchased>(shell);
+		dialog.BuyAgainHardAction();
+		GameHost.StepUntil(() => shell.popupsRoot.GetComponentsInChildren<DialogNotEnoughCurrency>().Length == 1);
+		Assert.Equal(1, GameHost.User.UpgradesOwned.GetUpgradeLevel(EUpgradeCategory.HittingCoach));
+		dialog.OKAction();
+		EngineHost.Step(5);
+		item = Array.Find(store.table.GetComponentsInChildren<UpgradeItem>(), x => x.nameLabel.text == "HITTING COACH");
+		Assert.Equal("LEVEL 1", item.levelLabel.text);
+
+		GameHost.Boot(false);
+		Assert.Equal(1, GameHost.User.UpgradesOwned.GetUpgradeLevel(EUpgradeCategory.HittingCoach));
+		Assert.Equal(500, GameHost.User.SoftCurrency);
+		Assert.Equal(20, GameHost.User.HardCurrency);
+	}
+}

@@ -1,0 +1,306 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class StoreJobTests
+{
+	// The shell scene isn't written: a ShellManager holding only what these jobs reach (its Start doesn't run).
+	static ShellManager Shell()
+	{
+		GameObject go = new GameObject("Shell");
+		go.SetActive(false);
+		ShellManager shell = go.AddComponent<ShellManager>();
+		ShellManager.Instance = shell;
+		shell.popupsRoot = new GameObject("Popups").transform;
+		shell.mainMenu = shell.teamPitchersMenu = shell.teamBattersMenu = shell.consumablesMenu = shell.draftPicksMenu =
+			shell.storeUpgradesMenu = shell.storeFranchiseMenu = shell.storeFreeAgentsMenu = go.AddComponent<ShellMenu>();
+		shell.playerAcquiredPrefab = EngineHost.Prefab<DialogPlayerAcquired>();
+		DialogPlayerAcquired acquired = shell.playerAcquiredPrefab.GetComponent<DialogPlayerAcquired>();
+		acquired.NameLabel = Part<UILabel>(shell.playerAcquiredPrefab);
+		acquired.StarRatingPrefab = EngineHost.Prefab<StarRating>();
+		shell.notificationDialogPrefab = EngineHost.Prefab<DialogNotification>();
+		shell.notificationDialogPrefab.GetComponent<DialogNotification>()._info = Part<UILabel>(shell.notificationDialogPrefab);
+		shell.consumeablePurchasedPrefab = EngineHost.Prefab<DialogConsumeablePurchased>();
+		shell.dialogThreePlayerSetsPrefab = EngineHost.Prefab<DialogPlayerPacks>();
+		DialogPlayerPacks packs = shell.dialogThreePlayerSetsPrefab.GetComponent<DialogPlayerPacks>();
+		packs.PlayerPackItem = Part<PlayerPackItem>(shell.dialogThreePlayerSetsPrefab);
+		packs.PlayerPackItem.PlayerItems = new FreeAgentNewItem[0];
+		packs.FilterList = Part<UIPopupList>(shell.dialogThreePlayerSetsPrefab);
+		shell.noPlayersAvailableDialogPrefab = shell.notEnoughCurrencyDialogPrefab = EngineHost.Prefab<DialogOk>();
+		shell.draftPickDialogPrefab = EngineHost.Prefab<DialogOpenDraftPick>();
+		DialogOpenDraftPick draft = shell.draftPickDialogPrefab.GetComponent<DialogOpenDraftPick>();
+		draft.PlayersListRoot = Part<Transform>(shell.draftPickDialogPrefab);
+		draft.PlayerItemPrefab = EngineHost.Prefab<FreeAgentNewItem>();
+		draft.SelectorObject = Part<Transform>(shell.draftPickDialogPrefab).gameObject;
+		draft.ListDescriptionLabel = Part<UILabel>(shell.draftPickDialogPrefab);
+		draft.RollDescriptionLabel = Part<UILabel>(shell.draftPickDialogPrefab);
+		draft.OpenButtonController = Part<ControlStateController>(shell.draftPickDialogPrefab);
+		return shell;
+	}
+
+	static StoreDraftPicksMenu DraftPicksMenu(ShellManager shell)
+	{
+		StoreDraftPicksMenu menu = new GameObject("DraftPicksMenu").AddComponent<StoreDraftPicksMenu>();
+		menu.parent = shell;
+		menu.table = new GameObject("Table").AddComponent<UIVTable>();
+		menu.table.transform.parent = menu.transform;
+		menu.draftPickNewItemPrefab = EngineHost.Prefab<DraftPickNewItem>();
+		menu.draftPickNewItemPrefab.GetComponent<DraftPickNewItem>().abbreviation = Part<UILabel>(menu.draftPickNewItemPrefab);
+		menu.freeAgentNewItemPrefab = EngineHost.Prefab<FreeAgentNewItem>();
+		menu.tradeNewItemPrefab = EngineHost.Prefab<TradeNewItem>();
+		menu.playerPacksItemPrefab = EngineHost.Prefab<UIButtonMessageWithParam>();
+		menu.positionDraftItemPrefab = EngineHost.Prefab<PositionDraftItem>();
+		menu.positionDraftItemPrefab.GetComponent<PositionDraftItem>().labelSlot = Part<UILabel>(menu.positionDraftItemPrefab);
+		menu.draftPicksHeaderPrefab = EngineHost.Prefab<DraftPicksHeader>();
+		shell.draftPicksMenu = shell.storeFreeAgentsMenu = menu;
+		menu.Init();
+		return menu;
+	}
+
+	static T Row<T>(Component menu, System.Func<T, bool> match) where T : Component
+	{
+		foreach (T row in menu.GetComponentsInChildren<T>(true))
+		{
+			if (match(row)) return row;
+		}
+		return null;
+	}
+
+	static List<PlayerData> Unowned()
+	{
+		List<PlayerData> list = new List<PlayerData>(GameHost.Storage.PlayerDataList.Players);
+		list.RemoveAll(p => GameHost.User.IsPlayerOwned(p.ID, false));
+		return list;
+	}
+
+	static T Part<T>(GameObject prefab) where T : Component
+	{
+		GameObject go = EngineHost.Prefab<T>();
+		go.transform.parent = prefab.transform;
+		return go.GetComponent<T>();
+	}
+
+	static T Shown<T>() where T : Component
+	{
+		T[] all = ShellManager.Instance.popupsRoot.GetComponentsInChildren<T>(true);
+		return all.Length > 0 ? all[all.Length - 1] : null;
+	}
+
+	static void Gold(int iDelta)
+	{
+		bool bDone = false;
+		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.HARD, iDelta, delegate(bool b) { bDone = b; });
+		GameHost.StepUntil(() => bDone);
+	}
+
+	static int Server(ECurrencyType type)
+	{
+		return zenmetor.Telbeto.TelbetoServer.Players[GameHost.User.ID].currencies[(int)type];
+	}
+
+	[Fact]
+	public void Job10_DraftPicksPlayerPacksAndPositionDrafts()
+	{
+		GameHost.Boot();
+		ShellManager shell = Shell();
+		UserData user = GameHost.User;
+		DraftPick first = GameHost.Storage.Configuration.GetDraftPick("FirstRoundDraftPick");
+		List<PlayerData> unowned = Unowned();
+		Gold(125);
+
+		// A first-round pick bought for gold from the store's list opens at once and rolls a player.
+		StoreDraftPicksMenu menu = DraftPicksMenu(shell);
+		Row<DraftPickNewItem>(menu, r => r.abbreviation.text == "1ST").ClickAction();
+		GameHost.StepUntil(() => Shown<DialogPlayerAcquired>() != null);
+		Assert.Equal(145 - 25, user.HardCurrency);
+		Assert.Equal(120, Server(ECurrencyType.HARD));
+		Assert.Equal(0, user.DraftPicksOwned.Ownes(first));
+		PlayerData player = unowned.Find(p => user.IsPlayerOwned(p.ID, false));
+		Assert.Equal(unowned.Count - 1, Unowned().Count);
+		Assert.StartsWith(player.Firstname.ToUpper() + " " + player.Lastname.ToUpper(), Shown<DialogPlayerAcquired>().NameLabel.text);
+
+		// A relief pitcher draft by position.
+		Row<PositionDraftItem>(menu, r => r.labelSlot.text == "RP").ClickAction();
+		GameHost.StepUntil(() => Unowned().Count == unowned.Count - 2);
+		Assert.Equal(120 - 30, Server(ECurrencyType.HARD));
+		Assert.False(unowned.Find(p => p != player && user.IsPlayerOwned(p.ID, false)).IsBatter());
+
+		// The three-player pack: all its players join for the pack's gold price.
+		menu.ThreePlayerSetsInfoPressed();
+		PlayerPack pack = GameHost.Storage.Configuration.PlayerPacks.Items[0];
+		Shown<DialogPlayerPacks>().SendMessage("BuyPressed");
+		GameHost.StepUntil(() => user.HardCurrency == 90 - pack.GetHardCurrencyPriceForUser());
+		foreach (PlayerPackPlayer packPlayer in pack.Players)
+		{
+			Assert.True(user.IsPlayerOwned(packPlayer.PlayerID, false));
+		}
+		Assert.Equal(user.HardCurrency, Server(ECurrencyType.HARD));
+	}
+
+	[Fact]
+	public void Job11_FreeAgentsAndTradingInactivesForAPick()
+	{
+		GameHost.Boot();
+		ShellManager shell = Shell();
+		UserData user = GameHost.User;
+		List<PlayerData> unowned = Unowned();
+
+		// A free agent bought for cash joins the team.
+		FreeAgentsMenu agents = new GameObject("FreeAgentsMenu").AddComponent<FreeAgentsMenu>();
+		agents.table = new GameObject("Table").AddComponent<UIXTable>();
+		agents.table.transform.parent = agents.transform;
+		agents.freeAgentPrefab = EngineHost.Prefab<FreeAgentItem>();
+		agents.OnEnter();
+		FreeAgentItem row = agents.GetComponentsInChildren<FreeAgentItem>(true)[0];
+		row.SoftCurrencyAction();
+		GameHost.StepUntil(() => Shown<DialogNotification>() != null);
+		PlayerData agent = unowned.Find(p => user.IsPlayerOwned(p.ID, false));
+		int iCash = 1500 - AppManager.Instance.StoreManager.GetFreeAgentCost(agent).SoftCurrencyPrice;
+		Assert.Equal(iCash, user.SoftCurrency);
+		Assert.Equal(iCash, Server(ECurrencyType.SOFT));
+		Assert.Contains("You got " + agent.Firstname + " " + agent.Lastname, Shown<DialogNotification>()._info.text);
+
+		// All inactive players are traded for the best pick they are worth, which opens at once.
+		// (The user is handed the unowned players of 2 stars or less as inactives, enough to trade.)
+		foreach (PlayerData p in Unowned().FindAll(p => p.OverallRating <= 2f))
+		{
+			user.InactivePlayers.PlayerIds.Add(p.ID);
+		}
+		List<string> inactives = new List<string>(user.InactivePlayers.PlayerIds);
+		unowned = Unowned();
+		StoreDraftPicksMenu menu = DraftPicksMenu(shell);
+		Row<TradeNewItem>(menu, r => true).ClickAction();
+		GameHost.StepUntil(() => Shown<DialogPlayerAcquired>() != null);
+		Assert.Equal(unowned.Count - 1 + inactives.Count, Unowned().Count);
+		foreach (string strID in inactives)
+		{
+			Assert.DoesNotContain(strID, user.InactivePlayers.PlayerIds);
+		}
+		Assert.Equal(iCash, Server(ECurrencyType.SOFT));
+	}
+
+	[Fact]
+	public void Job12_FranchisePlayersAndSlots()
+	{
+		GameHost.Boot();
+		ShellManager shell = Shell();
+		shell.notEnoughFranchiseSlotsDialogPrefab = EngineHost.Prefab<DialogNotEnoughFranchiseSlots>();
+		UserData user = GameHost.User;
+		FranchisePlayers franchise = GameHost.Storage.Configuration.FranchisePlayers;
+		Gold(100);
+
+		// An offered franchise player bought for gold fills the one unlocked slot; a second finds no slot.
+		FranchisePlayerItem offer = new GameObject("Offer").AddComponent<FranchisePlayerItem>();
+		offer.Set(franchise.GetByID("55"));
+		offer.SendMessage("BuyPressed");
+		GameHost.StepUntil(() => user.FranchiseRosterData.GetByID("55") != null && Server(ECurrencyType.HARD) == 120 - 40);
+		offer.Set(franchise.GetByID("62"));
+		offer.SendMessage("BuyPressed");
+		Assert.NotNull(Shown<DialogNotEnoughFranchiseSlots>());
+		Assert.Null(user.FranchiseRosterData.GetByID("62"));
+
+		// The second slot costs 50 gold; the slots info then offers to get players for it.
+		FranchiseSlotsInfo slots = new GameObject("Slots").AddComponent<FranchiseSlotsInfo>();
+		slots.PriceLabel = new GameObject("Price").AddComponent<UILabel>();
+		slots.GetPlayersRoot = new GameObject("GetPlayers");
+		slots.UpdateCount();
+		Assert.Equal("50", slots.PriceLabel.text);
+		slots.SendMessage("BuyPressed");
+		GameHost.StepUntil(() => Server(ECurrencyType.HARD) == 80 - 50);
+		Assert.Equal(2, user.FranchiseRosterData.UnlockedSlots);
+		slots.UpdateCount();
+		Assert.True(slots.GetPlayersRoot.activeSelf);
+
+		// A franchise coin adds the player's games to the one on the roster.
+		user.ConsumablesOwned.Items.Add(GameHost.Storage.Configuration.Consumables.FindByCategory("Franchise Player Coin"));
+		FranchisePlayerItem extend = new GameObject("Extend").AddComponent<FranchisePlayerItem>();
+		extend.Set(user.FranchiseRosterData.GetByID("55"));
+		extend.SendMessage("BuyPressed");
+		GameHost.StepUntil(() => user.FranchiseRosterData.GetByID("55").GamesLeft == 20);
+		EngineHost.Step(10);
+
+		GameHost.Boot(false);
+		Assert.Equal(20, GameHost.User.FranchiseRosterData.GetByID("55").GamesLeft);
+		Assert.Equal(2, GameHost.User.FranchiseRosterData.UnlockedSlots);
+		Assert.Equal(0, GameHost.User.ConsumablesOwned.HowManyOwned("Franchise Player Coin"));
+		Assert.Equal(30, GameHost.User.HardCurrency);
+	}
+
+	[Fact]
+	public void Job13_ConsumablesBoughtInTheStoreAndUsed()
+	{
+		GameHost.Boot();
+		Shell();
+		StoreDealsMenu deals = new GameObject("DealsMenu").AddComponent<StoreDealsMenu>();
+		deals.table = new GameObject("Table").AddComponent<UIVTable>();
+		deals.table.transform.parent = deals.transform;
+		deals.consumablePrefab = EngineHost.Prefab<ConsumableItem>();
+		deals.consumablePrefab.GetComponent<ConsumableItem>().titleLabel = Part<UILabel>(deals.consumablePrefab);
+		deals.UpgradeItemPrefab = EngineHost.Prefab<UpgradeItem>();
+		deals.draftPicksHeaderPrefab = EngineHost.Prefab<DraftPicksHeader>();
+		deals.draftPickNewItemPrefab = EngineHost.Prefab<DraftPickNewItem>();
+		deals.freeAgentNewItemPrefab = EngineHost.Prefab<FreeAgentNewItem>();
+		deals.Init();
+
+		// The deals menu offers a bonus game for 5 gold, bought twice.
+		Row<ConsumableItem>(deals, r => r.titleLabel.text == "BONUS GAME").Buy1Action();
+		GameHost.StepUntil(() => Shown<DialogConsumeablePurchased>() != null);
+		Row<ConsumableItem>(deals, r => r.titleLabel.text == "BONUS GAME").Buy1Action();
+		GameHost.StepUntil(() => GameHost.User.HardCurrency == 20 - 10);
+		Assert.Equal(10, Server(ECurrencyType.HARD));
+		Assert.Equal(2, GameHost.User.ConsumablesOwned.HowManyOwned("Bonus Game"));
+
+		// Using one leaves one, also after the same device logs back in; a category not owned isn't used.
+		bool bUsed = false;
+		GameHost.Storage.UseConsumable("Bonus Game", delegate(bool b) { bUsed = b; });
+		GameHost.StepUntil(() => bUsed);
+		bool bIceWrap = true;
+		GameHost.Storage.UseConsumable("Ice Wrap", delegate(bool b) { bIceWrap = b; });
+		Assert.False(bIceWrap);
+		GameHost.Boot(false);
+		Assert.Equal(1, GameHost.User.ConsumablesOwned.HowManyOwned("Bonus Game"));
+	}
+
+	[Fact]
+	public void Job14_BuyCurrencyAndSpecialtyPacksUnpaidThenPaid()
+	{
+		GameHost.Boot();
+		EngineHost.Step(30); // the boot script goes on past Ready to list the store's products
+		ShellManager shell = Shell();
+		shell.purchaseCurrencyDialogPrefab = EngineHost.Prefab<DialogPurchaseCurrency>();
+		DialogPurchaseCurrency bank = shell.purchaseCurrencyDialogPrefab.GetComponent<DialogPurchaseCurrency>();
+		bank.table = Part<UIVTable>(shell.purchaseCurrencyDialogPrefab);
+		bank.NoAdsMessage = EngineHost.Prefab<NoAdsItem>();
+		bank.addFreeGoldPrefab = EngineHost.Prefab<UIButtonMessageWithParam>();
+		bank.HardCurrencyItemPrefab = EngineHost.Prefab<BuyHardCurrencyItem>();
+		bank.HardCurrencyItemPrefab.GetComponent<BuyHardCurrencyItem>().amountLabel = Part<UILabel>(bank.HardCurrencyItemPrefab);
+
+		// The billing stand-in leaves the purchase unpaid: nothing is credited.
+		shell.ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode.HardCurrencyMode);
+		Row<BuyHardCurrencyItem>(Shown<DialogPurchaseCurrency>(), r => r.amountLabel.text == "50").BuyAction();
+		EngineHost.Step(60);
+		Assert.Equal(20, GameHost.User.HardCurrency);
+		Assert.Equal(20, Server(ECurrencyType.HARD));
+		Assert.Equal(0, GameHost.User.HasMonetizedCount);
+
+		// Paid: the server validates and consumes the receipt, then the gold is credited.
+		int iReceipts = zenmetor.Telbeto.TelbetoServer.ConsumedReceipts.Count;
+		Zenmetor.Plugins.AInAppPurchase.BillingStandIn.Paid = true;
+		shell.ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode.HardCurrencyMode);
+		Row<BuyHardCurrencyItem>(Shown<DialogPurchaseCurrency>(), r => r.amountLabel.text == "50").BuyAction();
+		GameHost.StepUntil(() => Shown<DialogNotification>() != null);
+		Assert.Equal(70, GameHost.User.HardCurrency);
+		Assert.Equal(70, Server(ECurrencyType.HARD));
+		Assert.Equal(iReceipts + 1, zenmetor.Telbeto.TelbetoServer.ConsumedReceipts.Count);
+		Assert.Equal(499, GameHost.User.IAPAmountSpentInCents);
+
+		// A specialty pack, paid: its gold, draft pick and energy bars are all awarded.
+		SpecialtyPack starter = GameHost.Storage.Configuration.SpecialtyPacks.Items[0];
+		shell.StartIAPTransaction(starter.AppleIAPProductID);
+		GameHost.StepUntil(() => Shown<DialogNotification>()._info.text == "Pack Purchased!");
+		Assert.Equal(100, Server(ECurrencyType.HARD));
+		Assert.Equal(1, GameHost.User.DraftPicksOwned.Ownes(GameHost.Storage.Configuration.GetDraftPick("FirstRoundDraftPick")));
+		Assert.Equal(3, GameHost.User.ConsumablesOwned.HowManyOwned("Energy Bar"));
+		Assert.Equal(499 + 199, GameHost.User.IAPAmountSpentInCents);
+	}
+}
