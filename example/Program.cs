@@ -70,7 +70,7 @@ public static class Program
 			if (LoadingLabel != null && LoadingLabel.text != strShown)
 			{
 				strShown = LoadingLabel.text;
-				if (onLoadingText != null) onLoadingText(strShown);
+				if (onLoadingText != null && strShown != "") onLoadingText(strShown);
 			}
 			StorageManagerState state = AppManager.Instance == null ? StorageManagerState.NotInitialized : AppManager.Instance.StorageManager.State;
 			return state == StorageManagerState.Ready || state == StorageManagerState.Problem;

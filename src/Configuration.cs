@@ -118,6 +118,7 @@ public partial class Configuration : Serializable<Configuration>
 	[XmlElementAttribute("LeagueConfigs")] public LeagueConfigs LeagueConfigs { get; set; }
 	[XmlElementAttribute("BracketTournaments")] public BracketTournaments BracketTournaments { get; set; }
 	[XmlElementAttribute("LeaderboardRewards")] public LeaderboardRewards LeaderboardRewards { get; set; }
+	[XmlElementAttribute("AchievementRewards")] public AchievementRewards AchievementRewards { get; set; }
 	[XmlElementAttribute("PlayoffRosters")] public PlayoffRosters PlayoffRosters { get; set; }
 	[XmlElementAttribute("TutorialUserData")] public UserData TutorialUserData { get; set; }
 

@@ -1,65 +1,29 @@
 using System;
-using System.Collections.Generic;
-using zenmetor;
 using zenmetor.Telbeto;
 
 /// <summary>
 /// Looks up the opponent of a friend match by Facebook ID and puts the opponent in the params.
 /// </summary>
-public class FindOpponentByFacebookAction : GameAction
+public class FindOpponentByFacebookAction : FindOpponentByCredentialAction
 {
-	
-	private string _facebookId;
-	
-	private StartGameParams _pars;
 	
 	private System.Action<bool> _failureCallback;
 	
 	public FindOpponentByFacebookAction (string facebookId, StartGameParams pars, System.Action<bool> failureCallback)
+		: base(PlayerCredentialType.FACEBOOK, facebookId, "facebook id", pars)
 	{
-		this._facebookId = facebookId;
-		this._pars = pars;
 		this._failureCallback = failureCallback;
 	}
 	
-	public override void Start ()
+	protected override void OnFound()
 	{
-		base.Start ();
-		
-		if(LoginType.NONE == Telbeto.Instance.loginType) {
-			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
-			this.Terminate();
-			
-			return;
-		}
-		
-		List<string> criteria = new List<string>();
-		criteria.Add(this._facebookId);
-		
-		Telbeto.Instance.SearchForPlayers(PlayerCredentialType.FACEBOOK, criteria, 1, this.OnSearchForPlayers, 0f);
+		_pars.MatchType = MatchType.Friend;
 	}
 	
-	private void OnSearchForPlayers(SearchForPlayersMessage message)
+	protected override void OnNotFound()
 	{
-		// The user can't be their own opponent, so finding only themselves counts as not found.
-		if(zenmetor.Telbeto.ErrorCode.SUCCESS == message.response.status && message.response.players.Count > 0 &&
-		   message.response.players[0].playerId != AppManager.Instance.StorageManager.UserData.ID) {
-			zenmetor.Telbeto.PlayerInfo opponent = message.response.players[0];
-			_pars.MatchType = MatchType.Friend;
-			_pars.OpponentID = opponent.playerId;
-			_pars.OpponentNickName = opponent.nickName;
-			
-			this.Finish();
-		}
-		else {
-			_pars.Error = true;
-			_pars.ErrorDescription = "Cannot find user with facebook id " + this._facebookId;
-			
-			this.Terminate();
-			
-			if(this._failureCallback != null) {
-				this._failureCallback(false);
-			}
+		if(this._failureCallback != null) {
+			this._failureCallback(false);
 		}
 	}
 }

@@ -1,65 +1,24 @@
 using System;
-using System.Collections.Generic;
-using zenmetor;
 using zenmetor.Telbeto;
 
 /// <summary>
 /// Looks up the opponent of a friend match by Google ID and puts the opponent in the params.
 /// </summary>
-public class FindOpponentByGoogleAction : GameAction
+public class FindOpponentByGoogleAction : FindOpponentByCredentialAction
 {
-	
-	private string _googleID;
-	
-	private StartGameParams _pars;
 	
 	private System.Action<bool> _failureCallback;
 	
 	public FindOpponentByGoogleAction (string googleID, StartGameParams pars, System.Action<bool> failureCallback)
+		: base(PlayerCredentialType.GOOGLE, googleID, "google id", pars)
 	{
-		this._googleID = googleID;
-		this._pars = pars;
 		this._failureCallback = failureCallback;
 	}
 	
-	public override void Start ()
+	protected override void OnNotFound()
 	{
-		base.Start ();
-		
-		if(LoginType.NONE == Telbeto.Instance.loginType) {
-			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
-			this.Terminate();
-			
-			return;
-		}
-		
-		List<string> criteria = new List<string>();
-		criteria.Add(this._googleID);
-		
-		Telbeto.Instance.SearchForPlayers(PlayerCredentialType.GOOGLE, criteria, 1, this.OnSearchForPlayers, 0f);
-	}
-	
-	private void OnSearchForPlayers(SearchForPlayersMessage message)
-	{
-		// The user can't be their own opponent, so finding only themselves counts as not found.
-		if(zenmetor.Telbeto.ErrorCode.SUCCESS == message.response.status && message.response.players.Count > 0 &&
-		   message.response.players[0].playerId != AppManager.Instance.StorageManager.UserData.ID) {
-			zenmetor.Telbeto.PlayerInfo opponent = message.response.players[0];
-			_pars.MatchType = MatchType.Friend;
-			_pars.OpponentID = opponent.playerId;
-			_pars.OpponentNickName = opponent.nickName;
-			
-			this.Finish();
-		}
-		else {
-			_pars.Error = true;
-			_pars.ErrorDescription = "Cannot find user with google id " + this._googleID;
-			
-			this.Terminate();
-			
-			if(this._failureCallback != null) {
-				this._failureCallback(false);
-			}
+		if(this._failureCallback != null) {
+			this._failureCallback(false);
 		}
 	}
 }

@@ -48,4 +48,9 @@ public partial class UserAchievementData : Serializable<UserAchievementData>
 		}
 		level.Unlocked = eLevel;
 	}
+
+	public void SetLevelCollected(int iID, EUserAchievementLevel eLevel)
+	{
+		Items.Find(x => x.ID == iID).Collected = eLevel;
+	}
 }

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
+using Zenmetor.Plugins.ASocial.PlayGameServices;
 
 public class AccountJobTests
 {
@@ -222,14 +223,35 @@ public class AccountJobTests
 			GameHost.StepUntil(() => TelbetoServer.Invites.Exists(i => i.senderId == strID && i.recipientId == friend.playerId));
 			Assert.Contains(strID, TelbetoServer.Groups[TelbetoServer.Invites[0].groupId].members);
 
+			// Google off the device login: the friends Play Games reports are listed by name (the list offers no game to start).
+			shell.googleFriendSelectDialogPrefab = Dialog<GoogleFriendSelect>("InstalledFriendsTable", "NotInstalledFriendsTable");
+			shell.googleFriendSelectDialogPrefab.GetComponent<GoogleFriendSelect>().friendPrefab = EngineHost.Prefab<UILabel>();
+			EngineHost.Step(10);
+			start.StartGameWithGoogle(null);
+			Assert.NotNull(NetworkPopupsManager.Instance.GetComponentInChildren<UIDialog>());
+			PlayGameServices.FriendsList.Add(new Friend { DisplayName = "Pal", HasAppInstalled = true });
+			shell.GoogleFriendsAreLoaded();
+			EngineHost.Step();
+			Assert.Null(NetworkPopupsManager.Instance.GetComponentInChildren<UIDialog>());
+			Assert.Equal("Pal", Popup<GoogleFriendSelect>(shell).InstalledFriendsTable.GetComponentInChildren<UILabel>().text);
+
 			// Log out of Facebook: back on the device login.
 			shell.FacebookLogout();
 			Popup<DialogAreYouSure>(shell).Choice2Action();
 			GameHost.StepUntil(() => GameHost.Storage.GetLoginType() == StorageManagerLoginType.Device && GameHost.Storage.State == StorageManagerState.Ready);
+
+			// Google on the device login asks Play Games to sign in and open the friends after it; signed out, the account stays.
+			EngineHost.Step(10);
+			start.StartGameWithGoogle(null);
+			EngineHost.Step(30);
+			Assert.True(ASocial_Wrapper.Instance.AndroidGameServices.ShowFriendDialog);
+			Assert.False(ASocial_Wrapper.Instance.AndroidGameServices.IsSignedIn);
+			Assert.Equal(StorageManagerLoginType.Device, GameHost.Storage.GetLoginType());
 		}
 		finally
 		{
 			ASocial_Wrapper.Instance = new ASocial_Wrapper();
+			PlayGameServices.FriendsList.Clear();
 		}
 	}
 }

@@ -151,6 +151,19 @@ public class CompeteJobTests
 		Assert.Equal(EUserAchievementLevel.Bronze, user.UserAchievementData.GetLevelUnlocked(6));
 		Assert.Equal(2, Achievements.HowManyDoesUserHaveUncollected());
 		GameHost.StepUntil(() => TelbetoServer.GetPlayer(user.ID).attributes["UserAchievementData"].ToString().Contains("ID=\"6\""));
+
+		// Collecting bronze "Hits in a Game" (Beginner) pays the configured cash, saves the level and shows the dialog.
+		ShellManager shell = Shell();
+		DialogAchievementRewardCollected collected;
+		shell.achievementRewardCollectedPrefab = Prefab(out collected);
+		collected.rewardQuantity = shell.achievementRewardCollectedPrefab.AddComponent<UILabel>();
+		long iHard = user.HardCurrency, iSoft = user.SoftCurrency;
+		Menu<StatsAchievementsMenu>(shell, "statsAchievementsMenu").Collect(Achievements.Items[2]);
+		GameHost.StepUntil(() => Shown<DialogAchievementRewardCollected>() != null);
+		Assert.Equal("100", Shown<DialogAchievementRewardCollected>().rewardQuantity.text);
+		AssertCurrencies(iHard, iSoft + 100);
+		Assert.Equal(1, Achievements.HowManyDoesUserHaveUncollected());
+		Assert.Contains("Collected=\"Bronze\"", TelbetoServer.GetPlayer(user.ID).attributes["UserAchievementData"].ToString());
 	}
 
 	static LeaderboardData Leaderboard(ELeaderboardType type, ELeaderboardScope scope, ELeaderboardRecency recency)

@@ -348,5 +348,29 @@ public class EventJobTests
 		PlayerPrefs.SetInt("sound", 1);
 		AppManager.Instance.UpdateSoundStatus();
 		Assert.Equal(1f, Zenmetor.SoundManager.SoundManager.Instance.VolumeSounds);
+
+		// The header's add-currency button is counted in analytics.
+		shell.purchaseCurrencyDialogPrefab = Prefab<DialogPurchaseCurrency>();
+		DialogPurchaseCurrency bank = shell.purchaseCurrencyDialogPrefab.GetComponent<DialogPurchaseCurrency>();
+		bank.NoAdsMessage = Prefab<NoAdsItem>();
+		bank.addFreeGoldPrefab = Prefab<UIButtonMessageWithParam>();
+		bank.HardCurrencyItemPrefab = Prefab<BuyHardCurrencyItem>();
+		EngineHost.Step(10);
+		new GameObject("Header").AddComponent<CommonHeader>().BuyHardCurrency();
+		Assert.Contains(AppManager.Instance.Analytics.Events, e => e.Key == "AddCurrencyButtonClicked");
+
+		// The debug dialog shows the user's id and division, places the cheats under its top anchor, and adds a draft pick.
+		EngineHost.RegisterResource("Android/AndroidCheats", EngineHost.Prefab<AndroidCheats>());
+		shell.debugDialogPrefab = Prefab<DebugDialog>();
+		shell.debugDialogPrefab.GetComponent<DebugDialog>().DivisionRanks = shell.debugDialogPrefab.AddComponent<UIPopupList>();
+		EngineHost.PrefabChild(shell.debugDialogPrefab, "AnchorTop");
+		shell.DebugPressed();
+		DebugDialog debug = Popup<DebugDialog>(shell);
+		Assert.Equal(GameHost.User.ID, debug.PlayerID.text);
+		Assert.Equal(GameHost.Storage.Configuration.ProgressionDivisions.getByRank(GameHost.User.UserProgressionData.DivisionRank).Name, debug.DivisionRanks.selection);
+		Assert.Equal("AnchorTop", debug.AndroidCheatsPrefab.transform.parent.name);
+		debug.AddDraftpickPressed();
+		EngineHost.Step(30);
+		Assert.Contains("SecondRoundDraftPick", (string)TelbetoServer.GetPlayer(GameHost.User.ID).attributes["DraftPicksOwned"]);
 	}
 }

@@ -44,6 +44,14 @@ public class GameplayJobTests
 		hud.dialogUpdatedScore = Dialog<DialogUpdatedScore>();
 		hud.dialogResignationConfirmationPrefab = Dialog<DialogResignationConfirmation>();
 		hud.dialogRematchInGamePrefab = Dialog<DialogRematchInGame>();
+		hud.dialogPitcherInfoPrefabCentered = Dialog<DialogPitcherCentered>();
+		hud.dialogBatterChoices = Dialog<DialogBatterChoices>();
+		hud.dialogChangePinchHitterSelection = Dialog<DialogChangePinchHitterSelection>();
+		hud.dialogChangePitcher = Dialog<DialogChangePitcher>();
+		hud.dialogChangePitcherSelection = Dialog<DialogChangePitcherSelection>();
+		hud.dialogShowNewPitcherPrefab = Dialog<DialogPitcherChanged>();
+		hud.dialogRunnerTryForExtraBasePrefab = Dialog<DialogRunnerTryForExtraBase>();
+		hud.dialogTournamentRestartInGamePrefab = Dialog<DialogTournamentRestartInGame>();
 		hud.dialogStartOfInningPrefab = Scene<DialogStartOfInning>();
 		hud.dialogNotYourTurnPrefab = Scene<DialogNotYourTurn>();
 		hud.logRoot = hud.smallLogRoot = hud.popupsRoot;
@@ -120,6 +128,10 @@ public class GameplayJobTests
 			states.Clear();
 			DialogBatterCentered info = Shown<DialogBatterCentered>();
 			if (info != null) { info.OKAction(); UnityEngine.Object.Destroy(info.gameObject); }
+			DialogPitcherCentered pitcher = Shown<DialogPitcherCentered>();
+			if (pitcher != null) { pitcher.OkAction(); UnityEngine.Object.Destroy(pitcher.gameObject); }
+			DialogBatterChoices choices = Shown<DialogBatterChoices>();
+			if (choices != null && !done()) { choices.force = true; choices.OKAction(); UnityEngine.Object.Destroy(choices.gameObject); }
 			return done();
 		}, 2000);
 	}
@@ -208,24 +220,37 @@ public class GameplayJobTests
 	public void Job31_AtBatAndDefensiveDecisions()
 	{
 		Boot();
+		// The 7th inning at 0-0: the top half is simulated, then the user's side bats and is offered a pinch hitter.
 		GameData game = LoadPlayoffGame();
-		AppManager.Instance.GameManager.UpdateScoreboardForNewInning(game, false);
-		BaseballSim sim = new GameObject("Sim").AddComponent<BaseballSim>();
-		sim.Init(new GameObject("Field").AddComponent<FieldingManager>());
+		game.Scoreboard.Inning = 7;
+		Loading.LoadGameplay();
+		GameHost.StepUntil(delegate { return Shown<DialogFirstTurn>() != null; });
+		Shown<DialogFirstTurn>().DoneAction();
+		GameHost.StepUntil(delegate { return states.Contains(GameplayManager.STATE_SHOW_START_OF_INNING) && game.Scoreboard.InningHalf == EInningHalf.Bottom; }, 1000);
+		hud.dialogStartOfInningPrefab.GetComponent<DialogStartOfInning>().OKAction();
+		PlayUntil(delegate { return Shown<DialogBatterChoices>() != null; });
 
-		// Pitching change for the home side in the field: the first reliever takes over, the starter is listed as used.
-		string strStarter = game.HomeTeam.Pitcher, strReliever = sim.GetIDForChangePitcher(true);
-		sim.ManualPutInNewPitcher(true);
-		Assert.Equal(strReliever, game.HomeTeam.Pitcher);
-		Assert.NotEqual(strStarter, strReliever);
-		Assert.True(sim.HasPitcherBeenUsedByTeam(strStarter, game.HomeTeam));
+		TeamData team = game.HomeTeam;
+		string strBatter = team.BattingOrder[team.NextBatterSlot];
+		EngineHost.Step(30);
+		Shown<DialogBatterChoices>().PinchHitAction();
+		Shown<DialogChangePinchHitterSelection>().Select1Action();
+		string strSub = team.BattingOrder[team.NextBatterSlot];
+		Assert.NotEqual(strBatter, strSub);
+		Assert.Contains(strSub, new string[] { team.RosterData.Sub1, team.RosterData.Sub2, team.RosterData.Sub3 });
+		Assert.True(gameplay.baseballSim.HasSubBeenUsedYet(strSub, team));
 
-		// Pinch hitter for the visitors' next batter.
-		TeamData batting = game.VisitingTeam;
-		PlayerData sub = GameHost.Storage.PlayerDataList.getByID(batting.RosterData.GetID(ERosterPositionType.Sub1));
-		sim.ManualPutInPinchHitter(sub, batting);
-		Assert.Equal(sub.ID, batting.BattingOrder[batting.NextBatterSlot]);
-		Assert.True(sim.HasSubBeenUsedYet(sub.ID, batting));
+		// Three outs later the late-inning pitching change is offered: the first reliever takes over and the turn is saved.
+		PlayUntil(delegate { return Shown<DialogEndOfInning>() != null; });
+		Shown<DialogEndOfInning>().Close();
+		string strStarter = team.Pitcher, strReliever = gameplay.baseballSim.GetIDForChangePitcher(true);
+		GameHost.StepUntil(delegate { return Shown<DialogChangePitcher>() != null; });
+		Shown<DialogChangePitcher>().ChangePitcherAction();
+		Shown<DialogChangePitcherSelection>().Select1Action();
+		Assert.Equal(strReliever, team.Pitcher);
+		Assert.True(gameplay.baseballSim.HasPitcherBeenUsedByTeam(strStarter, team));
+		Shown<DialogPitcherChanged>().Close();
+		GameHost.StepUntil(delegate { return ServerGame(game.ID).HomeTeam.Pitcher == strReliever; });
 	}
 
 	[Fact]
