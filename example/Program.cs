@@ -29,6 +29,13 @@ public static class Program
 			batter.batters[i] = new Batter.BatterData();
 			batter.batters[i].root = EngineHost.PrefabChild(outfit.BatterPrefab, "Rig" + i).gameObject;
 			batter.batters[i].bat = batter.batters[i].root.AddComponent<Bat>();
+			// A swing sweeps 210 degrees in 0.3 s across the plate (the left-handed rig mirrored); a bunt holds the bat square.
+			Bat bat = batter.batters[i].bat;
+			bat.swingTime = 0.3f;
+			bat.angleCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			bat.startAngle = i == 0 ? 120f : 150f;
+			bat.endAngle = i == 0 ? 330f : -60f;
+			bat.buntAngle = i == 0 ? 225f : 45f;
 		}
 		outfit.RunnerPrefab = EngineHost.Prefab<Runner>();
 		outfit.HandToBallAdapterPrefab = EngineHost.Prefab<MeshRenderer>();

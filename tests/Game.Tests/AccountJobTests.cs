@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
@@ -7,33 +6,12 @@ using Zenmetor.Plugins.ASocial.PlayGameServices;
 
 public class AccountJobTests
 {
-	// The menu scene's shell, with the popups root its dialogs are opened under.
-	private static ShellManager Shell()
+	/// <summary>A filled dialog prefab, with the controller that dismisses it (the one its Show takes).</summary>
+	static GameObject Dialog<T>() where T : UIDialog
 	{
-		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
-		shell.popupsRoot = new GameObject("Popups").transform;
-		return shell;
-	}
-
-	// A dialog prefab (with the controller that dismisses it) whose named widget and object fields each get a child of their own.
-	private static GameObject Dialog<T>(params string[] fields) where T : Component
-	{
-		GameObject prefab = EngineHost.Prefab<T>();
-		T dialog = prefab.GetComponent<T>();
-		prefab.AddComponent<ControlStateController>();
-		foreach (string field in fields)
-		{
-			System.Reflection.FieldInfo info = typeof(T).GetField(field);
-			GameObject widget = new GameObject(field);
-			widget.transform.parent = prefab.transform;
-			info.SetValue(dialog, info.FieldType == typeof(GameObject) ? (object)widget : widget.AddComponent(info.FieldType));
-		}
+		GameObject prefab = GameHost.Prefab<T>();
+		prefab.GetComponent<T>().controller = prefab.AddComponent<ControlStateController>();
 		return prefab;
-	}
-
-	private static T Popup<T>(ShellManager shell) where T : Component
-	{
-		return shell.popupsRoot.GetComponentInChildren<T>();
 	}
 
 	[Fact]
@@ -41,14 +19,14 @@ public class AccountJobTests
 	{
 		GameHost.Boot();
 		TelbetoServer.Player other = TelbetoServer.LoginDevice("other-device", "GOOGLE_PLAY");
-		ShellManager shell = Shell();
-		shell.changeNicknameDialogPrefab = Dialog<DialogChangeNickname>("nicknameInput", "messageLabel");
+		ShellManager shell = GameHost.Shell();
+		shell.changeNicknameDialogPrefab = Dialog<DialogChangeNickname>();
 		CommonFooter footer = new GameObject("Footer").AddComponent<CommonFooter>();
 		footer.UserNameLabel = footer.gameObject.AddComponent<UILabel>();
 		EngineHost.Step();
 
 		footer.SendMessage("OnNameTapped");
-		DialogChangeNickname dialog = Popup<DialogChangeNickname>(shell);
+		DialogChangeNickname dialog = GameHost.Popup<DialogChangeNickname>(shell);
 		Assert.Equal(GameHost.User.Name, dialog.nicknameInput.text);
 		Assert.True(GameHost.User.UserStatData.HasChangedHisName);
 
@@ -73,56 +51,56 @@ public class AccountJobTests
 		TelbetoServer.Player other = TelbetoServer.LoginDevice("other-device", "GOOGLE_PLAY");
 		TelbetoServer.RegisterEmail(other.playerId, "pro@example.com", "secret");
 		string strID = GameHost.User.ID;
-		ShellManager shell = Shell();
-		shell.createEmailAccountPrefab = Dialog<DialogCreateEmailAccount>("message", "email", "password", "passwordConfirmation");
-		shell.emailLoginPrefab = Dialog<DialogEmailLogin>("ErrorMessage", "email", "password");
-		shell.forgotEmailPasswordDialogPrefab = Dialog<DialogForgotEmailPassword>("message", "email");
-		shell.changeEmailPasswordDialogPrefab = Dialog<DialogChangeEmailPassword>("message", "oldPassword", "newPassword", "newPasswordConfirmation");
-		shell.notificationDialogPrefab = Dialog<DialogNotification>("_info");
-		shell.dialogAreYouSurePrefab = Dialog<DialogAreYouSure>("textLabel", "choice1Label", "choice2Label");
+		ShellManager shell = GameHost.Shell();
+		shell.createEmailAccountPrefab = Dialog<DialogCreateEmailAccount>();
+		shell.emailLoginPrefab = Dialog<DialogEmailLogin>();
+		shell.forgotEmailPasswordDialogPrefab = Dialog<DialogForgotEmailPassword>();
+		shell.changeEmailPasswordDialogPrefab = Dialog<DialogChangeEmailPassword>();
+		shell.notificationDialogPrefab = Dialog<DialogNotification>();
+		shell.dialogAreYouSurePrefab = Dialog<DialogAreYouSure>();
 		EngineHost.Step();
 
 		// Register: the device account gets the e-mail credential.
 		shell.ShowEmailRegistrationDialog();
-		DialogCreateEmailAccount create = Popup<DialogCreateEmailAccount>(shell);
+		DialogCreateEmailAccount create = GameHost.Popup<DialogCreateEmailAccount>(shell);
 		create.email.text = "Me@Example.com";
 		create.password.text = create.passwordConfirmation.text = "pw1";
 		create.CreateEmailAccount();
-		GameHost.StepUntil(() => Popup<DialogNotification>(shell) != null && GameHost.Storage.State == StorageManagerState.Ready);
-		Assert.Equal("Successfully created account", Popup<DialogNotification>(shell)._info.text);
+		GameHost.StepUntil(() => GameHost.Popup<DialogNotification>(shell) != null && GameHost.Storage.State == StorageManagerState.Ready);
+		Assert.Equal("Successfully created account", GameHost.Popup<DialogNotification>(shell)._info.text);
 		Assert.Equal(StorageManagerLoginType.Email, GameHost.Storage.GetLoginType());
 		Assert.Equal(strID, GameHost.User.ID);
 		Assert.Equal("me@example.com", TelbetoServer.GetPlayer(strID).email);
-		Popup<DialogNotification>(shell).OKAction();
+		GameHost.Popup<DialogNotification>(shell).OKAction();
 		EngineHost.Step();
 
 		// Forgot and change password.
 		shell.ShowEmailLoginDialog();
-		Popup<DialogEmailLogin>(shell).ForgotPasswordAction();
-		DialogForgotEmailPassword forgot = Popup<DialogForgotEmailPassword>(shell);
+		GameHost.Popup<DialogEmailLogin>(shell).ForgotPasswordAction();
+		DialogForgotEmailPassword forgot = GameHost.Popup<DialogForgotEmailPassword>(shell);
 		forgot.email.text = "ME@example.com";
 		forgot.SendAction();
 		GameHost.StepUntil(() => forgot == null);
-		Assert.Equal("A new password was sent to me@example.com", Popup<DialogNotification>(shell)._info.text);
-		Popup<DialogNotification>(shell).OKAction();
+		Assert.Equal("A new password was sent to me@example.com", GameHost.Popup<DialogNotification>(shell)._info.text);
+		GameHost.Popup<DialogNotification>(shell).OKAction();
 		shell.ShowChangeEmailPasswordDialog("me@example.com");
-		DialogChangeEmailPassword change = Popup<DialogChangeEmailPassword>(shell);
+		DialogChangeEmailPassword change = GameHost.Popup<DialogChangeEmailPassword>(shell);
 		change.oldPassword.text = "pw1";
 		change.newPassword.text = change.newPasswordConfirmation.text = "pw2";
 		change.ChangeAction();
 		GameHost.StepUntil(() => change == null);
 		Assert.Equal("pw2", TelbetoServer.GetPlayer(strID).password);
-		Popup<DialogNotification>(shell).OKAction();
+		GameHost.Popup<DialogNotification>(shell).OKAction();
 		EngineHost.Step();
 
 		// Log out: back to the device login.
 		shell.EmailLogout();
-		Popup<DialogAreYouSure>(shell).Choice2Action();
+		GameHost.Popup<DialogAreYouSure>(shell).Choice2Action();
 		GameHost.StepUntil(() => GameHost.Storage.GetLoginType() == StorageManagerLoginType.Device && GameHost.Storage.State == StorageManagerState.Ready);
 
 		// Log in: a wrong password keeps the dialog open with the error; the right one loads that account.
 		shell.ShowEmailLoginDialog();
-		DialogEmailLogin login = Popup<DialogEmailLogin>(shell);
+		DialogEmailLogin login = GameHost.Popup<DialogEmailLogin>(shell);
 		login.email.text = "Pro@example.com";
 		login.password.text = "wrong";
 		login.EmailLogin();
@@ -139,7 +117,7 @@ public class AccountJobTests
 	{
 		GameHost.Boot();
 		AppManager app = AppManager.Instance;
-		ShellManager shell = Shell();
+		ShellManager shell = GameHost.Shell();
 		GameHost.StepUntil(() => app.AllowRestart);
 		string strID = GameHost.User.ID;
 
@@ -181,17 +159,12 @@ public class AccountJobTests
 		GameHost.Boot();
 		TelbetoServer.Player friend = TelbetoServer.GetPlayer(GameHost.User.ID);
 		TelbetoServer.RegisterFacebook(friend.playerId, "fb-friend");
-		Telbeto.Instance.Logout(null);
-		EngineHost.Step();
-		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
-		File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
-		GameHost.Boot(false);
+		GameHost.SwitchDevice(null);
 		string strID = GameHost.User.ID;
-		ShellManager shell = Shell();
-		shell.errorMessagePrefab = Dialog<DialogErrorMessage>("_info", "_title");
-		shell.dialogAreYouSurePrefab = Dialog<DialogAreYouSure>("textLabel", "choice1Label", "choice2Label");
-		GameObject select = Dialog<FacebookFriendSelect>("InstalledFriendsArea", "NotInstalledFriendsArea", "InstalledFriendsTable", "NotInstalledFriendsTable",
-			"FacebookFriendsActive", "FacebookFriendsInactive", "InviteFriendsActive", "InviteFriendsInactive");
+		ShellManager shell = GameHost.Shell();
+		shell.errorMessagePrefab = Dialog<DialogErrorMessage>();
+		shell.dialogAreYouSurePrefab = Dialog<DialogAreYouSure>();
+		GameObject select = Dialog<FacebookFriendSelect>();
 		select.GetComponent<FacebookFriendSelect>().facebookFriendPrefab = EngineHost.Prefab<FacebookFriend>();
 		select.GetComponent<FacebookFriendSelect>().facebookFriendCheckboxPrefab = EngineHost.Prefab<FacebookFriendCheckbox>();
 		shell.facebookFriendSelectDialogPrefab = select;
@@ -200,11 +173,11 @@ public class AccountJobTests
 
 		// Signed out of Facebook: the connect fails with a message and the device account stays.
 		start.StartGameWithFacebook();
-		GameHost.StepUntil(() => Popup<DialogErrorMessage>(shell) != null && GameHost.Storage.State == StorageManagerState.Ready);
-		Assert.Equal("Login to Facebook failed", Popup<DialogErrorMessage>(shell)._info.text);
+		GameHost.StepUntil(() => GameHost.Popup<DialogErrorMessage>(shell) != null && GameHost.Storage.State == StorageManagerState.Ready);
+		Assert.Equal("Login to Facebook failed", GameHost.Popup<DialogErrorMessage>(shell)._info.text);
 		Assert.Equal(StorageManagerLoginType.Device, GameHost.Storage.GetLoginType());
 		Assert.Equal(strID, GameHost.User.ID);
-		Assert.Null(Popup<FacebookFriendSelect>(shell));
+		Assert.Null(GameHost.Popup<FacebookFriendSelect>(shell));
 
 		try
 		{
@@ -218,13 +191,13 @@ public class AccountJobTests
 			Assert.Equal("fb-me", TelbetoServer.GetPlayer(strID).facebookId);
 			shell.FBFriendDriver(new FacebookFQLQueryEventArgs("[{\"name\":\"Pal\",\"is_app_user\":true,\"pic_square\":\"\",\"uid\":\"fb-friend\"},"
 				+ "{\"name\":\"Stranger\",\"is_app_user\":false,\"pic_square\":\"\",\"uid\":\"fb-other\"}]"));
-			GameHost.StepUntil(() => Popup<FacebookFriend>(shell) != null);
-			Popup<FacebookFriend>(shell).DoAction();
+			GameHost.StepUntil(() => GameHost.Popup<FacebookFriend>(shell) != null);
+			GameHost.Popup<FacebookFriend>(shell).DoAction();
 			GameHost.StepUntil(() => TelbetoServer.Invites.Exists(i => i.senderId == strID && i.recipientId == friend.playerId));
 			Assert.Contains(strID, TelbetoServer.Groups[TelbetoServer.Invites[0].groupId].members);
 
 			// Google off the device login: the friends Play Games reports are listed by name (the list offers no game to start).
-			shell.googleFriendSelectDialogPrefab = Dialog<GoogleFriendSelect>("InstalledFriendsTable", "NotInstalledFriendsTable");
+			shell.googleFriendSelectDialogPrefab = Dialog<GoogleFriendSelect>();
 			shell.googleFriendSelectDialogPrefab.GetComponent<GoogleFriendSelect>().friendPrefab = EngineHost.Prefab<UILabel>();
 			EngineHost.Step(10);
 			start.StartGameWithGoogle(null);
@@ -233,11 +206,11 @@ public class AccountJobTests
 			shell.GoogleFriendsAreLoaded();
 			EngineHost.Step();
 			Assert.Null(NetworkPopupsManager.Instance.GetComponentInChildren<UIDialog>());
-			Assert.Equal("Pal", Popup<GoogleFriendSelect>(shell).InstalledFriendsTable.GetComponentInChildren<UILabel>().text);
+			Assert.Equal("Pal", GameHost.Popup<GoogleFriendSelect>(shell).InstalledFriendsTable.GetComponentInChildren<UILabel>().text);
 
 			// Log out of Facebook: back on the device login.
 			shell.FacebookLogout();
-			Popup<DialogAreYouSure>(shell).Choice2Action();
+			GameHost.Popup<DialogAreYouSure>(shell).Choice2Action();
 			GameHost.StepUntil(() => GameHost.Storage.GetLoginType() == StorageManagerLoginType.Device && GameHost.Storage.State == StorageManagerState.Ready);
 
 			// Google on the device login asks Play Games to sign in and open the friends after it; signed out, the account stays.

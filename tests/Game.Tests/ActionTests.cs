@@ -24,8 +24,7 @@ public class ActionTests
 	public void AFailedStepStopsItsSequence_GoldTheServerRefusesToTakeBuysNoCash()
 	{
 		GameHost.Boot();
-		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
-		shell.popupsRoot = new GameObject("Popups").transform;
+		ShellManager shell = GameHost.Shell();
 		shell.notEnoughCurrencyDialogPrefab = EngineHost.Prefab<DialogNotEnoughCurrency>();
 		HardToSoftConversionPack pack = GameHost.Storage.Configuration.HardToSoftConversionPacks.Items[0];
 		// The gold was spent elsewhere: the server holds less than the pack costs.

@@ -3,7 +3,7 @@ using Xunit;
 public class BootTests
 {
 	[Fact]
-	public void NewDeviceGetsTheNewUserDefaultsAndASecondBootLogsTheSameUserBackIn()
+	public void Job01_BootNewUserAndReturningUser()
 	{
 		GameHost.Boot();
 		Configuration configuration = GameHost.Storage.Configuration;
@@ -13,9 +13,7 @@ public class BootTests
 		Assert.Equal(configuration.TutorialUserData.RosterData.ToXML(), user.RosterData.ToXML());
 		string strID = user.ID;
 
-		bool bSpent = false;
-		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.SOFT, -500, delegate(bool b) { bSpent = b; });
-		GameHost.StepUntil(() => bSpent);
+		GameHost.ApplyCurrencyDelta(ECurrencyType.SOFT, -500);
 
 		GameHost.Boot(false);
 		Assert.Equal(strID, GameHost.User.ID);

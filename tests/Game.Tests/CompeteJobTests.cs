@@ -60,19 +60,12 @@ public class CompeteJobTests
 		return (T)Object.FindObjectOfType(typeof(T));
 	}
 
-	static int ServerCurrency(ECurrencyType type)
-	{
-		int iAmount;
-		TelbetoServer.GetPlayer(GameHost.User.ID).currencies.TryGetValue((int)type, out iAmount);
-		return iAmount;
-	}
-
 	static void AssertCurrencies(long iHard, long iSoft)
 	{
 		Assert.Equal(iHard, GameHost.User.HardCurrency);
 		Assert.Equal(iSoft, GameHost.User.SoftCurrency);
-		Assert.Equal(iHard, ServerCurrency(ECurrencyType.HARD));
-		Assert.Equal(iSoft, ServerCurrency(ECurrencyType.SOFT));
+		Assert.Equal(iHard, GameHost.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(iSoft, GameHost.ServerCurrency(ECurrencyType.SOFT));
 	}
 
 	[Fact]
@@ -311,9 +304,7 @@ public class CompeteJobTests
 		DialogNotEnoughCurrency notEnough;
 		shell.notEnoughCurrencyDialogPrefab = Prefab(out notEnough);
 		notEnough.softCurrencyIcon = EngineHost.Prefab<UIWidget>();
-		bool bSpent = false;
-		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.SOFT, 100 - (int)iSoft, delegate(bool b) { bSpent = b; });
-		GameHost.StepUntil(() => bSpent);
+		GameHost.ApplyCurrencyDelta(ECurrencyType.SOFT, 100 - (int)iSoft);
 		list.gameObject.SendMessage("JoinSoftPressed", "Weekend");
 		Assert.True(Shown<DialogNotEnoughCurrency>().softCurrencyIcon.activeSelf);
 		Assert.Single(GameHost.User.LeagueList.Items);

@@ -61,7 +61,10 @@ public class GameplayJobTests
 		hud.doublePlayLogEntryPrefab = hud.runScoredLogEntryPrefab = hud.errorLogEntryPrefab = hud.strikeoutLogEntryPrefab = hud.walkLogEntryPrefab = hud.logEntryPrefab;
 		gameplay = go.AddComponent<GameplayManager>();
 		gameplay.baseballSim = go.AddComponent<BaseballSim>();
-		gameplay.baseballSim.targetBox = go.AddComponent<TargetBox>();
+		// The strike zone: over home plate at the field's origin, facing the mound up the 45-degree line.
+		gameplay.baseballSim.targetBox = new GameObject("StrikeZone").AddComponent<TargetBox>();
+		gameplay.baseballSim.targetBox.transform.position = new Vector3(0f, 2.5f, 0f);
+		gameplay.baseballSim.targetBox.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
 		gameplay.baseballSim.targetBox.width = 1.5f;
 		gameplay.baseballSim.targetBox.height = 2f;
 		gameplay.OnStateChange += delegate(int iNew, int iOld) { states.Add(iNew); };
@@ -186,6 +189,14 @@ public class GameplayJobTests
 		return Serializable<GameData>.FromXML((string)data);
 	}
 
+	/// <summary>After the simulated top half is saved, the user dismisses the start of his half inning.</summary>
+	static void StartBottomHalf()
+	{
+		StepUntilState(GameplayManager.STATE_WAITING_FOR_SERVER_RESPONSE);
+		StepUntilState(GameplayManager.STATE_SHOW_START_OF_INNING);
+		hud.dialogStartOfInningPrefab.GetComponent<DialogStartOfInning>().OKAction();
+	}
+
 	static void StepUntilState(int iState)
 	{
 		bool bReached = false;
@@ -226,8 +237,7 @@ public class GameplayJobTests
 		Loading.LoadGameplay();
 		GameHost.StepUntil(delegate { return Shown<DialogFirstTurn>() != null; });
 		Shown<DialogFirstTurn>().DoneAction();
-		GameHost.StepUntil(delegate { return states.Contains(GameplayManager.STATE_SHOW_START_OF_INNING) && game.Scoreboard.InningHalf == EInningHalf.Bottom; }, 1000);
-		hud.dialogStartOfInningPrefab.GetComponent<DialogStartOfInning>().OKAction();
+		StartBottomHalf();
 		PlayUntil(delegate { return Shown<DialogBatterChoices>() != null; });
 
 		TeamData team = game.HomeTeam;
@@ -302,6 +312,19 @@ public class GameplayJobTests
 		Assert.False(hud.IsPaused);
 		Assert.Equal(1f, Time.timeScale);
 
+		// Quit in the user's first at-bat (silent saves off): the unsaved count goes to the server and the menu comes up; the game is opened again.
+		GameHost.Storage.Configuration.ChanceOfHitResultOrOtherSilentGameSave = 0;
+		Shown<DialogFirstTurn>().DoneAction();
+		StartBottomHalf();
+		PlayUntil(delegate { return game.Scoreboard.Strikes == 1; });
+		Assert.Equal(0, ServerGame(game.ID).Scoreboard.Strikes);
+		bool bMenu = false;
+		EngineHost.RegisterScene("Index", delegate { bMenu = true; });
+		hud.QuitPressed();
+		GameHost.StepUntil(delegate { return bMenu && ServerGame(game.ID).Scoreboard.Strikes == 1; });
+		Loading.LoadGameplay();
+		EngineHost.Step(10);
+
 		// Resigning a playoff game at 0-0 forfeits it 9-0 and counts as a loss.
 		hud.ShowResignGameConfirmation(null, null, true);
 		DialogResignationConfirmation confirm = Shown<DialogResignationConfirmation>();
@@ -342,5 +365,34 @@ public class GameplayJobTests
 		Assert.Contains(GameplayManager.CONSUMABLE_CATEGORY_ENERGY_BAR, strServer);
 		Assert.Equal(1, GameHost.User.UserStatData.OverallWins);
 		Assert.True(game.HomeTeamUserDataPostGameUpdate);
+
+		// A won rematch against a real opponent, the user's third win: the rate prompt (no thanks, kept on the server), then a new rematch.
+		TelbetoServer.Player rival = TelbetoServer.LoginDevice("rival", "test");
+		rival.attributes = new System.Collections.Generic.Dictionary<string, object>(TelbetoServer.GetPlayer(GameHost.User.ID).attributes);
+		GameHost.Storage.Rematch(rival.playerId, null);
+		GameHost.StepUntil(delegate { return TelbetoServer.Invites.Count == 1; });
+		GameData rematch = ServerGame(TelbetoServer.Invites[0].groupId);
+		bool bLoaded = false;
+		GameHost.Storage.LoadActiveGame(rematch.ToMetaData(), delegate(bool bOk) { bLoaded = bOk; });
+		GameHost.StepUntil(delegate { return bLoaded; });
+		rematch = AppManager.Instance.ActiveGame;
+		GameHost.User.UserStatData.OverallWins = 2;
+		rematch.Scoreboard.Inning = 9;
+		rematch.Scoreboard.HomeTeamScore = rematch.IsCurrentUserVisitingTeam() ? 0 : 1;
+		rematch.Scoreboard.VisitingTeamScore = 1 - rematch.Scoreboard.HomeTeamScore;
+		rematch.MarkComplete();
+		rematch.LastInningLog = rematch.CurrentInningLog;
+		Loading.LoadGameplay();
+		GameHost.StepUntil(delegate { return Shown<DialogEndOfGame>() != null; });
+		Shown<DialogEndOfGame>().Close();
+		GameHost.StepUntil(delegate { return Shown<DialogPostGamePrize>() != null; });
+		Shown<DialogPostGamePrize>().OKButtonAction();
+		GameHost.StepUntil(delegate { return Shown<DialogRateGame>() != null; });
+		Shown<DialogRateGame>().NeverAskAction();
+		GameHost.StepUntil(delegate { return "False".Equals(TelbetoServer.GetPlayer(GameHost.User.ID).attributes[ETelbeToPlayerAttributeKey.CanRate.ToString()].ToString()); });
+		Shown<Dialog2Choices>().Choice1Action();
+		GameHost.StepUntil(delegate { return TelbetoServer.Invites.Count == 2; });
+		Assert.Equal(rival.playerId, TelbetoServer.Invites[1].recipientId);
+		Assert.NotEqual(rematch.ID, TelbetoServer.Invites[1].groupId);
 	}
 }

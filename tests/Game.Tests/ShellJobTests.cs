@@ -1,71 +1,14 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class ShellJobTests
 {
-	/// <summary>A prefab with component T whose unset widget, object and controller fields get a child of their own.</summary>
-	static GameObject Prefab<T>() where T : Component
-	{
-		GameObject go = EngineHost.Prefab<T>();
-		Fill(go.GetComponent<T>());
-		return go;
-	}
-
-	static T Fill<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab"))
-				continue;
-			GameObject child = new GameObject(f.Name);
-			child.transform.parent = c.transform;
-			if (f.FieldType == typeof(GameObject))
-				f.SetValue(c, child);
-			else if (f.FieldType == typeof(Transform))
-				f.SetValue(c, child.transform);
-			else if (f.FieldType == typeof(UILabel) || f.FieldType == typeof(UISprite) || f.FieldType == typeof(UITexture) || f.FieldType == typeof(Collider)
-				|| f.FieldType == typeof(ControlStateController) || f.FieldType == typeof(UIVTable) || f.FieldType == typeof(UIXTable))
-				f.SetValue(c, child.AddComponent(f.FieldType));
-			else
-				UnityEngine.Object.DestroyImmediate(child);
-		}
-		return c;
-	}
-
 	static GameObject RosterItemPrefab()
 	{
-		GameObject go = Prefab<TeamRosterItem>();
-		go.GetComponent<TeamRosterItem>().StarRatingPrefab = Prefab<StarRating>();
+		GameObject go = GameHost.Prefab<TeamRosterItem>();
+		go.GetComponent<TeamRosterItem>().StarRatingPrefab = GameHost.Prefab<StarRating>();
 		return go;
-	}
-
-	static T Popup<T>(ShellManager shell) where T : Component
-	{
-		T[] popups = shell.popupsRoot.GetComponentsInChildren<T>();
-		return popups[popups.Length - 1];
-	}
-
-	static T Menu<T>(ShellManager shell) where T : ShellMenu
-	{
-		T menu = Fill(new GameObject(typeof(T).Name).AddComponent<T>());
-		menu.parent = shell;
-		return menu;
-	}
-
-	/// <summary>The shell as the menu scene holds it: the games menu with its row prefabs, popups root and the dialogs the start-up may open.</summary>
-	static ShellManager Shell()
-	{
-		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
-		GamesMenu games = Menu<GamesMenu>(shell);
-		games.headerPrefab = Prefab<NewGameItem>();
-		games.matchMeItemPrefab = Prefab<MatchMeItem>();
-		games.gameItemPrefab = Prefab<GameInProgressItem>();
-		games.leagueGameItemPrefab = Prefab<GameLeagueItem>();
-		shell.mainMenu = games;
-		shell.dialogLoginStreakPrefab = Prefab<DialogLoginStreak>();
-		return shell;
 	}
 
 	static T Row<T>(ShellMenu menu) where T : Component
@@ -76,17 +19,8 @@ public class ShellJobTests
 	/// <summary>Boots the given device (keeping the server) as a user who has tried the tutorial, with its shell loaded.</summary>
 	static ShellManager BootShell(string strDevice)
 	{
-		// Another device: the client's session of the last one ends first.
-		bool bOut = false;
-		zenmetor.Telbeto.Telbeto.Instance.Logout(delegate { bOut = true; });
-		EngineHost.StepUntil(() => bOut, 10);
-		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", strDevice);
-		System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
-		GameHost.Boot(false);
-		GameHost.User.UserStatData.HasTriedTutorial = true;
-		ShellManager shell = Shell();
-		GameHost.StepUntil(() => !shell.IsLoading());
-		return shell;
+		GameHost.SwitchDevice(strDevice);
+		return GameHost.StartedShell();
 	}
 
 	[Fact]
@@ -168,20 +102,20 @@ public class ShellJobTests
 		string strStarter = roster.GetID(ERosterPositionType.SP1);
 		string strInactive = "38";
 		GameHost.User.InactivePlayers.PlayerIds.Add(strInactive);
-		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
-		TeamPitchersMenu pitchers = Menu<TeamPitchersMenu>(shell);
+		ShellManager shell = GameHost.Shell();
+		TeamPitchersMenu pitchers = GameHost.Menu<TeamPitchersMenu>(shell);
 		pitchers.rosterItemPrefab = RosterItemPrefab();
-		pitchers.rosterTitlePrefab = Prefab<TeamRosterSectionTitleItem>();
+		pitchers.rosterTitlePrefab = GameHost.Prefab<TeamRosterSectionTitleItem>();
 		shell.teamPitchersMenu = pitchers;
-		shell.teamSwapDialog = Prefab<TeamSwapDialog>();
+		shell.teamSwapDialog = GameHost.Prefab<TeamSwapDialog>();
 		TeamSwapDialog swapPrefab = shell.teamSwapDialog.GetComponent<TeamSwapDialog>();
 		swapPrefab.rosterItemPrefab = RosterItemPrefab();
 		swapPrefab.rosterTitlePrefab = pitchers.rosterTitlePrefab;
 		swapPrefab.rosterItemForSwap = RosterItemPrefab();
 		swapPrefab.rosterItemForSwap.transform.parent = swapPrefab.transform;
-		shell.playerInfoDialogPrefab = Prefab<DialogPlayerInfo>();
-		shell.playerInfoDialogPrefab.GetComponent<DialogPlayerInfo>().StarRatingPrefab = Prefab<StarRating>();
-		shell.playerInfoDialogPrefab.GetComponent<DialogPlayerInfo>().PlayerInfoStatPrefab = Prefab<PlayerInfoStatItem>();
+		shell.playerInfoDialogPrefab = GameHost.Prefab<DialogPlayerInfo>();
+		shell.playerInfoDialogPrefab.GetComponent<DialogPlayerInfo>().StarRatingPrefab = GameHost.Prefab<StarRating>();
+		shell.playerInfoDialogPrefab.GetComponent<DialogPlayerInfo>().PlayerInfoStatPrefab = GameHost.Prefab<PlayerInfoStatItem>();
 		shell.mainMenu = pitchers;
 		GameHost.StepUntil(() => !shell.IsLoading());
 		shell.TeamPitchersPressed();
@@ -190,9 +124,9 @@ public class ShellJobTests
 		TeamRosterItem row = pitchers.table.GetItemInstance(strStarter).GetComponent<TeamRosterItem>();
 		row.InfoAction();
 		PlayerData starter = GameHost.Storage.PlayerDataList.getByID(strStarter);
-		Assert.Equal((starter.Firstname + " " + starter.Lastname).ToUpper(), Popup<DialogPlayerInfo>(shell).Name.text);
-		Popup<DialogPlayerInfo>(shell).SwapAction();
-		TeamSwapDialog swap = Popup<TeamSwapDialog>(shell);
+		Assert.Equal((starter.Firstname + " " + starter.Lastname).ToUpper(), GameHost.Popup<DialogPlayerInfo>(shell).Name.text);
+		GameHost.Popup<DialogPlayerInfo>(shell).SwapAction();
+		TeamSwapDialog swap = GameHost.Popup<TeamSwapDialog>(shell);
 		swap.table.GetItemInstance(strInactive).GetComponent<TeamRosterItem>().SwapAction();
 		GameHost.StepUntil(() => pitchers.table.GetItemInstance(strInactive) != null);
 
@@ -221,18 +155,16 @@ public class ShellJobTests
 		GameHost.Boot();
 		string strFirstActive = GameHost.User.ActiveUniform.ID;
 		Assert.DoesNotContain("2", GameHost.User.UniformsOwned.Items);
-		bool bPaid = false;
-		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.HARD, 20, delegate(bool b) { bPaid = b; });
-		GameHost.StepUntil(() => bPaid);
-		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
-		StoreUniformsMenu store = Menu<StoreUniformsMenu>(shell);
-		store.uniformPrefab = Prefab<UniformItem>();
-		TeamStatusMenu status = Menu<TeamStatusMenu>(shell);
+		GameHost.ApplyCurrencyDelta(ECurrencyType.HARD, 20);
+		ShellManager shell = GameHost.Shell();
+		StoreUniformsMenu store = GameHost.Menu<StoreUniformsMenu>(shell);
+		store.uniformPrefab = GameHost.Prefab<UniformItem>();
+		TeamStatusMenu status = GameHost.Menu<TeamStatusMenu>(shell);
 		status.uniformPrefab = store.uniformPrefab;
 		shell.storeUniformsMenu = store;
 		shell.teamStatusMenu = status;
 		shell.mainMenu = store;
-		shell.uniformPurchasedPrefab = Prefab<DialogUniformPurchased>();
+		shell.uniformPurchasedPrefab = GameHost.Prefab<DialogUniformPurchased>();
 		GameHost.StepUntil(() => !shell.IsLoading());
 
 		// The store shows the unowned uniform's price; buying it charges that, saves it owned and makes it active.
@@ -242,7 +174,7 @@ public class ShellJobTests
 		Assert.Equal("30", store.priceLabel.text);
 		store.gameObject.SendMessage("OnBuyUniformClick");
 		GameHost.StepUntil(() => "2".Equals(GameHost.User.ActiveUniform.ID) && shell.popupsRoot.GetComponentsInChildren<DialogUniformPurchased>().Length == 1);
-		Assert.Equal("2", Popup<DialogUniformPurchased>(shell)._itemInfo.text);
+		Assert.Equal("2", GameHost.Popup<DialogUniformPurchased>(shell)._itemInfo.text);
 		Assert.True(store.activeRoot.activeSelf);
 		Assert.Equal(10, GameHost.User.HardCurrency);
 
@@ -262,15 +194,15 @@ public class ShellJobTests
 	public void Job09_TeamUpgrades()
 	{
 		GameHost.Boot();
-		ShellManager shell = Fill(new GameObject("Shell").AddComponent<ShellManager>());
-		StoreUpgradesMenu store = Menu<StoreUpgradesMenu>(shell);
-		store.UpgradeItemPrefab = Prefab<UpgradeItem>();
-		store.draftPicksHeaderPrefab = Prefab<DraftPicksHeader>();
+		ShellManager shell = GameHost.Shell();
+		StoreUpgradesMenu store = GameHost.Menu<StoreUpgradesMenu>(shell);
+		store.UpgradeItemPrefab = GameHost.Prefab<UpgradeItem>();
+		store.draftPicksHeaderPrefab = GameHost.Prefab<DraftPicksHeader>();
 		shell.storeUpgradesMenu = store;
-		shell.teamUpgradesMenu = Menu<ShellMenu>(shell);
+		shell.teamUpgradesMenu = GameHost.Menu<ShellMenu>(shell);
 		shell.mainMenu = store;
-		shell.upgradePurchasedPrefab = Prefab<DialogUpgradePurchased>();
-		shell.notEnoughCurrencyDialogPrefab = Prefab<DialogNotEnoughCurrency>();
+		shell.upgradePurchasedPrefab = GameHost.Prefab<DialogUpgradePurchased>();
+		shell.notEnoughCurrencyDialogPrefab = GameHost.Prefab<DialogNotEnoughCurrency>();
 		GameHost.StepUntil(() => !shell.IsLoading());
 		shell.StoreUpgradesPressed();
 
@@ -284,7 +216,7 @@ public class ShellJobTests
 		Assert.Equal(500, GameHost.User.SoftCurrency);
 
 		// Buying the next level again with too little gold changes nothing and says so.
-		DialogUpgradePurchased dialog = Popup<DialogUpgradePurchased>(shell);
+		DialogUpgradePurchased dialog = GameHost.Popup<DialogUpgradePurchased>(shell);
 		dialog.BuyAgainHardAction();
 		GameHost.StepUntil(() => shell.popupsRoot.GetComponentsInChildren<DialogNotEnoughCurrency>().Length == 1);
 		Assert.Equal(1, GameHost.User.UpgradesOwned.GetUpgradeLevel(EUpgradeCategory.HittingCoach));

@@ -80,24 +80,6 @@ public class StoreJobTests
 		return go.GetComponent<T>();
 	}
 
-	static T Shown<T>() where T : Component
-	{
-		T[] all = ShellManager.Instance.popupsRoot.GetComponentsInChildren<T>(true);
-		return all.Length > 0 ? all[all.Length - 1] : null;
-	}
-
-	static void Gold(int iDelta)
-	{
-		bool bDone = false;
-		GameHost.Storage.ApplyCurrencyDelta(ECurrencyType.HARD, iDelta, delegate(bool b) { bDone = b; });
-		GameHost.StepUntil(() => bDone);
-	}
-
-	static int Server(ECurrencyType type)
-	{
-		return zenmetor.Telbeto.TelbetoServer.Players[GameHost.User.ID].currencies[(int)type];
-	}
-
 	[Fact]
 	public void Job10_DraftPicksPlayerPacksAndPositionDrafts()
 	{
@@ -106,35 +88,35 @@ public class StoreJobTests
 		UserData user = GameHost.User;
 		DraftPick first = GameHost.Storage.Configuration.GetDraftPick("FirstRoundDraftPick");
 		List<PlayerData> unowned = Unowned();
-		Gold(125);
+		GameHost.ApplyCurrencyDelta(ECurrencyType.HARD, 125);
 
 		// A first-round pick bought for gold from the store's list opens at once and rolls a player.
 		StoreDraftPicksMenu menu = DraftPicksMenu(shell);
 		Row<DraftPickNewItem>(menu, r => r.abbreviation.text == "1ST").ClickAction();
-		GameHost.StepUntil(() => Shown<DialogPlayerAcquired>() != null);
+		GameHost.StepUntil(() => GameHost.Popup<DialogPlayerAcquired>(ShellManager.Instance) != null);
 		Assert.Equal(145 - 25, user.HardCurrency);
-		Assert.Equal(120, Server(ECurrencyType.HARD));
+		Assert.Equal(120, GameHost.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(0, user.DraftPicksOwned.Ownes(first));
 		PlayerData player = unowned.Find(p => user.IsPlayerOwned(p.ID, false));
 		Assert.Equal(unowned.Count - 1, Unowned().Count);
-		Assert.StartsWith(player.Firstname.ToUpper() + " " + player.Lastname.ToUpper(), Shown<DialogPlayerAcquired>().NameLabel.text);
+		Assert.StartsWith(player.Firstname.ToUpper() + " " + player.Lastname.ToUpper(), GameHost.Popup<DialogPlayerAcquired>(ShellManager.Instance).NameLabel.text);
 
 		// A relief pitcher draft by position.
 		Row<PositionDraftItem>(menu, r => r.labelSlot.text == "RP").ClickAction();
 		GameHost.StepUntil(() => Unowned().Count == unowned.Count - 2);
-		Assert.Equal(120 - 30, Server(ECurrencyType.HARD));
+		Assert.Equal(120 - 30, GameHost.ServerCurrency(ECurrencyType.HARD));
 		Assert.False(unowned.Find(p => p != player && user.IsPlayerOwned(p.ID, false)).IsBatter());
 
 		// The three-player pack: all its players join for the pack's gold price.
 		menu.ThreePlayerSetsInfoPressed();
 		PlayerPack pack = GameHost.Storage.Configuration.PlayerPacks.Items[0];
-		Shown<DialogPlayerPacks>().SendMessage("BuyPressed");
+		GameHost.Popup<DialogPlayerPacks>(ShellManager.Instance).SendMessage("BuyPressed");
 		GameHost.StepUntil(() => user.HardCurrency == 90 - pack.GetHardCurrencyPriceForUser());
 		foreach (PlayerPackPlayer packPlayer in pack.Players)
 		{
 			Assert.True(user.IsPlayerOwned(packPlayer.PlayerID, false));
 		}
-		Assert.Equal(user.HardCurrency, Server(ECurrencyType.HARD));
+		Assert.Equal(user.HardCurrency, GameHost.ServerCurrency(ECurrencyType.HARD));
 	}
 
 	[Fact]
@@ -153,12 +135,12 @@ public class StoreJobTests
 		agents.OnEnter();
 		FreeAgentItem row = agents.GetComponentsInChildren<FreeAgentItem>(true)[0];
 		row.SoftCurrencyAction();
-		GameHost.StepUntil(() => Shown<DialogNotification>() != null);
+		GameHost.StepUntil(() => GameHost.Popup<DialogNotification>(ShellManager.Instance) != null);
 		PlayerData agent = unowned.Find(p => user.IsPlayerOwned(p.ID, false));
 		int iCash = 1500 - AppManager.Instance.StoreManager.GetFreeAgentCost(agent).SoftCurrencyPrice;
 		Assert.Equal(iCash, user.SoftCurrency);
-		Assert.Equal(iCash, Server(ECurrencyType.SOFT));
-		Assert.Contains("You got " + agent.Firstname + " " + agent.Lastname, Shown<DialogNotification>()._info.text);
+		Assert.Equal(iCash, GameHost.ServerCurrency(ECurrencyType.SOFT));
+		Assert.Contains("You got " + agent.Firstname + " " + agent.Lastname, GameHost.Popup<DialogNotification>(ShellManager.Instance)._info.text);
 
 		// All inactive players are traded for the best pick they are worth, which opens at once.
 		// (The user is handed the unowned players of 2 stars or less as inactives, enough to trade.)
@@ -170,13 +152,13 @@ public class StoreJobTests
 		unowned = Unowned();
 		StoreDraftPicksMenu menu = DraftPicksMenu(shell);
 		Row<TradeNewItem>(menu, r => true).ClickAction();
-		GameHost.StepUntil(() => Shown<DialogPlayerAcquired>() != null);
+		GameHost.StepUntil(() => GameHost.Popup<DialogPlayerAcquired>(ShellManager.Instance) != null);
 		Assert.Equal(unowned.Count - 1 + inactives.Count, Unowned().Count);
 		foreach (string strID in inactives)
 		{
 			Assert.DoesNotContain(strID, user.InactivePlayers.PlayerIds);
 		}
-		Assert.Equal(iCash, Server(ECurrencyType.SOFT));
+		Assert.Equal(iCash, GameHost.ServerCurrency(ECurrencyType.SOFT));
 	}
 
 	[Fact]
@@ -187,16 +169,16 @@ public class StoreJobTests
 		shell.notEnoughFranchiseSlotsDialogPrefab = EngineHost.Prefab<DialogNotEnoughFranchiseSlots>();
 		UserData user = GameHost.User;
 		FranchisePlayers franchise = GameHost.Storage.Configuration.FranchisePlayers;
-		Gold(100);
+		GameHost.ApplyCurrencyDelta(ECurrencyType.HARD, 100);
 
 		// An offered franchise player bought for gold fills the one unlocked slot; a second finds no slot.
 		FranchisePlayerItem offer = new GameObject("Offer").AddComponent<FranchisePlayerItem>();
 		offer.Set(franchise.GetByID("55"));
 		offer.SendMessage("BuyPressed");
-		GameHost.StepUntil(() => user.FranchiseRosterData.GetByID("55") != null && Server(ECurrencyType.HARD) == 120 - 40);
+		GameHost.StepUntil(() => user.FranchiseRosterData.GetByID("55") != null && GameHost.ServerCurrency(ECurrencyType.HARD) == 120 - 40);
 		offer.Set(franchise.GetByID("62"));
 		offer.SendMessage("BuyPressed");
-		Assert.NotNull(Shown<DialogNotEnoughFranchiseSlots>());
+		Assert.NotNull(GameHost.Popup<DialogNotEnoughFranchiseSlots>(ShellManager.Instance));
 		Assert.Null(user.FranchiseRosterData.GetByID("62"));
 
 		// The second slot costs 50 gold; the slots info then offers to get players for it.
@@ -206,7 +188,7 @@ public class StoreJobTests
 		slots.UpdateCount();
 		Assert.Equal("50", slots.PriceLabel.text);
 		slots.SendMessage("BuyPressed");
-		GameHost.StepUntil(() => Server(ECurrencyType.HARD) == 80 - 50);
+		GameHost.StepUntil(() => GameHost.ServerCurrency(ECurrencyType.HARD) == 80 - 50);
 		Assert.Equal(2, user.FranchiseRosterData.UnlockedSlots);
 		slots.UpdateCount();
 		Assert.True(slots.GetPlayersRoot.activeSelf);
@@ -244,10 +226,10 @@ public class StoreJobTests
 
 		// The deals menu offers a bonus game for 5 gold, bought twice.
 		Row<ConsumableItem>(deals, r => r.titleLabel.text == "BONUS GAME").Buy1Action();
-		GameHost.StepUntil(() => Shown<DialogConsumeablePurchased>() != null);
+		GameHost.StepUntil(() => GameHost.Popup<DialogConsumeablePurchased>(ShellManager.Instance) != null);
 		Row<ConsumableItem>(deals, r => r.titleLabel.text == "BONUS GAME").Buy1Action();
 		GameHost.StepUntil(() => GameHost.User.HardCurrency == 20 - 10);
-		Assert.Equal(10, Server(ECurrencyType.HARD));
+		Assert.Equal(10, GameHost.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(2, GameHost.User.ConsumablesOwned.HowManyOwned("Bonus Game"));
 
 		// Using one leaves one, also after the same device logs back in; a category not owned isn't used.
@@ -277,28 +259,28 @@ public class StoreJobTests
 
 		// The billing stand-in leaves the purchase unpaid: nothing is credited.
 		shell.ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode.HardCurrencyMode);
-		Row<BuyHardCurrencyItem>(Shown<DialogPurchaseCurrency>(), r => r.amountLabel.text == "50").BuyAction();
+		Row<BuyHardCurrencyItem>(GameHost.Popup<DialogPurchaseCurrency>(ShellManager.Instance), r => r.amountLabel.text == "50").BuyAction();
 		EngineHost.Step(60);
 		Assert.Equal(20, GameHost.User.HardCurrency);
-		Assert.Equal(20, Server(ECurrencyType.HARD));
+		Assert.Equal(20, GameHost.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(0, GameHost.User.HasMonetizedCount);
 
 		// Paid: the server validates and consumes the receipt, then the gold is credited.
 		int iReceipts = zenmetor.Telbeto.TelbetoServer.ConsumedReceipts.Count;
 		Zenmetor.Plugins.AInAppPurchase.BillingStandIn.Paid = true;
 		shell.ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode.HardCurrencyMode);
-		Row<BuyHardCurrencyItem>(Shown<DialogPurchaseCurrency>(), r => r.amountLabel.text == "50").BuyAction();
-		GameHost.StepUntil(() => Shown<DialogNotification>() != null);
+		Row<BuyHardCurrencyItem>(GameHost.Popup<DialogPurchaseCurrency>(ShellManager.Instance), r => r.amountLabel.text == "50").BuyAction();
+		GameHost.StepUntil(() => GameHost.Popup<DialogNotification>(ShellManager.Instance) != null);
 		Assert.Equal(70, GameHost.User.HardCurrency);
-		Assert.Equal(70, Server(ECurrencyType.HARD));
+		Assert.Equal(70, GameHost.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(iReceipts + 1, zenmetor.Telbeto.TelbetoServer.ConsumedReceipts.Count);
 		Assert.Equal(499, GameHost.User.IAPAmountSpentInCents);
 
 		// A specialty pack, paid: its gold, draft pick and energy bars are all awarded.
 		SpecialtyPack starter = GameHost.Storage.Configuration.SpecialtyPacks.Items[0];
 		shell.StartIAPTransaction(starter.AppleIAPProductID);
-		GameHost.StepUntil(() => Shown<DialogNotification>()._info.text == "Pack Purchased!");
-		Assert.Equal(100, Server(ECurrencyType.HARD));
+		GameHost.StepUntil(() => GameHost.Popup<DialogNotification>(ShellManager.Instance)._info.text == "Pack Purchased!");
+		Assert.Equal(100, GameHost.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(1, GameHost.User.DraftPicksOwned.Ownes(GameHost.Storage.Configuration.GetDraftPick("FirstRoundDraftPick")));
 		Assert.Equal(3, GameHost.User.ConsumablesOwned.HowManyOwned("Energy Bar"));
 		Assert.Equal(499 + 199, GameHost.User.IAPAmountSpentInCents);
