@@ -120,7 +120,7 @@ public class CompeteJobTests
 	}
 
 	[Fact]
-	public void Job17_AchievementsUnlockedInGameAndSaved()
+	public void Job17_StatsAchievementsAndRewards()
 	{
 		Boot();
 		UserData user = GameHost.User;

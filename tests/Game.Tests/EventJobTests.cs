@@ -233,7 +233,7 @@ public class EventJobTests
 	}
 
 	[Fact]
-	public void Job26_AboutAndSound()
+	public void Job26_AboutSettingsSoundDebugAndAnalytics()
 	{
 		GameHost.Boot();
 		ShellManager shell = GameHost.Shell();

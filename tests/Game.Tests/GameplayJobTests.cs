@@ -57,13 +57,14 @@ public class GameplayJobTests
 		hud.logRoot = hud.smallLogRoot = hud.popupsRoot;
 		hud.logEntryPrefab = hud.homeRunLogEntryPrefab = hud.tripleLogEntryPrefab = hud.doubleLogEntryPrefab = hud.singleLogEntryPrefab = hud.smallLogEntryPrefab = Dialog<LogEntry>();
 		hud.logEntryPrefab.AddComponent<ControlStateController>();
+		hud.dialogUpdatedScore.GetComponent<DialogUpdatedScore>().controller = hud.dialogUpdatedScore.AddComponent<ControlStateController>();
 		hud.playerInfo = Scene<PlayerInfo>().GetComponent<PlayerInfo>();
 		hud.doublePlayLogEntryPrefab = hud.runScoredLogEntryPrefab = hud.errorLogEntryPrefab = hud.strikeoutLogEntryPrefab = hud.walkLogEntryPrefab = hud.logEntryPrefab;
 		gameplay = go.AddComponent<GameplayManager>();
 		gameplay.baseballSim = go.AddComponent<BaseballSim>();
-		// The strike zone: over home plate at the field's origin, facing the mound up the 45-degree line.
+		// The strike zone: a foot in front of home plate (the field's origin), facing the mound up the 45-degree line.
 		gameplay.baseballSim.targetBox = new GameObject("StrikeZone").AddComponent<TargetBox>();
-		gameplay.baseballSim.targetBox.transform.position = new Vector3(0f, 2.5f, 0f);
+		gameplay.baseballSim.targetBox.transform.position = new Vector3(0.7f, 2.5f, 0.7f);
 		gameplay.baseballSim.targetBox.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
 		gameplay.baseballSim.targetBox.width = 1.5f;
 		gameplay.baseballSim.targetBox.height = 2f;
@@ -122,17 +123,22 @@ public class GameplayJobTests
 		Assert.Equal("Welcome!  Learn to Play:", Shown<DialogTutorial>().titleLabel.text);
 	}
 
-	/// <summary>Steps frames as the user would play: swings as each pitch leaves the hand, dismisses the batter card.</summary>
-	static void PlayUntil(Func<bool> done)
+	/// <summary>Steps frames as the user would play: swings as each pitch leaves the hand (or, timed, as it comes over the plate), dismisses the batter and pitcher cards and hits away.</summary>
+	static void PlayUntil(Func<bool> done, bool bTimed = false)
 	{
+		bool bPitch = false;
 		GameHost.StepUntil(delegate
 		{
-			if (states.Contains(GameplayManager.STATE_PITCH_IN_THE_AIR)) hud.HitPressed();
+			bPitch |= states.Contains(GameplayManager.STATE_PITCH_IN_THE_AIR);
+			Ball ball = gameplay.fieldingManager.Ball;
+			if (bPitch && (!bTimed || ball.CurrentTime() >= ball.Duration - 0.165f)) { bPitch = false; hud.HitPressed(); }
 			states.Clear();
 			DialogBatterCentered info = Shown<DialogBatterCentered>();
 			if (info != null) { info.OKAction(); UnityEngine.Object.Destroy(info.gameObject); }
 			DialogPitcherCentered pitcher = Shown<DialogPitcherCentered>();
 			if (pitcher != null) { pitcher.OkAction(); UnityEngine.Object.Destroy(pitcher.gameObject); }
+			DialogUpdatedScore score = Shown<DialogUpdatedScore>();
+			if (score != null) score.Close();
 			DialogBatterChoices choices = Shown<DialogBatterChoices>();
 			if (choices != null && !done()) { choices.force = true; choices.OKAction(); UnityEngine.Object.Destroy(choices.gameObject); }
 			return done();
@@ -166,6 +172,26 @@ public class GameplayJobTests
 		Assert.Contains("Strike 2!\nSwung Too Early|", strLog);
 		Assert.Contains("Strikeout!|", strLog);
 		Assert.Equal(0, AppManager.Instance.ActiveGame.TutorialStep);
+
+		// Swinging as the ball comes over the plate: the bat meets the third pitch, a double fielded to the end of the play.
+		foreach (DialogTutorial dialog in UnityEngine.Object.FindObjectsOfType(typeof(DialogTutorial))) dialog.Close();
+		EngineHost.Step();
+		Shown<DialogTutorial>().Close();
+		System.Collections.Generic.List<int> seen = new System.Collections.Generic.List<int>();
+		gameplay.OnStateChange += delegate(int iNew, int iOld) { seen.Add(iNew); };
+		strLog = "";
+		PlayUntil(delegate
+		{
+			LogEntry entry = Shown<LogEntry>();
+			if (entry != null && entry.TextLabel.text != strLast) strLog += (strLast = entry.TextLabel.text) + "|";
+			return seen.Contains(GameplayManager.STATE_END_OF_PLAY) && seen.Contains(GameplayManager.SHOW_TUTORIAL_DIALOG_FOR_CURRENT_STEP);
+		}, true);
+		Assert.EndsWith("Double!|", strLog);
+		Assert.Contains(GameplayManager.STATE_HIT_LANDS, seen);
+		Assert.Contains(GameplayManager.STATE_HIT_FIELDED_IN_OUTFIELD, seen);
+		Assert.True(AppManager.Instance.ActiveGame.ManOnBase(2));
+		Assert.Equal(1, AppManager.Instance.ActiveGame.TutorialStep);
+		Assert.True(Tutorial("Nice Hit!  Now:"));
 	}
 
 	/// <summary>A playoff game against the shipped playoff side (the user at home, the top halves simulated), made on the server and opened in the Gameplay scene.</summary>
@@ -250,7 +276,16 @@ public class GameplayJobTests
 		Assert.Contains(strSub, new string[] { team.RosterData.Sub1, team.RosterData.Sub2, team.RosterData.Sub3 });
 		Assert.True(gameplay.baseballSim.HasSubBeenUsedYet(strSub, team));
 
-		// Three outs later the late-inning pitching change is offered: the first reliever takes over and the turn is saved.
+		// Swinging on time: a hit with a runner on base, and the runner is sent for the extra base.
+		PlayUntil(delegate { return Shown<DialogRunnerTryForExtraBase>() != null; }, true);
+		DialogRunnerTryForExtraBase extra = Shown<DialogRunnerTryForExtraBase>();
+		Assert.Equal("Double", extra.text1Label.text);
+		int iRuns = game.Scoreboard.HomeTeamScore;
+		extra.Choice1Action();
+		GameHost.StepUntil(delegate { return game.Scoreboard.HomeTeamScore == iRuns + 1 && !game.ManOnBase(3); });
+		Assert.Equal(BaseballSim.EHitResult.SafeGoingForExtraBase, gameplay.baseballSim.hitResult);
+
+		// At the third out the late-inning pitching change is offered: the first reliever takes over and the turn is saved.
 		PlayUntil(delegate { return Shown<DialogEndOfInning>() != null; });
 		Shown<DialogEndOfInning>().Close();
 		string strStarter = team.Pitcher, strReliever = gameplay.baseballSim.GetIDForChangePitcher(true);
@@ -394,5 +429,43 @@ public class GameplayJobTests
 		GameHost.StepUntil(delegate { return TelbetoServer.Invites.Count == 2; });
 		Assert.Equal(rival.playerId, TelbetoServer.Invites[1].recipientId);
 		Assert.NotEqual(rematch.ID, TelbetoServer.Invites[1].groupId);
+
+		// A lost bracket tournament game: the paid retry takes the replay fee, takes back the loss and starts the game again.
+		for (int i = 0; i < 3; i++)
+		{
+			TelbetoServer.Player other = TelbetoServer.LoginDevice("rival" + i, "test");
+			other.attributes = rival.attributes;
+			foreach (System.Collections.Generic.Dictionary<string, long> scores in TelbetoServer.MatchmakingScores.Values)
+				if (scores.ContainsKey(GameHost.User.ID)) scores[other.playerId] = scores[rival.playerId] = scores[GameHost.User.ID];
+		}
+		bool bJoined = false;
+		GameHost.Storage.StartSinglePlayerTournament(GameHost.Storage.Configuration.BracketTournaments.GetByID("Cup1"), delegate(bool b) { bJoined = b; });
+		GameHost.StepUntil(delegate { return bJoined; });
+		BracketTournamentData tournament = GameHost.User.BracketTournamentData;
+		GameData lost = null;
+		Shell().StartBracketTournamentGame(tournament.Rounds[0], delegate(GameData g) { lost = g; });
+		GameHost.StepUntil(delegate { return lost != null; });
+		bLoaded = false;
+		GameHost.Storage.LoadActiveGame(lost.ToMetaData(), delegate(bool bOk) { bLoaded = bOk; });
+		GameHost.StepUntil(delegate { return bLoaded; });
+		lost = AppManager.Instance.ActiveGame;
+		lost.Scoreboard.Inning = 9;
+		lost.Scoreboard.VisitingTeamScore = 1;
+		lost.MarkComplete();
+		lost.LastInningLog = lost.CurrentInningLog;
+		Loading.LoadGameplay();
+		GameHost.StepUntil(delegate { return Shown<DialogEndOfGame>() != null; });
+		Shown<DialogEndOfGame>().Close();
+		GameHost.StepUntil(delegate { return Shown<DialogPostGamePrize>() != null; });
+		Assert.True(tournament.Complete);
+		Shown<DialogPostGamePrize>().OKButtonAction();
+		GameHost.StepUntil(delegate { return Shown<DialogTournamentRestartInGame>() != null; });
+		long lSoft = GameHost.User.SoftCurrency;
+		Assert.Equal("200", Shown<DialogTournamentRestartInGame>().priceSCLabel.text);
+		Shown<DialogTournamentRestartInGame>().RestartGameAction();
+		GameHost.StepUntil(delegate { return Shown<DialogFirstTurn>() != null; });
+		Assert.False(tournament.Complete);
+		Assert.Equal(0, tournament.Rounds[0].Losses);
+		Assert.Equal(lSoft - 200, GameHost.User.SoftCurrency);
 	}
 }
