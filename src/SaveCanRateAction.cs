@@ -1,54 +1,16 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Saves the can-rate flag attribute, already changed locally by the caller.
 /// </summary>
-public class SaveCanRateAction : GameAction
+public class SaveCanRateAction : SavePlayerAttributesAction
 {
-    // Called with "bool success"
-    private System.Action<bool> _callback;
-
-    public SaveCanRateAction(System.Action<bool> callback)
+    public SaveCanRateAction(System.Action<bool> callback) : base(callback)
     {
-        _callback = callback;
     }
 
-    public override void Start()
+    protected override List<zenmetor.Telbeto.PlayerAttribute> Attributes(UserData userData)
     {
-        base.Start();
-
-        if (zenmetor.Telbeto.Telbeto.Instance.loginType == zenmetor.Telbeto.LoginType.NONE)
-        {
-            LoggerSingleton<TelbeToLogger>.Error("Not Connected");
-            Terminate();
-            return;
-        }
-
-        System.Collections.Generic.List<zenmetor.Telbeto.PlayerAttribute> playerAttributes = new System.Collections.Generic.List<zenmetor.Telbeto.PlayerAttribute>();
-
-        zenmetor.Telbeto.PlayerAttribute canRateAttribute = TelbeToAttribute.CanRateAttribute(AppManager.Instance.StorageManager.UserData);
-        playerAttributes.Add(canRateAttribute);
-
-        zenmetor.Telbeto.Telbeto.Instance.SetAttributes(
-            zenmetor.Telbeto.Telbeto.Instance.playerInfo.playerId,
-            playerAttributes,
-            OnSetAttributes);
-    }
-
-    private void OnSetAttributes(zenmetor.Telbeto.SetAttributesMessage message)
-    {
-        bool bSuccess = true;
-        if (message.response.status == zenmetor.Telbeto.MessageStatus.SUCCESS)
-        {
-            Finish();
-        }
-        else
-        {
-            bSuccess = false;
-            Terminate();
-        }
-
-        if (_callback != null)
-        {
-            _callback(bSuccess);
-        }
+        return new List<zenmetor.Telbeto.PlayerAttribute> { TelbeToAttribute.CanRateAttribute(userData) };
     }
 }

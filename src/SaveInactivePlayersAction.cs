@@ -1,55 +1,17 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Saves the inactive players attribute to the player service and reports the outcome through the
 /// callback.
 /// </summary>
-public class SaveInactivePlayersAction : GameAction
+public class SaveInactivePlayersAction : SavePlayerAttributesAction
 {
-    // Called with "bool success"
-    private System.Action<bool> _callback;
-
-    public SaveInactivePlayersAction(System.Action<bool> callback)
+    public SaveInactivePlayersAction(System.Action<bool> callback) : base(callback)
     {
-        _callback = callback;
     }
 
-    public override void Start()
+    protected override List<zenmetor.Telbeto.PlayerAttribute> Attributes(UserData userData)
     {
-        base.Start();
-
-        if (zenmetor.Telbeto.Telbeto.Instance.loginType == zenmetor.Telbeto.LoginType.NONE)
-        {
-            LoggerSingleton<TelbeToLogger>.Error("Not Connected");
-            Terminate();
-            return;
-        }
-
-        System.Collections.Generic.List<zenmetor.Telbeto.PlayerAttribute> playerAttributes = new System.Collections.Generic.List<zenmetor.Telbeto.PlayerAttribute>();
-
-        zenmetor.Telbeto.PlayerAttribute inactivePlayersAttribute = TelbeToAttribute.InactivePlayersAttribute(AppManager.Instance.StorageManager.UserData);
-        playerAttributes.Add(inactivePlayersAttribute);
-
-        zenmetor.Telbeto.Telbeto.Instance.SetAttributes(
-            zenmetor.Telbeto.Telbeto.Instance.playerInfo.playerId,
-            playerAttributes,
-            OnSetAttributes);
-    }
-
-    private void OnSetAttributes(zenmetor.Telbeto.SetAttributesMessage message)
-    {
-        bool bSuccess = true;
-        if (message.response.status == zenmetor.Telbeto.MessageStatus.SUCCESS)
-        {
-            Finish();
-        }
-        else
-        {
-            bSuccess = false;
-            Terminate();
-        }
-
-        if (_callback != null)
-        {
-            _callback(bSuccess);
-        }
+        return new List<zenmetor.Telbeto.PlayerAttribute> { TelbeToAttribute.InactivePlayersAttribute(userData) };
     }
 }
