@@ -765,7 +765,7 @@ public partial class BaseballSim : MonoBehaviour
 
 		currentPitcherData = AppManager.Instance.StorageManager.PlayerDataList.getByID(teamData.Pitcher);
 		EPitcherFatigue fatigue = GetPitcherFatigueForTeamsCurrentPitcher(teamData);
-		// Any level beyond Fresh counts as fatiguing.
+		// Any level beyond Strong counts as fatiguing.
 		if (fatigue != EPitcherFatigue.Strong) {
 			bResult = true;
 		}

@@ -547,7 +547,7 @@ public partial class GameplayManager : MonoBehaviour
 
 					AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusStartTime = AppManager.Instance.StorageManager.CurrentDateTime();
                     AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusDaysSoFar = 0;
-                    AppManager.Instance.StorageManager.SaveMiscUserData( null );
+                    AppManager.Instance.StorageManager.SaveMiscUserData();
                 }
                 else
                 {

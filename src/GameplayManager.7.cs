@@ -574,7 +574,7 @@ public partial class GameplayManager : MonoBehaviour
 	{
 		Vector3 vUsePosIn3DSpaceOfAnnouncer = Vector3.zero;
 
-		// GroundOut and HomeRunWeak skip the run-count call. A weak home run that scores runs
+		// GroundOutRunnersAdvance and HomeRunWeak skip the run-count call. A weak home run that scores runs
 		// falls through to the home run or grand slam call below. The double play call plays only
 		// when no run-count branch was taken.
 		if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.GroundOutRunnersAdvance && hitResult != BaseballSim.EHitResult.HomeRunWeak)

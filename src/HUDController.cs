@@ -1522,7 +1522,7 @@ public class HUDController : MonoBehaviour {
 			//need to recalculate stats, since we skipped some games without awarding stats (due to resignation)
 			GameplayManager.Instance.baseballSim.UpdateEndOfGamePlayerStats();
 			AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser(AppManager.Instance.ActiveGame);
-			AppManager.Instance.StorageManager.SaveUserStatsData(null);
+			AppManager.Instance.StorageManager.SaveUserStatsData();
 			
 			GameplayManager.Instance.UpdateUserAchievementsAsAppropriate(true);
 		}

@@ -14,11 +14,9 @@ public class UIPopupList : MonoBehaviour
 
 	public List<string> items = new List<string>();
 	public OnSelectionChange onSelectionChange;
-	public GameObject eventReceiver;
-	public string functionName = "OnSelectionChange";
 	string mSelection;
 
-	// A changed selection goes to the delegate and, as a message with the item, to the event receiver.
+	// A changed selection goes to the delegate.
 	public string selection
 	{
 		get { return mSelection; }
@@ -27,8 +25,6 @@ public class UIPopupList : MonoBehaviour
 			if (mSelection == value) return;
 			mSelection = value;
 			if (onSelectionChange != null) onSelectionChange(value);
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
@@ -76,13 +72,10 @@ public class UIButtonMessage : MonoBehaviour
 public class UIForwardEvents : MonoBehaviour
 {
 	public GameObject target;
-	public bool onPress = true;
-	public bool onClick = true;
-	public bool onDrag = true;
 
-	void OnPress(bool pressed) { if (onPress) Forward("OnPress", pressed); }
-	void OnClick() { if (onClick) Forward("OnClick", null); }
-	void OnDrag(Vector2 delta) { if (onDrag) Forward("OnDrag", delta); }
+	void OnPress(bool pressed) { Forward("OnPress", pressed); }
+	void OnClick() { Forward("OnClick", null); }
+	void OnDrag(Vector2 delta) { Forward("OnDrag", delta); }
 	void Forward(string message, object arg)
 	{
 		if (target != null) target.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);

@@ -17,16 +17,12 @@ public class IgnoreTimeScale : MonoBehaviour
 
 public abstract class UITweener : IgnoreTimeScale
 {
-	public delegate void OnFinished(UITweener tween);
 	public enum Style { Once, Loop, PingPong }
 
 	public Style style = Style.Once;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 	public int tweenGroup;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
-	public OnFinished onFinished;
 
 	float mFactor;
 	float mDirection = 1f;
@@ -45,10 +41,7 @@ public abstract class UITweener : IgnoreTimeScale
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
-			if (onFinished != null) onFinished(this);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-			// A callback may have played it again; otherwise the finished tween switches off.
+			// Unless sampling played it again, the finished tween switches off.
 			if ((mDirection > 0f && mFactor >= 1f) || (mDirection < 0f && mFactor <= 0f)) enabled = false;
 		}
 		else Sample(mFactor, false);

@@ -26,7 +26,7 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; }
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
 		public static void LoadLevel(string name) { EngineHost.RequestScene(name); }
-		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
 		static string s_pendingScene;
 		internal static bool s_inStep;
 
-		public static readonly List<string> OpenedUrls = new List<string>();
-
 		public static void RegisterScene(string name, Action builder) { s_scenes[name] = builder; }
 
 		/// <summary>A prefab: a GameObject asset outside the scene, for a scene builder to hand a serialized prefab field.</summary>
@@ -91,7 +89,6 @@ namespace UnityEngine
 			s_pendingScene = null;
 			s_resources.Clear();
 			s_scenes.Clear();
-			OpenedUrls.Clear();
 			Application.s_loadedLevelName = "";
 			Time.Reset();
 			Random.seed = 0;
@@ -111,7 +108,7 @@ namespace UnityEngine
 					if (b.m_started || !b.m_live) continue;
 					b.m_started = true;
 					object r = Call(b, "Start", null);
-					if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r, "Start");
+					if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r);
 				}
 				ForEachLive("Update");
 				RunInvokes();
@@ -170,7 +167,7 @@ namespace UnityEngine
 				b.m_live = false;
 				Call(b, "OnDisable", null);
 			}
-			if (!active) StopCoroutines(b, null, null);
+			if (!active) StopCoroutines(b);
 		}
 		internal static void RefreshTree(GameObject go)
 		{
@@ -209,8 +206,8 @@ namespace UnityEngine
 			{
 				if (b.m_live) { b.m_live = false; Call(b, "OnDisable", null); }
 				if (b.m_awoken) Call(b, "OnDestroy", null);
-				StopCoroutines(b, null, null);
-				CancelInvoke(b, null);
+				StopCoroutines(b);
+				CancelInvoke(b);
 			}
 			c.m_destroyed = true;
 		}
@@ -262,27 +259,25 @@ namespace UnityEngine
 				if (arg != null && m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) continue;
 				got = true;
 				object r = Invoke(b, m, arg);
-				if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r, name);
+				if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r);
 			}
 			return got;
 		}
 
 		// Coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine();
 			co.m_owner = owner;
-			co.m_methodName = methodName;
-			co.m_routine = routine;
 			co.m_stack.Push(routine);
 			s_coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
-				if (co.m_owner == (object)owner && (methodName == null || co.m_methodName == methodName) && (routine == null || co.m_routine == routine))
+				if (co.m_owner == (object)owner)
 				{
 					co.m_done = true;
 					s_coroutines.Remove(co);
@@ -315,7 +310,7 @@ namespace UnityEngine
 			foreach (Coroutine co in s_coroutines.ToArray())
 			{
 				if (co.m_done) continue;
-				if (co.m_owner.m_destroyed) { StopCoroutines(co.m_owner, null, null); continue; }
+				if (co.m_owner.m_destroyed) { StopCoroutines(co.m_owner); continue; }
 				object w = co.m_wait;
 				if ((w is WaitForEndOfFrame) != endOfFrame) continue;
 				if (co.m_lastFrame == Time.frameCount && !endOfFrame) continue;
@@ -336,13 +331,9 @@ namespace UnityEngine
 			e.repeat = repeat;
 			s_invokes.Add(e);
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		internal static void CancelInvoke(MonoBehaviour owner)
 		{
-			s_invokes.RemoveAll(delegate(InvokeEntry e) { return e.owner == (object)owner && (method == null || e.method == method); });
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(delegate(InvokeEntry e) { return e.owner == (object)owner && e.method == method; });
+			s_invokes.RemoveAll(delegate(InvokeEntry e) { return e.owner == (object)owner; });
 		}
 		static void RunInvokes()
 		{

@@ -11,24 +11,19 @@ namespace UnityEngine
 		internal bool m_live;
 		internal bool m_started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = EngineHost.FindMethod(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+			return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, args));
 		}
-		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, null, routine); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
+		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
 	}
 
@@ -39,8 +34,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal string m_methodName;
-		internal IEnumerator m_routine;
 		internal System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
 		internal object m_wait;
 		internal float m_resumeAt;
@@ -55,10 +48,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 }

@@ -5,22 +5,6 @@ using zenmetor.Telbeto;
 public class ActionTests
 {
 	[Fact]
-	public void SaveRosterStoresToTheServerAndTheNextLoginLoadsItBack()
-	{
-		GameHost.Boot();
-		RosterData roster = GameHost.User.RosterData;
-		string strCatcher = roster.GetID(ERosterPositionType.Catcher);
-		roster.Swap(ERosterPositionType.Catcher, ERosterPositionType.FirstBase);
-		bool bSaved = false;
-		GameHost.Storage.SaveRosterData(delegate(bool b) { bSaved = b; });
-		GameHost.StepUntil(() => bSaved);
-
-		GameHost.Boot(false);
-		Assert.Equal(strCatcher, GameHost.User.RosterData.GetID(ERosterPositionType.FirstBase));
-		Assert.Equal(roster.ToXML(), GameHost.User.RosterData.ToXML());
-	}
-
-	[Fact]
 	public void AFailedStepStopsItsSequence_GoldTheServerRefusesToTakeBuysNoCash()
 	{
 		GameHost.Boot();

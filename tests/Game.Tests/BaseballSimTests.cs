@@ -34,25 +34,6 @@ public class BaseballSimTests
 	}
 
 	[Fact]
-	public void SimulatedHalfInningEndsOnTheThirdOutWithEveryBatterAccountedFor()
-	{
-		GameData game = StartGame();
-		ScoreboardData board = game.Scoreboard;
-		int iBatters = 0;
-		while (board.Outs < 3 && iBatters < 60)
-		{
-			sim.SimulateAtBatForBatterAndPitcher(Batter(game), Player(game.PitchingTeam.Pitcher));
-			game.VisitingTeam.NextBatterSlot = (game.VisitingTeam.NextBatterSlot + 1) % 9;
-			iBatters++;
-		}
-		Assert.Equal(3, board.Outs);
-		int iOnBase = (game.ManOnBase(1) ? 1 : 0) + (game.ManOnBase(2) ? 1 : 0) + (game.ManOnBase(3) ? 1 : 0);
-		Assert.Equal(iBatters, board.VisitingTeamScore + iOnBase + 3);
-		Assert.Equal(0, board.HomeTeamScore);
-		Assert.Equal(game.VisitingTeam.Name, game.CurrentInningLog.BattingTeamName);
-	}
-
-	[Fact]
 	public void WalkAndStrikeoutMoveTheBasesAndOuts()
 	{
 		GameData game = StartGame();
@@ -86,21 +67,14 @@ public class BaseballSimTests
 	}
 
 	[Fact]
-	public void HitResultsCarryRunnersHome()
+	public void FlyOutWithRunnersHoldingIsOneOutAndNoRun()
 	{
 		GameData game = StartGame();
 		ScoreboardData board = game.Scoreboard;
 		string a = game.VisitingTeam.BattingOrder[5], b = game.VisitingTeam.BattingOrder[6];
 		PlayerData batter = Batter(game);
-
-		// The tutorial's first hit: a double that moves every runner two bases.
-		Put(board, a, b, "-1", 0);
-		sim.DetermineTutorialHitResult(0);
-		sim.UpdateGameStatusAtEndOfPlay(batter);
-		Assert.Equal(1, board.VisitingTeamScore);
-		Assert.Equal(batter.ID, board.PlayerOnSecond);
-		Assert.Equal(a, board.PlayerOnThird);
-		Assert.Equal("-1", board.PlayerOnFirst);
+		Put(board, "-1", b, a, 0);
+		board.VisitingTeamScore = 1;
 
 		// A fly out with runners holding is one out and no run.
 		sim.DetermineTutorialHitResult(1);

@@ -22,10 +22,9 @@ public class CompeteJobTests
 	/// </summary>
 	static ShellManager Shell()
 	{
-		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
+		ShellManager shell = GameHost.Shell();
 		shell.enabled = false;
 		Object.DontDestroyOnLoad(shell);
-		shell.blockInputCollider = shell.gameObject.AddComponent<Collider>();
 		foreach (System.Reflection.FieldInfo field in typeof(ShellManager).GetFields())
 		{
 			if (field.FieldType == typeof(ShellMenu))
@@ -33,31 +32,17 @@ public class CompeteJobTests
 				Menu<ShellMenu>(shell, field.Name);
 			}
 		}
-		DialogNotification notification;
-		shell.notificationDialogPrefab = Prefab(out notification);
-		notification._info = shell.notificationDialogPrefab.AddComponent<UILabel>();
+		shell.notificationDialogPrefab = GameHost.Prefab<DialogNotification>();
 		return shell;
 	}
 
+	/// <summary>A menu kept under the shell, set in the shell's field of that name.</summary>
 	static T Menu<T>(ShellManager shell, string strField) where T : ShellMenu
 	{
-		T menu = new GameObject(strField).AddComponent<T>();
+		T menu = GameHost.Menu<T>(shell);
 		menu.transform.parent = shell.transform;
-		menu.parent = shell;
 		typeof(ShellManager).GetField(strField).SetValue(shell, menu);
 		return menu;
-	}
-
-	static GameObject Prefab<T>(out T component) where T : Component
-	{
-		GameObject prefab = EngineHost.Prefab<T>();
-		component = prefab.GetComponent<T>();
-		return prefab;
-	}
-
-	static T Shown<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
 	}
 
 	static void AssertCurrencies(long iHard, long iSoft)
@@ -72,7 +57,7 @@ public class CompeteJobTests
 	public void Job15_ConvertGoldToCash()
 	{
 		Boot();
-		Shell();
+		ShellManager shell = Shell();
 		long iHard = GameHost.User.HardCurrency, iSoft = GameHost.User.SoftCurrency;
 
 		StoreConvertHardCurrencyMenu menu = new GameObject("Convert").AddComponent<StoreConvertHardCurrencyMenu>();
@@ -82,8 +67,8 @@ public class CompeteJobTests
 		ConvertHardCurrencyItem[] items = menu.table.GetComponentsInChildren<ConvertHardCurrencyItem>();
 		Assert.Equal(2, items.Length);
 		items[0].ConvertAction();
-		GameHost.StepUntil(() => Shown<DialogNotification>() != null);
-		Assert.Equal("Success", Shown<DialogNotification>()._info.text);
+		GameHost.StepUntil(() => GameHost.Popup<DialogNotification>(shell) != null);
+		Assert.Equal("Success", GameHost.Popup<DialogNotification>(shell)._info.text);
 		AssertCurrencies(iHard - 5, iSoft + 500);
 
 		DialogPurchaseCurrency dialog = new GameObject("Bank").AddComponent<DialogPurchaseCurrency>();
@@ -100,22 +85,20 @@ public class CompeteJobTests
 	{
 		Boot();
 		ShellManager shell = Shell();
-		DialogOk awarded;
-		shell.dialogFreeStuffAwardedPrefab = Prefab(out awarded);
-		awarded.textLabel = shell.dialogFreeStuffAwardedPrefab.AddComponent<UILabel>();
+		shell.dialogFreeStuffAwardedPrefab = GameHost.Prefab<DialogOk>();
 		long iHard = GameHost.User.HardCurrency, iSoft = GameHost.User.SoftCurrency;
 
 		// The ads stand-in has nothing to show: the free-stuff button gives nothing.
 		DialogPurchaseCurrency dialog = new GameObject("Bank").AddComponent<DialogPurchaseCurrency>();
 		dialog.gameObject.SendMessage("GetFreeStuffPressed");
 		EngineHost.Step(10);
-		Assert.Null(Shown<DialogOk>());
+		Assert.Null(GameHost.Popup<DialogOk>(shell));
 		AssertCurrencies(iHard, iSoft);
 
 		// A watched video rewards gold through AppManager.
 		AppManager.Instance.gameObject.SendMessage("OnVideoReward", 7u);
-		GameHost.StepUntil(() => Shown<DialogOk>() != null);
-		Assert.Equal("You got 7 Gold!", Shown<DialogOk>().textLabel.text);
+		GameHost.StepUntil(() => GameHost.Popup<DialogOk>(shell) != null);
+		Assert.Equal("You got 7 Gold!", GameHost.Popup<DialogOk>(shell).textLabel.text);
 		AssertCurrencies(iHard + 7, iSoft);
 	}
 
@@ -147,13 +130,11 @@ public class CompeteJobTests
 
 		// Collecting bronze "Hits in a Game" (Beginner) pays the configured cash, saves the level and shows the dialog.
 		ShellManager shell = Shell();
-		DialogAchievementRewardCollected collected;
-		shell.achievementRewardCollectedPrefab = Prefab(out collected);
-		collected.rewardQuantity = shell.achievementRewardCollectedPrefab.AddComponent<UILabel>();
+		shell.achievementRewardCollectedPrefab = GameHost.Prefab<DialogAchievementRewardCollected>();
 		long iHard = user.HardCurrency, iSoft = user.SoftCurrency;
 		Menu<StatsAchievementsMenu>(shell, "statsAchievementsMenu").Collect(Achievements.Items[2]);
-		GameHost.StepUntil(() => Shown<DialogAchievementRewardCollected>() != null);
-		Assert.Equal("100", Shown<DialogAchievementRewardCollected>().rewardQuantity.text);
+		GameHost.StepUntil(() => GameHost.Popup<DialogAchievementRewardCollected>(shell) != null);
+		Assert.Equal("100", GameHost.Popup<DialogAchievementRewardCollected>(shell).rewardQuantity.text);
 		AssertCurrencies(iHard, iSoft + 100);
 		Assert.Equal(1, Achievements.HowManyDoesUserHaveUncollected());
 		Assert.Contains("Collected=\"Bronze\"", TelbetoServer.GetPlayer(user.ID).attributes["UserAchievementData"].ToString());
@@ -172,8 +153,8 @@ public class CompeteJobTests
 	{
 		Boot();
 		ShellManager shell = Shell();
-		DialogYourPriorLeaders prior;
-		shell.priorStandingsDialogPrefab = Prefab(out prior);
+		shell.priorStandingsDialogPrefab = EngineHost.Prefab<DialogYourPriorLeaders>();
+		DialogYourPriorLeaders prior = shell.priorStandingsDialogPrefab.GetComponent<DialogYourPriorLeaders>();
 		prior.YourRank = shell.priorStandingsDialogPrefab.AddComponent<UILabel>();
 		prior.RewardStatusLabel = shell.priorStandingsDialogPrefab.AddComponent<UILabel>();
 		prior.RewardItemCurrencyPrefab = EngineHost.Prefab<RewardItemCurrency>();
@@ -194,7 +175,7 @@ public class CompeteJobTests
 		TelbetoServer.Leaderboards[prev.leaderboardName] = TelbetoServer.Leaderboards[week.leaderboardName];
 		prev = Leaderboard(ELeaderboardType.Wins, ELeaderboardScope.Weekly, ELeaderboardRecency.Previous);
 		shell.ShowPriorStandingsDialog(prev, ELeaderboardType.Wins, ELeaderboardScope.Weekly);
-		DialogYourPriorLeaders dialog = Shown<DialogYourPriorLeaders>();
+		DialogYourPriorLeaders dialog = GameHost.Popup<DialogYourPriorLeaders>(shell);
 		Assert.Equal("#1", dialog.YourRank.text);
 		dialog.CollectAction();
 		GameHost.StepUntil(() => GameHost.User.HardCurrency == iHard + 10);
@@ -223,18 +204,14 @@ public class CompeteJobTests
 	{
 		Boot();
 		ShellManager shell = Shell();
-		DialogPlayerAcquired acquired;
-		shell.playerAcquiredPrefab = Prefab(out acquired);
-		acquired.StarRatingPrefab = EngineHost.Prefab<StarRating>();
-		LeagueInfoDialog info;
-		shell.leagueInfoDialogPrefab = Prefab(out info);
-		info.table = shell.leagueInfoDialogPrefab.AddComponent<UIVTable>();
+		shell.playerAcquiredPrefab = GameHost.Prefab<DialogPlayerAcquired>();
+		shell.playerAcquiredPrefab.GetComponent<DialogPlayerAcquired>().StarRatingPrefab = EngineHost.Prefab<StarRating>();
+		shell.leagueInfoDialogPrefab = GameHost.Prefab<LeagueInfoDialog>();
+		LeagueInfoDialog info = shell.leagueInfoDialogPrefab.GetComponent<LeagueInfoDialog>();
 		info.standingsHeaderItem = EngineHost.Prefab<UIWidget>();
 		info.standingItem = EngineHost.Prefab<LeagueStandingItem>();
 		LeaguesListMenu list = Menu<LeaguesListMenu>(shell, "leaguesStandardMenu");
 		LeaguesInProgressMenu mine = Menu<LeaguesInProgressMenu>(shell, "leaguesInProgressMenu");
-		list.table = list.gameObject.AddComponent<UIVTable>();
-		mine.table = mine.gameObject.AddComponent<UIVTable>();
 		list.leagueItemPrefab = mine.leagueItemPrefab = EngineHost.Prefab<LeagueItem>();
 		list.Init();
 		mine.Init();
@@ -276,7 +253,7 @@ public class CompeteJobTests
 
 		// View: the standings list the four members.
 		mine.gameObject.SendMessage("ViewLeaguePressed", league);
-		Assert.Equal(4, Shown<LeagueInfoDialog>().table.GetComponentsInChildren<LeagueStandingItem>().Length);
+		Assert.Equal(4, GameHost.Popup<LeagueInfoDialog>(shell).table.GetComponentsInChildren<LeagueStandingItem>().Length);
 
 		// Play: a home game against the first rival; its win is saved to the league.
 		mine.gameObject.SendMessage("StartGamePressed", league);
@@ -295,18 +272,16 @@ public class CompeteJobTests
 		GameHost.StepUntil(() => GameHost.User.LeagueList.Items[0].GetStatus() == ELeagueStatus.WaitingToCollectReward);
 		int iInactive = GameHost.User.InactivePlayers.PlayerIds.Count;
 		mine.gameObject.SendMessage("CollectPressed", GameHost.User.LeagueList.Items[0]);
-		GameHost.StepUntil(() => Shown<DialogPlayerAcquired>() != null);
+		GameHost.StepUntil(() => GameHost.Popup<DialogPlayerAcquired>(shell) != null);
 		Assert.Equal(ELeagueStatus.Done, GameHost.User.LeagueList.Items[0].GetStatus());
 		Assert.Equal(iInactive + 1, GameHost.User.InactivePlayers.PlayerIds.Count);
 		Assert.Contains("RewardCollected=\"true\"", (string)group.attributes[GameHost.User.ID]);
 
 		// Too little cash for the entry fee: the not-enough dialog asks for cash.
-		DialogNotEnoughCurrency notEnough;
-		shell.notEnoughCurrencyDialogPrefab = Prefab(out notEnough);
-		notEnough.softCurrencyIcon = EngineHost.Prefab<UIWidget>();
+		shell.notEnoughCurrencyDialogPrefab = GameHost.Prefab<DialogNotEnoughCurrency>();
 		GameHost.ApplyCurrencyDelta(ECurrencyType.SOFT, 100 - (int)iSoft);
 		list.gameObject.SendMessage("JoinSoftPressed", "Weekend");
-		Assert.True(Shown<DialogNotEnoughCurrency>().softCurrencyIcon.activeSelf);
+		Assert.True(GameHost.Popup<DialogNotEnoughCurrency>(shell).softCurrencyIcon.activeSelf);
 		Assert.Single(GameHost.User.LeagueList.Items);
 	}
 
@@ -327,15 +302,9 @@ public class CompeteJobTests
 		ShellManager shell = Shell();
 		for (int i = 0; i < 4; i++) Rival(i);
 		CompeteTournamentsMenu menu = Menu<CompeteTournamentsMenu>(shell, "competeTournamentsMenu");
-		menu.table = menu.gameObject.AddComponent<UIVTable>();
 		menu.TurnHeaderPrefab = EngineHost.Prefab<TurnHeader>();
-		SinglePlayerTournamentItem join;
-		menu.SinglePlayerTournametItemPrefab = Prefab(out join);
-		join.SoftCurrencyJoinButton = EngineHost.Prefab<UIWidget>();
-		join.HardCurrencyJoinButton = EngineHost.Prefab<UIWidget>();
-		TournamentStandingsItem standings;
-		menu.TournamentStandingsItemPrefab = Prefab(out standings);
-		standings.actionLabel = menu.TournamentStandingsItemPrefab.AddComponent<UILabel>();
+		menu.SinglePlayerTournametItemPrefab = GameHost.Prefab<SinglePlayerTournamentItem>();
+		menu.TournamentStandingsItemPrefab = GameHost.Prefab<TournamentStandingsItem>();
 		menu.Init();
 		long iHard = GameHost.User.HardCurrency, iSoft = GameHost.User.SoftCurrency;
 
@@ -363,7 +332,7 @@ public class CompeteJobTests
 				hud.enabled = false;
 				hud.dialogFirstTurnPrefab = EngineHost.Prefab<DialogFirstTurn>();
 				gameplay.TryToRestartTournamentGame();
-				GameHost.StepUntil(() => Shown<DialogFirstTurn>() != null);
+				GameHost.StepUntil(() => Object.FindObjectOfType(typeof(DialogFirstTurn)) != null);
 				Assert.False(data.Complete);
 				AssertCurrencies(iHard, iSoft - 1000);
 				Assert.Equal(0, data.Rounds[0].Losses);

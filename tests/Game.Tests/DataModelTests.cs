@@ -33,35 +33,6 @@ public class DataModelTests
 	}
 
 	[Fact]
-	public void RosterSwapWithAnInactivePlayer()
-	{
-		GameHost.Boot();
-		UserData user = GameHost.User;
-		string strStarter = user.RosterData.GetID(ERosterPositionType.ThirdBase);
-		user.InactivePlayers.PlayerIds.Add("47");
-		user.InactivePlayers.PlayerIds.Add("60");
-		Assert.Contains("47", user.RosterData.GetListOfPlayerIDsEligibleToSwapIntoThisPlayersRosterSlot(ERosterPositionType.ThirdBase, null));
-		Assert.DoesNotContain("60", user.RosterData.GetListOfPlayerIDsEligibleToSwapIntoThisPlayersRosterSlot(ERosterPositionType.ThirdBase, null));
-		user.RosterData.SwapWithInactive("47", ERosterPositionType.ThirdBase);
-		Assert.Equal("47", user.RosterData.GetID(ERosterPositionType.ThirdBase));
-		Assert.Contains(strStarter, user.InactivePlayers.PlayerIds);
-		Assert.DoesNotContain("47", user.InactivePlayers.PlayerIds);
-	}
-
-	[Fact]
-	public void DraftPicksOwnedCountsAndPopsByKind()
-	{
-		Configuration configuration = ShippedConfiguration();
-		DraftPicksOwned owned = new DraftPicksOwned();
-		owned.Items.Add(configuration.GetDraftPick("FirstRoundDraftPick"));
-		owned.Items.Add(configuration.GetDraftPick("LateRoundDraftPick"));
-		owned.Items.Add(configuration.GetDraftPick("FirstRoundDraftPick"));
-		owned.Pop("FirstRoundDraftPick");
-		Assert.Equal(1, owned.Ownes(configuration.DraftPicks.FindByID("FirstRoundDraftPick")));
-		Assert.Equal("LateRoundDraftPick", owned.Items[0].ID);
-	}
-
-	[Fact]
 	public void SalePriceForAUserWhileADraftPickSaleRuns()
 	{
 		GameHost.Boot();

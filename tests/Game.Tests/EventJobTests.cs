@@ -39,7 +39,7 @@ public class EventJobTests
 	}
 
 	[Fact]
-	public void Job27_NewGameRandomNicknameOrEmail()
+	public void Job27_NewGame()
 	{
 		TelbetoServer.Player opponent = BootWithOpponent(d => d.StartRandomGame());
 		Assert.Contains(opponent.playerId, TelbetoServer.Leaderboards[MarkUserAsWantsToPlayAction.RANDOM_MATCH_LEADERBOARD].Keys);
@@ -70,13 +70,9 @@ public class EventJobTests
 		EngineHost.Step(10);
 		challenge.ChallengeAction();
 		GameHost.StepUntil(() => PlayingAgainst(opponent, MatchType.Friend));
-	}
 
-	[Fact]
-	public void Job27_NewGameBonusAndPlayoff()
-	{
-		TelbetoServer.Player opponent = BootWithOpponent(null);
-		GameHost.Shell();
+		// A full bonus (sim) game bought with gold, and a playoff game.
+		AppManager.Instance.ActiveGame = null;
 		long iGold = GameHost.User.HardCurrency;
 		NewGameDialog().PurchaseBonusGameAndUseForFullSim();
 		GameHost.StepUntil(() => PlayingAgainst(opponent, MatchType.Simulation));
@@ -94,6 +90,12 @@ public class EventJobTests
 	{
 		tse.EventStartDate = GameHost.Storage.CurrentDateTime().AddDays(-1);
 		tse.EventEndDate = GameHost.Storage.CurrentDateTime().AddDays(1);
+	}
+
+	static void MoveIntoNow(ItemSale sale)
+	{
+		sale.SaleStartDate = GameHost.Storage.CurrentDateTime().AddDays(-1);
+		sale.SaleEndDate = GameHost.Storage.CurrentDateTime().AddDays(3);
 	}
 
 	[Fact]
@@ -138,9 +140,7 @@ public class EventJobTests
 	public void Job22_ItemSales()
 	{
 		GameHost.Boot();
-		ItemSale gearSale = GameHost.Storage.Configuration.ItemSales.GetByID("GearSale1");
-		gearSale.SaleStartDate = GameHost.Storage.CurrentDateTime().AddDays(-1);
-		gearSale.SaleEndDate = GameHost.Storage.CurrentDateTime().AddDays(3);
+		MoveIntoNow(GameHost.Storage.Configuration.ItemSales.GetByID("GearSale1"));
 		ShellManager shell = GameHost.StartedShell();
 		DialogMerchOnSale dialog = GameHost.Popup<DialogMerchOnSale>(shell);
 		Assert.Equal("UPGRADES ON SALE!", dialog.OnSaleItemLabel.text);
@@ -158,9 +158,7 @@ public class EventJobTests
 		// The dialog is shown once per sale: the next start-up does not show it again.
 		GameHost.Boot(false);
 		Assert.Equal("GearSale1", GameHost.User.MiscUserData.ItemSaleDialogSaleID);
-		gearSale = GameHost.Storage.Configuration.ItemSales.GetByID("GearSale1");
-		gearSale.SaleStartDate = GameHost.Storage.CurrentDateTime().AddDays(-1);
-		gearSale.SaleEndDate = GameHost.Storage.CurrentDateTime().AddDays(3);
+		MoveIntoNow(GameHost.Storage.Configuration.ItemSales.GetByID("GearSale1"));
 		Assert.Null(GameHost.Popup<DialogMerchOnSale>(GameHost.StartedShell()));
 	}
 
@@ -237,7 +235,6 @@ public class EventJobTests
 	{
 		GameHost.Boot();
 		ShellManager shell = GameHost.Shell();
-		shell.popupsRoot = new GameObject("Popups").transform;
 		shell.dialogAboutPrefab = GameHost.Prefab<DialogAbout>();
 		DialogAbout about = shell.dialogAboutPrefab.GetComponent<DialogAbout>();
 		about.aboutBodyItemPrefab = GameHost.Prefab<AboutBodyItem>();

@@ -78,19 +78,4 @@ public class GameManagerTests
 		Assert.Equal(RewardType.SoftCurrency, AppManager.Instance.RewardsManager.GetRewardForEndOfGame(false, MatchType.RandomOpponent, 0, 2, out iQuantity));
 		Assert.Equal(50, iQuantity);
 	}
-
-	[Fact]
-	public void ResigningForfeitsNineToNothing()
-	{
-		GameHost.Boot();
-		GameData game = NewGame(MatchType.RandomOpponent, 0);
-		game.Scoreboard.HomeTeamScore = 2;
-		game.Scoreboard.VisitingTeamScore = 1;
-		AppManager.Instance.ActiveGame = game;
-		Assert.True(AppManager.Instance.GameManager.MarkActiveGameAsResigned());
-		Assert.Equal(9, game.Scoreboard.VisitingTeamScore);
-		Assert.Equal(0, game.Scoreboard.HomeTeamScore);
-		Assert.Equal(game.VisitingTeam.UserID, game.WinnerID);
-		Assert.False(AppManager.Instance.GameManager.MarkActiveGameAsResigned());
-	}
 }

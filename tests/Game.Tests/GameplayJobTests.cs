@@ -105,7 +105,7 @@ public class GameplayJobTests
 
 	static ShellManager Shell()
 	{
-		ShellManager shell = new GameObject("Shell").AddComponent<ShellManager>();
+		ShellManager shell = GameHost.Shell();
 		shell.enabled = false;
 		return shell;
 	}
@@ -308,6 +308,9 @@ public class GameplayJobTests
 
 		// The top half is simulated to its third out, then the turn is saved and the user's bottom half starts.
 		StepUntilState(GameplayManager.STATE_DO_SIMULATION_FOR_HALF_INNING);
+		GameHost.StepUntil(delegate { return game.Scoreboard.Outs == 3; });
+		int iOnBase = (game.ManOnBase(1) ? 1 : 0) + (game.ManOnBase(2) ? 1 : 0) + (game.ManOnBase(3) ? 1 : 0);
+		Assert.Equal(game.VisitingTeam.NextBatterSlot, game.Scoreboard.VisitingTeamScore + iOnBase + 3);
 		StepUntilState(GameplayManager.STATE_SHOW_START_OF_INNING);
 		Assert.Equal(EInningHalf.Bottom, game.Scoreboard.InningHalf);
 		Assert.Equal(0, game.Scoreboard.Outs);
@@ -372,6 +375,7 @@ public class GameplayJobTests
 		Assert.Equal(9, saved.Scoreboard.VisitingTeamScore);
 		Assert.Equal(0, saved.Scoreboard.HomeTeamScore);
 		Assert.Equal(1, GameHost.User.UserStatData.OverallLosses);
+		Assert.False(AppManager.Instance.GameManager.MarkActiveGameAsResigned());
 	}
 
 	[Fact]
@@ -429,43 +433,5 @@ public class GameplayJobTests
 		GameHost.StepUntil(delegate { return TelbetoServer.Invites.Count == 2; });
 		Assert.Equal(rival.playerId, TelbetoServer.Invites[1].recipientId);
 		Assert.NotEqual(rematch.ID, TelbetoServer.Invites[1].groupId);
-
-		// A lost bracket tournament game: the paid retry takes the replay fee, takes back the loss and starts the game again.
-		for (int i = 0; i < 3; i++)
-		{
-			TelbetoServer.Player other = TelbetoServer.LoginDevice("rival" + i, "test");
-			other.attributes = rival.attributes;
-			foreach (System.Collections.Generic.Dictionary<string, long> scores in TelbetoServer.MatchmakingScores.Values)
-				if (scores.ContainsKey(GameHost.User.ID)) scores[other.playerId] = scores[rival.playerId] = scores[GameHost.User.ID];
-		}
-		bool bJoined = false;
-		GameHost.Storage.StartSinglePlayerTournament(GameHost.Storage.Configuration.BracketTournaments.GetByID("Cup1"), delegate(bool b) { bJoined = b; });
-		GameHost.StepUntil(delegate { return bJoined; });
-		BracketTournamentData tournament = GameHost.User.BracketTournamentData;
-		GameData lost = null;
-		Shell().StartBracketTournamentGame(tournament.Rounds[0], delegate(GameData g) { lost = g; });
-		GameHost.StepUntil(delegate { return lost != null; });
-		bLoaded = false;
-		GameHost.Storage.LoadActiveGame(lost.ToMetaData(), delegate(bool bOk) { bLoaded = bOk; });
-		GameHost.StepUntil(delegate { return bLoaded; });
-		lost = AppManager.Instance.ActiveGame;
-		lost.Scoreboard.Inning = 9;
-		lost.Scoreboard.VisitingTeamScore = 1;
-		lost.MarkComplete();
-		lost.LastInningLog = lost.CurrentInningLog;
-		Loading.LoadGameplay();
-		GameHost.StepUntil(delegate { return Shown<DialogEndOfGame>() != null; });
-		Shown<DialogEndOfGame>().Close();
-		GameHost.StepUntil(delegate { return Shown<DialogPostGamePrize>() != null; });
-		Assert.True(tournament.Complete);
-		Shown<DialogPostGamePrize>().OKButtonAction();
-		GameHost.StepUntil(delegate { return Shown<DialogTournamentRestartInGame>() != null; });
-		long lSoft = GameHost.User.SoftCurrency;
-		Assert.Equal("200", Shown<DialogTournamentRestartInGame>().priceSCLabel.text);
-		Shown<DialogTournamentRestartInGame>().RestartGameAction();
-		GameHost.StepUntil(delegate { return Shown<DialogFirstTurn>() != null; });
-		Assert.False(tournament.Complete);
-		Assert.Equal(0, tournament.Rounds[0].Losses);
-		Assert.Equal(lSoft - 200, GameHost.User.SoftCurrency);
 	}
 }

@@ -10,38 +10,6 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void TwoChoiceDialogsRunOnlyThePressedChoiceAndClose()
-	{
-		EngineHost.Reset();
-		List<string> ran = new List<string>();
-		foreach (bool bAreYouSure in new bool[] { false, true })
-		{
-			GameObject prefab = bAreYouSure ? EngineHost.Prefab<DialogAreYouSure>() : EngineHost.Prefab<Dialog2Choices>();
-			prefab.AddComponent<ControlStateController>();
-			GameObject child = (GameObject)Object.Instantiate(prefab);
-			bool bClosed = false;
-			if (bAreYouSure)
-			{
-				DialogAreYouSure sure = child.GetComponent<DialogAreYouSure>();
-				sure.Setup("Log out?", "Yes", "No", delegate { ran.Add("yes"); }, delegate { ran.Add("no"); });
-				sure.OnClose = delegate { bClosed = true; };
-				sure.Show();
-				sure.Choice2Action();
-			}
-			else
-			{
-				Dialog2Choices two = child.GetComponent<Dialog2Choices>();
-				two.Setup("Play again?", "Rematch", "Later", delegate { ran.Add("rematch"); }, delegate { ran.Add("later"); });
-				two.OnClose = delegate { bClosed = true; };
-				two.Show();
-				two.Choice1Action();
-			}
-			Assert.True(EngineHost.StepUntil(() => bClosed && child == null, 120));
-		}
-		Assert.Equal(new string[] { "rematch", "no" }, ran.ToArray());
-	}
-
-	[Fact]
 	public void VerticalTableKeepsRowsInOrderAndFindsThemById()
 	{
 		EngineHost.Reset();

@@ -26,10 +26,10 @@ public class ShellJobTests
 	[Fact]
 	public void Job06_ShellStartUpAndGamesList()
 	{
-		zenmetor.Telbeto.TelbetoServer.Reset();
+		GameHost.Boot();
 		try
 		{
-			ShellManager shell = BootShell("device-1");
+			ShellManager shell = GameHost.StartedShell();
 			string strFirst = GameHost.User.ID;
 			Assert.Same(shell.mainMenu, shell.ActiveMenu);
 			Assert.Equal("NEW GAME", Row<NewGameItem>(shell.mainMenu).title.text);
@@ -102,6 +102,8 @@ public class ShellJobTests
 		string strStarter = roster.GetID(ERosterPositionType.SP1);
 		string strInactive = "38";
 		GameHost.User.InactivePlayers.PlayerIds.Add(strInactive);
+		GameHost.User.InactivePlayers.PlayerIds.Add("47");
+		Assert.DoesNotContain("47", roster.GetListOfPlayerIDsEligibleToSwapIntoThisPlayersRosterSlot(ERosterPositionType.SP1, null));
 		ShellManager shell = GameHost.Shell();
 		TeamPitchersMenu pitchers = GameHost.Menu<TeamPitchersMenu>(shell);
 		pitchers.rosterItemPrefab = RosterItemPrefab();

@@ -7,50 +7,33 @@ public class StoreJobTests
 	// The shell scene isn't written: a ShellManager holding only what these jobs reach (its Start doesn't run).
 	static ShellManager Shell()
 	{
-		GameObject go = new GameObject("Shell");
-		go.SetActive(false);
-		ShellManager shell = go.AddComponent<ShellManager>();
-		ShellManager.Instance = shell;
-		shell.popupsRoot = new GameObject("Popups").transform;
+		ShellManager shell = GameHost.Shell();
+		shell.enabled = false;
 		shell.mainMenu = shell.teamPitchersMenu = shell.teamBattersMenu = shell.consumablesMenu = shell.draftPicksMenu =
-			shell.storeUpgradesMenu = shell.storeFranchiseMenu = shell.storeFreeAgentsMenu = go.AddComponent<ShellMenu>();
-		shell.playerAcquiredPrefab = EngineHost.Prefab<DialogPlayerAcquired>();
-		DialogPlayerAcquired acquired = shell.playerAcquiredPrefab.GetComponent<DialogPlayerAcquired>();
-		acquired.NameLabel = Part<UILabel>(shell.playerAcquiredPrefab);
-		acquired.StarRatingPrefab = EngineHost.Prefab<StarRating>();
-		shell.notificationDialogPrefab = EngineHost.Prefab<DialogNotification>();
-		shell.notificationDialogPrefab.GetComponent<DialogNotification>()._info = Part<UILabel>(shell.notificationDialogPrefab);
+			shell.storeUpgradesMenu = shell.storeFranchiseMenu = shell.storeFreeAgentsMenu = GameHost.Menu<ShellMenu>(shell);
+		shell.playerAcquiredPrefab = GameHost.Prefab<DialogPlayerAcquired>();
+		shell.playerAcquiredPrefab.GetComponent<DialogPlayerAcquired>().StarRatingPrefab = EngineHost.Prefab<StarRating>();
+		shell.notificationDialogPrefab = GameHost.Prefab<DialogNotification>();
 		shell.consumeablePurchasedPrefab = EngineHost.Prefab<DialogConsumeablePurchased>();
-		shell.dialogThreePlayerSetsPrefab = EngineHost.Prefab<DialogPlayerPacks>();
+		shell.dialogThreePlayerSetsPrefab = GameHost.Prefab<DialogPlayerPacks>();
 		DialogPlayerPacks packs = shell.dialogThreePlayerSetsPrefab.GetComponent<DialogPlayerPacks>();
-		packs.PlayerPackItem = Part<PlayerPackItem>(shell.dialogThreePlayerSetsPrefab);
+		packs.PlayerPackItem = EngineHost.PrefabChild(shell.dialogThreePlayerSetsPrefab, "PlayerPackItem").gameObject.AddComponent<PlayerPackItem>();
 		packs.PlayerPackItem.PlayerItems = new FreeAgentNewItem[0];
-		packs.FilterList = Part<UIPopupList>(shell.dialogThreePlayerSetsPrefab);
+		packs.FilterList = EngineHost.PrefabChild(shell.dialogThreePlayerSetsPrefab, "FilterList").gameObject.AddComponent<UIPopupList>();
 		shell.noPlayersAvailableDialogPrefab = shell.notEnoughCurrencyDialogPrefab = EngineHost.Prefab<DialogOk>();
-		shell.draftPickDialogPrefab = EngineHost.Prefab<DialogOpenDraftPick>();
-		DialogOpenDraftPick draft = shell.draftPickDialogPrefab.GetComponent<DialogOpenDraftPick>();
-		draft.PlayersListRoot = Part<Transform>(shell.draftPickDialogPrefab);
-		draft.PlayerItemPrefab = EngineHost.Prefab<FreeAgentNewItem>();
-		draft.SelectorObject = Part<Transform>(shell.draftPickDialogPrefab).gameObject;
-		draft.ListDescriptionLabel = Part<UILabel>(shell.draftPickDialogPrefab);
-		draft.RollDescriptionLabel = Part<UILabel>(shell.draftPickDialogPrefab);
-		draft.OpenButtonController = Part<ControlStateController>(shell.draftPickDialogPrefab);
+		shell.draftPickDialogPrefab = GameHost.Prefab<DialogOpenDraftPick>();
+		shell.draftPickDialogPrefab.GetComponent<DialogOpenDraftPick>().PlayerItemPrefab = EngineHost.Prefab<FreeAgentNewItem>();
 		return shell;
 	}
 
 	static StoreDraftPicksMenu DraftPicksMenu(ShellManager shell)
 	{
-		StoreDraftPicksMenu menu = new GameObject("DraftPicksMenu").AddComponent<StoreDraftPicksMenu>();
-		menu.parent = shell;
-		menu.table = new GameObject("Table").AddComponent<UIVTable>();
-		menu.table.transform.parent = menu.transform;
-		menu.draftPickNewItemPrefab = EngineHost.Prefab<DraftPickNewItem>();
-		menu.draftPickNewItemPrefab.GetComponent<DraftPickNewItem>().abbreviation = Part<UILabel>(menu.draftPickNewItemPrefab);
+		StoreDraftPicksMenu menu = GameHost.Menu<StoreDraftPicksMenu>(shell);
+		menu.draftPickNewItemPrefab = GameHost.Prefab<DraftPickNewItem>();
 		menu.freeAgentNewItemPrefab = EngineHost.Prefab<FreeAgentNewItem>();
 		menu.tradeNewItemPrefab = EngineHost.Prefab<TradeNewItem>();
 		menu.playerPacksItemPrefab = EngineHost.Prefab<UIButtonMessageWithParam>();
-		menu.positionDraftItemPrefab = EngineHost.Prefab<PositionDraftItem>();
-		menu.positionDraftItemPrefab.GetComponent<PositionDraftItem>().labelSlot = Part<UILabel>(menu.positionDraftItemPrefab);
+		menu.positionDraftItemPrefab = GameHost.Prefab<PositionDraftItem>();
 		menu.draftPicksHeaderPrefab = EngineHost.Prefab<DraftPicksHeader>();
 		shell.draftPicksMenu = shell.storeFreeAgentsMenu = menu;
 		menu.Init();
@@ -73,12 +56,6 @@ public class StoreJobTests
 		return list;
 	}
 
-	static T Part<T>(GameObject prefab) where T : Component
-	{
-		GameObject go = EngineHost.Prefab<T>();
-		go.transform.parent = prefab.transform;
-		return go.GetComponent<T>();
-	}
 
 	[Fact]
 	public void Job10_DraftPicksPlayerPacksAndPositionDrafts()
@@ -216,8 +193,7 @@ public class StoreJobTests
 		StoreDealsMenu deals = new GameObject("DealsMenu").AddComponent<StoreDealsMenu>();
 		deals.table = new GameObject("Table").AddComponent<UIVTable>();
 		deals.table.transform.parent = deals.transform;
-		deals.consumablePrefab = EngineHost.Prefab<ConsumableItem>();
-		deals.consumablePrefab.GetComponent<ConsumableItem>().titleLabel = Part<UILabel>(deals.consumablePrefab);
+		deals.consumablePrefab = GameHost.Prefab<ConsumableItem>();
 		deals.UpgradeItemPrefab = EngineHost.Prefab<UpgradeItem>();
 		deals.draftPicksHeaderPrefab = EngineHost.Prefab<DraftPicksHeader>();
 		deals.draftPickNewItemPrefab = EngineHost.Prefab<DraftPickNewItem>();
@@ -249,13 +225,11 @@ public class StoreJobTests
 		GameHost.Boot();
 		EngineHost.Step(30); // the boot script goes on past Ready to list the store's products
 		ShellManager shell = Shell();
-		shell.purchaseCurrencyDialogPrefab = EngineHost.Prefab<DialogPurchaseCurrency>();
+		shell.purchaseCurrencyDialogPrefab = GameHost.Prefab<DialogPurchaseCurrency>();
 		DialogPurchaseCurrency bank = shell.purchaseCurrencyDialogPrefab.GetComponent<DialogPurchaseCurrency>();
-		bank.table = Part<UIVTable>(shell.purchaseCurrencyDialogPrefab);
 		bank.NoAdsMessage = EngineHost.Prefab<NoAdsItem>();
 		bank.addFreeGoldPrefab = EngineHost.Prefab<UIButtonMessageWithParam>();
-		bank.HardCurrencyItemPrefab = EngineHost.Prefab<BuyHardCurrencyItem>();
-		bank.HardCurrencyItemPrefab.GetComponent<BuyHardCurrencyItem>().amountLabel = Part<UILabel>(bank.HardCurrencyItemPrefab);
+		bank.HardCurrencyItemPrefab = GameHost.Prefab<BuyHardCurrencyItem>();
 
 		// The billing stand-in leaves the purchase unpaid: nothing is credited.
 		shell.ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode.HardCurrencyMode);

@@ -7,15 +7,11 @@ namespace Zenmetor.ZenmetorAnalytic
 	{
 		public enum AWSRegion { USEast1 }
 
-		public string AppName;
-		public string Environment;
 		/// <summary>Every recorded event: its name and attributes, in order.</summary>
 		public List<KeyValuePair<string, Dictionary<string, string>>> Events = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
 		public AnalyticsClient(AWSRegion region, string accountId, string identityPoolId, string unauthRoleArn, string authRoleArn, string stream, string appName, string environment)
 		{
-			AppName = appName;
-			Environment = environment;
 		}
 
 		public void RecordEvent(string name, Dictionary<string, string> attributes)
