@@ -419,7 +419,7 @@ namespace UnityEngine
 						{
 							object e = a.GetValue(i);
 							if (e != null && map.TryGetValue(e, out mapped)) a.SetValue(mapped, i);
-							else if (e != null && !(e is Object) && !(e is string) && e.GetType().IsClass && e.GetType().IsSerializable) a.SetValue(CloneSerialized(e, map), i);
+							else if (e != null && !(e is Object) && !(e is string) && e.GetType().IsClass && Attribute.IsDefined(e.GetType(), typeof(SerializableAttribute))) a.SetValue(CloneSerialized(e, map), i);
 						}
 						f.SetValue(c, a);
 					}
