@@ -60,14 +60,6 @@ public class DialogChangePinchHitterSelection : UIDialog
 		Choose(keepGoingAction);
 	}
 
-	private void Choose(Action action)
-	{
-		if (action != null)
-		{
-			action();
-		}
-		Close();
-	}
 
 	/// <summary>
 	/// Name with the ratings that matter for the job: hitting and power for a hitter, speed for a
@@ -85,13 +77,5 @@ public class DialogChangePinchHitterSelection : UIDialog
 			return string.Format("{0}  HIT {1} PWR {2}", name, player.HittingRating, player.PowerRating);
 		}
 		return string.Format("{0}  SPD {1}", name, player.SpeedRating);
-	}
-
-	private static void SetText(UILabel label, string text)
-	{
-		if (label != null)
-		{
-			label.text = text;
-		}
 	}
 }

@@ -25,18 +25,9 @@ public class DialogChangePitcher : UIDialog
 		energyBarAction = _energyBarAction;
 		keepGoingAction = _keepGoingAction;
 
-		if (pitcherNameLabel != null)
-		{
-			pitcherNameLabel.text = pitcher != null ? (pitcher.Firstname + " " + pitcher.Lastname).ToUpper() : string.Empty;
-		}
-		if (textLabel != null)
-		{
-			textLabel.text = text;
-		}
-		if (energyBarLabel != null)
-		{
-			energyBarLabel.text = energyBarText;
-		}
+		SetText(pitcherNameLabel, pitcher != null ? (pitcher.Firstname + " " + pitcher.Lastname).ToUpper() : string.Empty);
+		SetText(textLabel, text);
+		SetText(energyBarLabel, energyBarText);
 		if (changePitcherButton != null)
 		{
 			changePitcherButton.SetActive(changeAction != null);
@@ -56,14 +47,5 @@ public class DialogChangePitcher : UIDialog
 	public void KeepGoingAction()
 	{
 		Choose(keepGoingAction);
-	}
-
-	private void Choose(Action action)
-	{
-		if (action != null)
-		{
-			action();
-		}
-		Close();
 	}
 }

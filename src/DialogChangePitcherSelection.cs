@@ -56,14 +56,6 @@ public class DialogChangePitcherSelection : UIDialog
 		Choose(keepGoingAction);
 	}
 
-	private void Choose(Action action)
-	{
-		if (action != null)
-		{
-			action();
-		}
-		Close();
-	}
 
 	/// <summary>
 	/// Name and the three pitching ratings, e.g. "JOHN SMITH  ARM 70 CTL 65 STF 80".
@@ -76,13 +68,5 @@ public class DialogChangePitcherSelection : UIDialog
 		}
 		return string.Format("{0} {1}  ARM {2} CTL {3} STF {4}", player.Firstname.ToUpper(), player.Lastname.ToUpper(),
 			player.ArmRating, player.ControlRating, player.StuffRating);
-	}
-
-	private static void SetText(UILabel label, string text)
-	{
-		if (label != null)
-		{
-			label.text = text;
-		}
 	}
 }

@@ -47,32 +47,16 @@ public class DialogFirstTurn : UIDialog
 
 	public void UseWrapAction()
 	{
-		if (useWrapAction != null)
-		{
-			useWrapAction();
-		}
-		Close();
+		Choose(useWrapAction);
 	}
 
 	public void DoneAction()
 	{
-		if (doneAction != null)
-		{
-			doneAction();
-		}
-		Close();
+		Choose(doneAction);
 	}
 
 	private static string PitcherName(PlayerData pitcher)
 	{
 		return pitcher != null ? (pitcher.Firstname + " " + pitcher.Lastname).ToUpper() : string.Empty;
-	}
-
-	private static void SetText(UILabel label, string text)
-	{
-		if (label != null)
-		{
-			label.text = text;
-		}
 	}
 }

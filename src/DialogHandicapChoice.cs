@@ -23,14 +23,8 @@ public class DialogHandicapChoice : UIDialog
 		yesAction = onYes;
 		noAction = onNo;
 
-		if (userTeamLabel != null)
-		{
-			userTeamLabel.text = userTeam.Name;
-		}
-		if (opponentTeamLabel != null)
-		{
-			opponentTeamLabel.text = opponentTeam.Name;
-		}
+		SetText(userTeamLabel, userTeam.Name);
+		SetText(opponentTeamLabel, opponentTeam.Name);
 		if (userUniformView != null)
 		{
 			userUniformView.Set(userUniform);
@@ -39,27 +33,16 @@ public class DialogHandicapChoice : UIDialog
 		{
 			opponentUniformView.Set(opponentUniform);
 		}
-		if (textLabel != null)
-		{
-			textLabel.text = string.Format(Strings.GetString("The teams are {0} divisions apart. Play this game with handicaps?"), iDeltaRanks);
-		}
+		SetText(textLabel, string.Format(Strings.GetString("The teams are {0} divisions apart. Play this game with handicaps?"), iDeltaRanks));
 	}
 
 	public void YesAction()
 	{
-		if (yesAction != null)
-		{
-			yesAction();
-		}
-		Close();
+		Choose(yesAction);
 	}
 
 	public void NoAction()
 	{
-		if (noAction != null)
-		{
-			noAction();
-		}
-		Close();
+		Choose(noAction);
 	}
 }

@@ -10,9 +10,6 @@ public class DialogIAPInProgress : UIDialog
 
 	public void Setup(string text)
 	{
-		if (textLabel != null)
-		{
-			textLabel.text = text;
-		}
+		SetText(textLabel, text);
 	}
 }

@@ -43,14 +43,8 @@ public class DialogLeagueUpdate : UIDialog
 			}
 		}
 
-		if (titleLabel != null)
-		{
-			titleLabel.text = title;
-		}
-		if (textLabel != null)
-		{
-			textLabel.text = text.TrimEnd('\n');
-		}
+		SetText(titleLabel, title);
+		SetText(textLabel, text.TrimEnd('\n'));
 	}
 
 	public void ViewAction()

@@ -38,10 +38,7 @@ public class DialogNotYourTurn : UIDialog
 		{
 			chipAward.SetActive(iBallReturnChipAward > 0);
 		}
-		if (chipAwardLabel != null)
-		{
-			chipAwardLabel.text = iBallReturnChipAward > 0 ? "+" + iBallReturnChipAward : string.Empty;
-		}
+		SetText(chipAwardLabel, iBallReturnChipAward > 0 ? "+" + iBallReturnChipAward : string.Empty);
 
 		// The award line names the award, with the achievement count when more than one was reached.
 		bool bAward = !string.IsNullOrEmpty(strEndOfInningAward);

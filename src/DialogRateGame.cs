@@ -31,13 +31,4 @@ public class DialogRateGame : UIDialog
 	{
 		Choose(neverAskAction);
 	}
-
-	private void Choose(Action action)
-	{
-		if (action != null)
-		{
-			action();
-		}
-		Close();
-	}
 }

@@ -15,18 +15,9 @@ public class DialogRematchInGame : UIDialog
 
 	public void Setup(string text, string choice1, string choice2, Action _choice1action, Action _choice2action)
 	{
-		if (textLabel != null)
-		{
-			textLabel.text = text;
-		}
-		if (choice1Label != null)
-		{
-			choice1Label.text = choice1;
-		}
-		if (choice2Label != null)
-		{
-			choice2Label.text = choice2;
-		}
+		SetText(textLabel, text);
+		SetText(choice1Label, choice1);
+		SetText(choice2Label, choice2);
 
 		choice1action = _choice1action;
 		choice2action = _choice2action;
@@ -34,19 +25,11 @@ public class DialogRematchInGame : UIDialog
 
 	public void Choice1Action()
 	{
-		if (choice1action != null)
-		{
-			choice1action();
-		}
-		Close();
+		Choose(choice1action);
 	}
 
 	public void Choice2Action()
 	{
-		if (choice2action != null)
-		{
-			choice2action();
-		}
-		Close();
+		Choose(choice2action);
 	}
 }

@@ -18,26 +18,11 @@ public class DialogRunnerTryForExtraBase : UIDialog
 
 	public void Setup(string text1, string text2, string text3, string choice1, string choice2, Action _choice1action, Action _choice2action)
 	{
-		if (text1Label != null)
-		{
-			text1Label.text = text1;
-		}
-		if (text2Label != null)
-		{
-			text2Label.text = text2;
-		}
-		if (text3Label != null)
-		{
-			text3Label.text = text3;
-		}
-		if (choice1Label != null)
-		{
-			choice1Label.text = choice1;
-		}
-		if (choice2Label != null)
-		{
-			choice2Label.text = choice2;
-		}
+		SetText(text1Label, text1);
+		SetText(text2Label, text2);
+		SetText(text3Label, text3);
+		SetText(choice1Label, choice1);
+		SetText(choice2Label, choice2);
 
 		choice1action = _choice1action;
 		choice2action = _choice2action;
@@ -45,19 +30,11 @@ public class DialogRunnerTryForExtraBase : UIDialog
 
 	public void Choice1Action()
 	{
-		if (choice1action != null)
-		{
-			choice1action();
-		}
-		Close();
+		Choose(choice1action);
 	}
 
 	public void Choice2Action()
 	{
-		if (choice2action != null)
-		{
-			choice2action();
-		}
-		Close();
+		Choose(choice2action);
 	}
 }

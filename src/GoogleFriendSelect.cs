@@ -38,10 +38,7 @@ public class GoogleFriendSelect : UIDialog
 			table.AddItem(obj);
 
 			UILabel nameLabel = obj.GetComponentInChildren<UILabel>();
-			if (nameLabel != null)
-			{
-				nameLabel.text = friend.DisplayName;
-			}
+			SetText(nameLabel, friend.DisplayName);
 			SetForwardEventsTarget(obj, table.gameObject);
 		}
 	}

@@ -51,6 +51,29 @@ public class UIDialog : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A choice button: runs the opener's action, if it gave one, then closes the dialog.
+	/// </summary>
+	protected void Choose(Action action)
+	{
+		if (action != null)
+		{
+			action();
+		}
+		Close();
+	}
+
+	/// <summary>
+	/// A label the prefab may leave out is skipped.
+	/// </summary>
+	protected static void SetText(UILabel label, string text)
+	{
+		if (label != null)
+		{
+			label.text = text;
+		}
+	}
+
 	private void OnControllerDismissed(ControlStateController dismissed)
 	{
 		Closed();
