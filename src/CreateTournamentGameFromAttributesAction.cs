@@ -1,55 +1,10 @@
-using System;
-using System.Collections.Generic;
-using zenmetor;
-using zenmetor.Telbeto;
-
-public class CreateTournamentGameFromAttributesAction : GameAction
+/// <summary>
+/// Creates the group of a tournament game from its game data, the same way a playoff game's group is
+/// created.
+/// </summary>
+public class CreateTournamentGameFromAttributesAction : CreatePlayoffGameFromAttributesAction
 {
-	
-	private GameData	_gameData;
-	
-	public CreateTournamentGameFromAttributesAction (GameData gameData)
+	public CreateTournamentGameFromAttributesAction (GameData gameData) : base(gameData)
 	{
-		this._gameData = gameData;
-	}
-	
-	public override void Start ()
-	{
-		base.Start ();
-		
-		UnityEngine.Debug.Log("Creating tournament game from game data ");
-		
-		if(LoginType.NONE == Telbeto.Instance.loginType) {
-			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
-			this.Terminate();
-			
-			return;
-		}
-
-		List<zenmetor.Telbeto.GroupAttribute> groupAttributes = new List<zenmetor.Telbeto.GroupAttribute>();
-		GroupAttribute metaDataGroup = new GroupAttribute();
-		metaDataGroup.name = ETelbeToGroupAttributeKey.GameMetaData.ToString();
-		metaDataGroup.value = _gameData.ToMetaData().ToXML();
-		groupAttributes.Add(metaDataGroup);
-		GroupAttribute gameDataGroup = new GroupAttribute();
-		gameDataGroup.name = ETelbeToGroupAttributeKey.GameData.ToString();
-		gameDataGroup.value = _gameData.ToXML();
-		groupAttributes.Add(gameDataGroup);
-		Telbeto.Instance.CreateGroup(_gameData.ID, "Game", groupAttributes, true, CreateGroupRequest.OwnerAbandonBehaviour.DELETE_GROUP, this.CreateGroupCallback);
-
-	}
-	
-	private void CreateGroupCallback(zenmetor.Telbeto.CreateGroupMessage message)
-	{
-		if(zenmetor.Telbeto.ErrorCode.SUCCESS == message.response.status) {
-			UnityEngine.Debug.Log("Created tournament game(group).");
-			
-			this.Finish();
-		}
-		else {
-			UnityEngine.Debug.Log("Could not create tournament game(group)");
-			
-			this.Terminate();
-		}
 	}
 }
