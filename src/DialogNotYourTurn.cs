@@ -7,31 +7,19 @@ using Zenmetor.Localization;
 /// plus the chips and award earned in the inning. A scene object that the HUD fills and activates
 /// in place; it is hidden again when the user continues.
 /// </summary>
-public class DialogNotYourTurn : UIDialog
+public class DialogNotYourTurn : DialogStartOfInning
 {
-	public UILabel text1Label;
-	public UILabel text2Label;
-	public UILabel text3Label;
-	public UILabel text4Label;
-	public UILabel textExtraLabel;
-
 	public GameObject chipAward;
 	public UILabel chipAwardLabel;
 	public GameObject endOfInningAward;
 	public UILabel endOfInningAwardLabel;
-
-	private Action dismissAction;
 
 	public void Setup(string text1, string text2, string text3, string text4, string textExtra,
 		int iBallReturnChipAward, string strEndOfInningAward, int iAchievementCount,
 		Color32 colorText1, Color32 colorText2, Color32 colorText3, Color32 colorText4, Color32 colorTextExtra,
 		Action onDismiss)
 	{
-		SetLabel(text1Label, text1, colorText1);
-		SetLabel(text2Label, text2, colorText2);
-		SetLabel(text3Label, text3, colorText3);
-		SetLabel(text4Label, text4, colorText4);
-		SetLabel(textExtraLabel, textExtra, colorTextExtra);
+		Setup(text1, text2, text3, text4, textExtra, colorText1, colorText2, colorText3, colorText4, colorTextExtra, onDismiss);
 
 		// The chip line shows only when chips were earned, e.g. "+25".
 		if (chipAward != null)
@@ -60,29 +48,6 @@ public class DialogNotYourTurn : UIDialog
 			{
 				endOfInningAwardLabel.text = Strings.GetString(strEndOfInningAward);
 			}
-		}
-
-		dismissAction = onDismiss;
-	}
-
-	public void OKAction()
-	{
-		gameObject.SetActive(false);
-
-		Action action = dismissAction;
-		dismissAction = null;
-		if (action != null)
-		{
-			action();
-		}
-	}
-
-	private static void SetLabel(UILabel label, string text, Color32 color)
-	{
-		if (label != null)
-		{
-			label.text = text;
-			label.color = color;
 		}
 	}
 }
