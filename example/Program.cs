@@ -50,6 +50,7 @@ public static class Program
 		managers.AddComponent<AppManager>().OutfitManager = outfit;
 		NetworkPopupsManager popups = managers.AddComponent<NetworkPopupsManager>();
 		popups.dialogNetworkProgress = EngineHost.Prefab<UIDialog>();
+		EngineHost.PrefabChild(popups.dialogNetworkProgress, "BG").gameObject.AddComponent<UISprite>();
 		popups.dialogNetworkRetry = EngineHost.Prefab<DialogOk>();
 		popups.dialogIAPInProgress = EngineHost.Prefab<DialogIAPInProgress>();
 		managers.AddComponent<NotificationsManager>();

@@ -296,6 +296,9 @@ public partial class GameplayManager : MonoBehaviour
 
             bNeedToSendEndOfTurnMetric = true;
 
+            // A turn saved at the break hands the next half to this user.
+            AppManager.Instance.GameManager.UpdateScoreboardForNewInning(activeGame, false);
+
              // The opening screen is chosen in priority order, and only the first that applies is
              // used. A saved hit result is resumed only when no pitcher swap, handicap or matchup
              // screen is due.

@@ -27,15 +27,11 @@ public class GamesMenu : ShellMenu
 	}
 
 	/// <summary>
-	/// Both flags are read-once: a resume from the background asks for a fresh list from the
-	/// server, which refreshes this menu when it arrives; a changed list only redraws the menu.
+	/// The flag is read-once: a changed list (such as the storage manager's refresh on a resume)
+	/// redraws the menu.
 	/// </summary>
 	void Update()
 	{
-		if (AppManager.Instance.StorageManager.RefreshRequested)
-		{
-			AppManager.Instance.StorageManager.RefreshGameList(null);
-		}
 		if (AppManager.Instance.StorageManager.RefreshNeeded)
 		{
 			Refresh();

@@ -2072,6 +2072,14 @@ public class HUDController : MonoBehaviour {
 	public void PausePressed() {
 		ShowPauseDialog(null);
 	}
+
+	/// <summary>
+	/// Resigning counts as a loss in every game but the tutorial (GameManager.MarkActiveGameAsResigned).
+	/// </summary>
+	public void ResignPressed() {
+		GameData game = AppManager.Instance.ActiveGame;
+		ShowResignGameConfirmation(null, null, !game.IsTutorial && game.Matchup != MatchType.Tutorial && game.Matchup != MatchType.TutorialSimulation);
+	}
 	
 	/// <summary>
 	/// The game counts as paused exactly while a pause dialog instance is recorded.

@@ -12,11 +12,13 @@ public class LeaderboardDataEntry
 }
 
 /// <summary>
-/// A leaderboard as the game server returns it: its name, its size and the user's own entry.
+/// A leaderboard as the game server returns it: its name, its size, its entries (best first) and the
+/// user's own entry.
 /// </summary>
 public class LeaderboardData
 {
 	public string leaderboardName { get; set; }
 	public int totalEntries { get; set; }
+	public List<LeaderboardDataEntry> entries { get; set; }
 	public LeaderboardDataEntry me { get; set; }
 }

@@ -1872,6 +1872,11 @@ public class ShellManager : MonoBehaviour
 		}
     }
 
+    public void ChangePasswordPressed()
+    {
+        ShowChangeEmailPasswordDialog(AppManager.Instance.StorageManager.GetLoggedInEmailAddress());
+    }
+
     public void FacebookLogout()
     {
         ShowAreYouSurePopup(Zenmetor.Localization.Strings.GetString("WARNING: Logging out will reset your progress and user data. You can restore this information by connecting with Facebook again later. Are you sure you want to log out?"),

@@ -178,17 +178,24 @@ namespace zenmetor.Telbeto
 			JsonData data = new JsonData();
 			data["leaderboardName"] = name;
 			data["totalEntries"] = board.Count;
-			if (board.ContainsKey(caller))
-			{
-				JsonData me = new JsonData();
-				me["playerId"] = caller;
-				me["nickName"] = Players[caller].nickName;
-				me["rank"] = Rank(board, caller);
-				me["value"] = (int)board[caller];
-				data["me"] = me;
-			}
+			List<string> ids = new List<string>(board.Keys);
+			ids.Sort((a, b) => board[b].CompareTo(board[a]));
+			data["entries"] = new JsonData();
+			data["entries"].SetJsonType(JsonType.Array);
+			foreach (string id in ids) data["entries"].Add(LeaderboardEntry(board, id));
+			if (board.ContainsKey(caller)) data["me"] = LeaderboardEntry(board, caller);
 			answer["LeaderboardData"] = data;
 			return null;
+		}
+
+		private static JsonData LeaderboardEntry(Dictionary<string, long> board, string playerId)
+		{
+			JsonData entry = new JsonData();
+			entry["playerId"] = playerId;
+			entry["nickName"] = Players[playerId].nickName;
+			entry["rank"] = Rank(board, playerId);
+			entry["value"] = (int)board[playerId];
+			return entry;
 		}
 
 		private static string SendTurnPushNotification(string caller, JsonData request, JsonData answer)

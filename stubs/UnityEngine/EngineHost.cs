@@ -145,7 +145,8 @@ namespace UnityEngine
 			}
 		}
 
-		// Awake when the object first is active, OnEnable/OnDisable when the live state changes.
+		// Awake (then OnApplicationPause(false), as on starting) when the object first is active,
+		// OnEnable/OnDisable when the live state changes.
 		internal static void Refresh(MonoBehaviour b)
 		{
 			if (b.m_destroyed) return;
@@ -154,6 +155,7 @@ namespace UnityEngine
 			{
 				b.m_awoken = true;
 				Call(b, "Awake", null);
+				Call(b, "OnApplicationPause", false);
 			}
 			bool live = active && b.enabled && !b.m_destroyed;
 			if (live && !b.m_live)

@@ -83,7 +83,7 @@ public class AccountJobTests
 		GameHost.StepUntil(() => forgot == null);
 		Assert.Equal("A new password was sent to me@example.com", GameHost.Popup<DialogNotification>(shell)._info.text);
 		GameHost.Popup<DialogNotification>(shell).OKAction();
-		shell.ShowChangeEmailPasswordDialog("me@example.com");
+		shell.ChangePasswordPressed();
 		DialogChangeEmailPassword change = GameHost.Popup<DialogChangeEmailPassword>(shell);
 		change.oldPassword.text = "pw1";
 		change.newPassword.text = change.newPasswordConfirmation.text = "pw2";

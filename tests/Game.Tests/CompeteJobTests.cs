@@ -128,12 +128,20 @@ public class CompeteJobTests
 		Assert.Equal(2, Achievements.HowManyDoesUserHaveUncollected());
 		GameHost.StepUntil(() => TelbetoServer.GetPlayer(user.ID).attributes["UserAchievementData"].ToString().Contains("ID=\"6\""));
 
-		// Collecting bronze "Hits in a Game" (Beginner) pays the configured cash, saves the level and shows the dialog.
+		// The menu's row of bronze "Hits in a Game" (Beginner): its Collect pays the configured cash, saves the level and shows the dialog.
 		ShellManager shell = Shell();
 		shell.achievementRewardCollectedPrefab = GameHost.Prefab<DialogAchievementRewardCollected>();
 		long iHard = user.HardCurrency, iSoft = user.SoftCurrency;
-		Menu<StatsAchievementsMenu>(shell, "statsAchievementsMenu").Collect(Achievements.Items[2]);
+		StatsAchievementsMenu menu = Menu<StatsAchievementsMenu>(shell, "statsAchievementsMenu");
+		menu.achievementItemPrefab = GameHost.Prefab<AchievementItem>();
+		menu.achievementItemPrefab.GetComponent<AchievementItem>().CollectButton.AddComponent<UIButtonMessageWithParam>().functionName = "Collect";
+		shell.StatsAchievementsPressed();
+		AchievementItem row = menu.table.GetComponentsInChildren<AchievementItem>()[2];
+		Assert.Equal("Bronze", row.LevelLabel.text);
+		UIButtonMessageWithParam collect = row.GetComponentInChildren<UIButtonMessageWithParam>();
+		collect.target.SendMessage(collect.functionName, collect.userParam);
 		GameHost.StepUntil(() => GameHost.Popup<DialogAchievementRewardCollected>(shell) != null);
+		Assert.Null(menu.table.GetComponentsInChildren<AchievementItem>()[2].GetComponentInChildren<UIButtonMessageWithParam>());
 		Assert.Equal("100", GameHost.Popup<DialogAchievementRewardCollected>(shell).rewardQuantity.text);
 		AssertCurrencies(iHard, iSoft + 100);
 		Assert.Equal(1, Achievements.HowManyDoesUserHaveUncollected());
@@ -159,30 +167,40 @@ public class CompeteJobTests
 		prior.RewardStatusLabel = shell.priorStandingsDialogPrefab.AddComponent<UILabel>();
 		prior.RewardItemCurrencyPrefab = EngineHost.Prefab<RewardItemCurrency>();
 		long iHard = GameHost.User.HardCurrency, iSoft = GameHost.User.SoftCurrency;
+		LeadersMenu leaders = Menu<LeadersMenu>(shell, "leadersScreen");
+		leaders.leaderItemPrefab = GameHost.Prefab<LeaderItem>();
+		System.Func<LeaderItem> row = () => leaders.table.GetComponentInChildren<LeaderItem>();
 
-		// A finished inning and a won game add to the user's entries.
+		// A finished inning and a won game add to the user's entries, listed by the daily Hits and weekly Runs boards.
 		bool bAdded = false;
 		GameHost.Storage.AddToLeaderboardEntry(4, 2, 1, delegate(bool b) { bAdded = b; });
 		GameHost.StepUntil(() => bAdded);
-		Assert.Equal(4, Leaderboard(ELeaderboardType.Hits, ELeaderboardScope.Daily, ELeaderboardRecency.Current).me.value);
-		Assert.Equal(2, Leaderboard(ELeaderboardType.Runs, ELeaderboardScope.Weekly, ELeaderboardRecency.Current).me.value);
-		LeaderboardData week = Leaderboard(ELeaderboardType.Wins, ELeaderboardScope.Weekly, ELeaderboardRecency.Current);
-		Assert.Equal(1, week.me.rank);
+		shell.CompeteDailyPressed();
+		GameHost.StepUntil(() => row() != null);
+		Assert.Equal("#1 " + GameHost.User.Name + " 4", row().RankLabel.text + " " + row().NameLabel.text + " " + row().ValueLabel.text);
+		shell.CompeteWeeklyPressed();
+		leaders.RunsPressed();
+		GameHost.StepUntil(() => row() != null && row().ValueLabel.text == "2");
+		Assert.Equal(1, Leaderboard(ELeaderboardType.Wins, ELeaderboardScope.Weekly, ELeaderboardRecency.Current).me.rank);
 
-		// A week later that board is the prior one: its top rank earns the configured gold, once.
-		LeaderboardData prev = Leaderboard(ELeaderboardType.Wins, ELeaderboardScope.Weekly, ELeaderboardRecency.Previous);
+		// A day later the daily Hits board is the prior one: its top rank earns the configured cash, once.
+		LeaderboardData prev = Leaderboard(ELeaderboardType.Hits, ELeaderboardScope.Daily, ELeaderboardRecency.Previous);
 		Assert.Null(prev.me);
-		TelbetoServer.Leaderboards[prev.leaderboardName] = TelbetoServer.Leaderboards[week.leaderboardName];
-		prev = Leaderboard(ELeaderboardType.Wins, ELeaderboardScope.Weekly, ELeaderboardRecency.Previous);
-		shell.ShowPriorStandingsDialog(prev, ELeaderboardType.Wins, ELeaderboardScope.Weekly);
+		TelbetoServer.Leaderboards[prev.leaderboardName] = TelbetoServer.Leaderboards[Leaderboard(ELeaderboardType.Hits, ELeaderboardScope.Daily, ELeaderboardRecency.Current).leaderboardName];
+		prev = Leaderboard(ELeaderboardType.Hits, ELeaderboardScope.Daily, ELeaderboardRecency.Previous);
+		shell.CompeteDailyPressed();
+		leaders.HitsPressed();
+		GameHost.StepUntil(() => row() != null && row().ValueLabel.text == "4");
+		leaders.PriorStandingsPressed();
+		GameHost.StepUntil(() => GameHost.Popup<DialogYourPriorLeaders>(shell) != null);
 		DialogYourPriorLeaders dialog = GameHost.Popup<DialogYourPriorLeaders>(shell);
 		Assert.Equal("#1", dialog.YourRank.text);
 		dialog.CollectAction();
-		GameHost.StepUntil(() => GameHost.User.HardCurrency == iHard + 10);
-		AssertCurrencies(iHard + 10, iSoft);
+		GameHost.StepUntil(() => GameHost.User.SoftCurrency == iSoft + 300);
+		AssertCurrencies(iHard, iSoft + 300);
 		Assert.Contains(prev.leaderboardName, TelbetoServer.GetPlayer(GameHost.User.ID).attributes["LeaderboardRewardsClaimed"].ToString());
 
-		dialog.Set(prev, ELeaderboardType.Wins, ELeaderboardScope.Weekly);
+		dialog.Set(prev, ELeaderboardType.Hits, ELeaderboardScope.Daily);
 		Assert.Equal("Reward has been already collected", dialog.RewardStatusLabel.text);
 	}
 

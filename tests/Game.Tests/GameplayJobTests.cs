@@ -15,6 +15,7 @@ public class GameplayJobTests
 	{
 		gameplay = null;
 		states.Clear();
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
 		GameHost.Boot();
 		EngineHost.Step(30);
 		EngineHost.RegisterScene("Gameplay", BuildGameplayScene);
@@ -35,6 +36,7 @@ public class GameplayJobTests
 		hud.dialogBatterInfoPrefabCentered = Dialog<DialogBatterCentered>();
 		hud.dialogFirstTurnPrefab = Dialog<DialogFirstTurn>();
 		hud.dialogMatchupPrefab = Dialog<DialogMatchUp>();
+		hud.dialogMatchupPrefab.GetComponent<DialogMatchUp>().StarRatingPrefab = hud.dialogMatchupPrefab.GetComponent<DialogMatchUp>().StarRatingRedPrefab = Dialog<StarRating>();
 		hud.dialogEndOfInningPrefab = Dialog<DialogEndOfInning>();
 		hud.dialogEndOfGamePrefab = Dialog<DialogEndOfGame>();
 		hud.dialogOkPrefab = hud.dialogPause = Dialog<DialogOk>();
@@ -251,6 +253,52 @@ public class GameplayJobTests
 		Assert.Equal(0, GameHost.User.ConsumablesOwned.HowManyOwned(GameplayManager.CONSUMABLE_CATEGORY_ICE_WRAP));
 		string strServer = (string)TelbetoServer.GetPlayer(GameHost.User.ID).attributes[ETelbeToPlayerAttributeKey.ConsumablesOwned.ToString()];
 		Assert.DoesNotContain(GameplayManager.CONSUMABLE_CATEGORY_ICE_WRAP, strServer);
+
+		// A friend game: the challenger (the visitors) bats first on his device and saves the turn at the break.
+		string strHome = GameHost.User.ID, strNickname = GameHost.User.Name;
+		SwitchDevice("device-2");
+		string strVisitor = GameHost.User.ID;
+		Shell();
+		EngineHost.Step(10);
+		GameHost.Fill(new GameObject("DialogStartNewGame").AddComponent<DialogStartNewGame>()).ChallengeByNickname(strNickname);
+		PlayTurn();
+		string strGame = AppManager.Instance.ActiveGame.ID;
+		GameHost.StepUntil(delegate { return ServerGame(strGame).CalculateUserNextTurnID() == strHome; });
+		Assert.Equal(EInningHalf.Middle, ServerGame(strGame).Scoreboard.InningHalf);
+
+		// The home user's start takes the invitation; her first turn opens on her match-up screen and bats the bottom half.
+		SwitchDevice(null);
+		GameHost.StartedShell();
+		GameMetaData friendGame = GameHost.User.GameList.ToList().Find(g => g.ID == strGame);
+		GameHost.Storage.LoadActiveGame(friendGame, delegate(bool bOk) { Loading.LoadGameplay(); });
+		Assert.True(PlayTurn());
+		GameHost.StepUntil(delegate { return ServerGame(strGame).CalculateUserNextTurnID() == strVisitor; });
+		Assert.Equal(EInningHalf.End, ServerGame(strGame).Scoreboard.InningHalf);
+	}
+
+	static void SwitchDevice(string strDevice)
+	{
+		GameHost.SwitchDevice(strDevice);
+		states.Clear();
+		EngineHost.RegisterScene("Gameplay", BuildGameplayScene);
+	}
+
+	/// <summary>Plays the user's half inning as he would, from its opening screens to the end of the inning; true when the match-up screen opened.</summary>
+	static bool PlayTurn()
+	{
+		bool bMatchup = false;
+		GameHost.StepUntil(delegate
+		{
+			DialogFirstTurn first = Shown<DialogFirstTurn>();
+			if (first != null) { first.DoneAction(); UnityEngine.Object.Destroy(first.gameObject); }
+			DialogMatchUp matchup = Shown<DialogMatchUp>();
+			if (matchup != null) { bMatchup = true; matchup.OKAction(); UnityEngine.Object.Destroy(matchup.gameObject); }
+			return states.Contains(GameplayManager.STATE_SHOW_START_OF_INNING);
+		}, 1000);
+		hud.dialogStartOfInningPrefab.GetComponent<DialogStartOfInning>().OKAction();
+		PlayUntil(delegate { return Shown<DialogEndOfInning>() != null; });
+		Shown<DialogEndOfInning>().Close();
+		return bMatchup;
 	}
 
 	[Fact]
@@ -364,8 +412,9 @@ public class GameplayJobTests
 		EngineHost.Step(10);
 
 		// Resigning a playoff game at 0-0 forfeits it 9-0 and counts as a loss.
-		hud.ShowResignGameConfirmation(null, null, true);
+		hud.ResignPressed();
 		DialogResignationConfirmation confirm = Shown<DialogResignationConfirmation>();
+		Assert.Equal("Are you sure you want to resign? Resigning counts as a loss.", confirm.textLabel.text);
 		confirm.force = true;
 		confirm.YesAction();
 		GameHost.StepUntil(delegate { return ServerGame(game.ID).Complete; });

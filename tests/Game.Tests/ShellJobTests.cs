@@ -57,9 +57,8 @@ public class ShellJobTests
 			GameHost.StepUntil(() => GameHost.User.GameList.ToList().Count == 1);
 			Assert.False(zenmetor.Telbeto.TelbetoServer.Leaderboards["RANDOM_MATCH"].ContainsKey(strFirst));
 
-			// Back on the first device a resume takes the invitation, and the list shows the game; the badge counts it when it is the user's turn.
+			// Back on the first device the start takes the invitation, and the list shows the game; the badge counts it when it is the user's turn.
 			shell = BootShell("device-1");
-			AppManager.Instance.gameObject.SendMessage("OnApplicationPause", false);
 			GameHost.StepUntil(() => shell.mainMenu.GetComponentsInChildren<GameInProgressItem>().Length == 1);
 			Assert.False(GameHost.User.WantsToPlay);
 			GameMetaData gmd = GameHost.User.GameList.ToList()[0];
