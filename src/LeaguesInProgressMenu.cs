@@ -37,6 +37,7 @@ public class LeaguesInProgressMenu : ShellMenu
 	{
 		base.Refresh();
 
+        _collectLegal = true;
 		table.Clear();
 		
 		// Every league the user has is listed, whatever its status, and an empty list shows
@@ -105,8 +106,7 @@ public class LeaguesInProgressMenu : ShellMenu
 	{
 		LeagueData leagueData = (LeagueData)leagueDataObj;
 		
-        // Only the first collect press goes through, since nothing here sets the flag back to
-        // true.
+        // One collect press goes through until the menu is refreshed.
         if(leagueData != null && _collectLegal)
 		{
             _collectLegal = false;

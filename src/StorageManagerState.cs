@@ -56,9 +56,10 @@ public enum StorageManagerState
 public enum StorageManagerReturnCode
 {
 	Success,
+	// A shortfall of the price's currency: its callers test it under each of these names.
 	NotEnoughCurrency,
-	NotEnoughHardCurrency,
-	ConsumablespackFailureNotEnoughCurrency,
+	NotEnoughHardCurrency = NotEnoughCurrency,
+	ConsumablespackFailureNotEnoughCurrency = NotEnoughCurrency,
 	PurchaseFailed
 }
 

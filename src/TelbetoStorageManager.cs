@@ -527,6 +527,7 @@ public class TelbetoStorageManager : BaseStorageManager
 				}
 				ShellManager.Instance.ShowErrorMessageDialog(message, null);
 				
+				SavedAction = null;
 				State = StorageManagerState.TelbetoLogin;
 				break;
 			}
@@ -874,8 +875,8 @@ public class TelbetoStorageManager : BaseStorageManager
 	
 	public override void FacebookConnect(Action postConnectAction)
 	{
-		// The action is kept until the state next reaches OK, which happens only after a
-		// successful login.
+		// The action is kept until the state next reaches OK after a successful login; a failed
+		// login drops it.
 		SavedAction = postConnectAction;
 		State = StorageManagerState.FacebookLoginRequest;
 	}
@@ -1357,7 +1358,7 @@ public class TelbetoStorageManager : BaseStorageManager
 		}
 		
 				
-		// Both the soft and hard shortfall paths report PurchaseFailed to the saved callback. The
+		// Both the soft and hard shortfall paths report NotEnoughCurrency to the saved callback. The
 		// not-enough-currency dialogs are attached below only when the popup is not suppressed.
 		CheckIfUserHasEnoughMoneyAction checkIfUserHasEnoughMoneyAction = new CheckIfUserHasEnoughMoneyAction(softPrice, hardPrice, OnApplyConsumablesCurrencyActionFail, OnApplyConsumablesCurrencyActionFail);
 					
@@ -1367,7 +1368,7 @@ public class TelbetoStorageManager : BaseStorageManager
 		if (!bSupressInsufficientFundsPopup)
 		{
 			// These handlers are added to the ones given in the constructor, so a shortfall first
-			// reports PurchaseFailed and then opens the dialog for the missing currency.
+			// reports NotEnoughCurrency and then opens the dialog for the missing currency.
 			checkIfUserHasEnoughMoneyAction.notEnoughHCCallback += OnApplyHardCurrencyActionFail;
 			checkIfUserHasEnoughMoneyAction.notEnoughSCCallback += OnApplySoftCurrencyActionFail;
 		}
@@ -1494,7 +1495,7 @@ public class TelbetoStorageManager : BaseStorageManager
 
         if (this.SavedBuyTournamentGameRestart != null)
         {
-            this.SavedBuyTournamentGameRestart(StorageManagerReturnCode.PurchaseFailed);
+            this.SavedBuyTournamentGameRestart(StorageManagerReturnCode.ConsumablespackFailureNotEnoughCurrency);
         }
     }
 
@@ -1711,7 +1712,7 @@ public class TelbetoStorageManager : BaseStorageManager
 		NetworkPopupsManager.Instance.HideNetworkProgress();
 		// The saved consumable callback is invoked without a null check, so BuyConsumablePack
 		// needs a non-null callback for the failure path.
-		this.SavedBuyConsumableCallback(StorageManagerReturnCode.PurchaseFailed);
+		this.SavedBuyConsumableCallback(StorageManagerReturnCode.NotEnoughCurrency);
 	}
 	
 	private void OnApplyHardCurrencyTerminate(GameAction action)
@@ -3110,6 +3111,10 @@ public class TelbetoStorageManager : BaseStorageManager
                 CGS_ID, 
                 delegate(CustomGameServerMessageMessage customGameServerMessageMessage)
                 {
+                    if (callback == null)
+                    {
+                        return;
+                    }
                     if(customGameServerMessageMessage.response.status == ResponseStatus.RESPONSE_OK)
                     {
                        callback(true);

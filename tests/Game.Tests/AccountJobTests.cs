@@ -181,6 +181,16 @@ public class AccountJobTests
 
 		try
 		{
+			// A Facebook account of another store: its message, and the connect's follow-up (the friends query) is dropped, leaving no progress up.
+			ASocial_Wrapper.Instance.Facebook.id = "fb-friend";
+			ASocial_Wrapper.Instance.Facebook.status = FacebookStatus.COMPLETE;
+			friend.store = "OTHER";
+			EngineHost.Step(30);
+			start.StartGameWithFacebook();
+			GameHost.StepUntil(() => GameHost.Popup<DialogErrorMessage>(shell)._info.text.Contains("previously used") && GameHost.Storage.State == StorageManagerState.Ready);
+			EngineHost.Step(30);
+			Assert.Null(NetworkPopupsManager.Instance.GetComponentInChildren<UIDialog>());
+
 			// Signed in on the plug-in: the connect ties Facebook to this account, and the friends it reports can be played.
 			ASocial_Wrapper.Instance.Facebook.id = "fb-me";
 			ASocial_Wrapper.Instance.Facebook.status = FacebookStatus.COMPLETE;

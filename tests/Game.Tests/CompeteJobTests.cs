@@ -295,6 +295,13 @@ public class CompeteJobTests
 		Assert.Equal(iInactive + 1, GameHost.User.InactivePlayers.PlayerIds.Count);
 		Assert.Contains("RewardCollected=\"true\"", (string)group.attributes[GameHost.User.ID]);
 
+		// The refreshed menu takes the next collect (the reward made due again on the server, as a second league's would be).
+		group.attributes[GameHost.User.ID] = ((string)group.attributes[GameHost.User.ID]).Replace("RewardCollected=\"true\"", "RewardCollected=\"false\"");
+		GameHost.Storage.RefreshLeagues();
+		GameHost.StepUntil(() => GameHost.User.LeagueList.Items[0].GetStatus() == ELeagueStatus.WaitingToCollectReward);
+		mine.gameObject.SendMessage("CollectPressed", GameHost.User.LeagueList.Items[0]);
+		GameHost.StepUntil(() => GameHost.User.InactivePlayers.PlayerIds.Count == iInactive + 2);
+
 		// Too little cash for the entry fee: the not-enough dialog asks for cash.
 		shell.notEnoughCurrencyDialogPrefab = GameHost.Prefab<DialogNotEnoughCurrency>();
 		GameHost.ApplyCurrencyDelta(ECurrencyType.SOFT, 100 - (int)iSoft);
@@ -349,6 +356,13 @@ public class CompeteJobTests
 				HUDController hud = new GameObject("HUD").AddComponent<HUDController>();
 				hud.enabled = false;
 				hud.dialogFirstTurnPrefab = EngineHost.Prefab<DialogFirstTurn>();
+				// With a dollar short of the replay fee the store opens.
+				hud.purchaseCurrencyDialogPrefab = GameHost.Prefab<DialogPurchaseCurrency>();
+				hud.popupsRoot = hud.transform;
+				GameHost.ApplyCurrencyDelta(ECurrencyType.SOFT, 199 - (int)GameHost.User.SoftCurrency);
+				gameplay.TryToRestartTournamentGame();
+				GameHost.StepUntil(() => Object.FindObjectOfType(typeof(DialogPurchaseCurrency)) != null);
+				GameHost.ApplyCurrencyDelta(ECurrencyType.SOFT, (int)iSoft - 800 - 199);
 				gameplay.TryToRestartTournamentGame();
 				GameHost.StepUntil(() => Object.FindObjectOfType(typeof(DialogFirstTurn)) != null);
 				Assert.False(data.Complete);

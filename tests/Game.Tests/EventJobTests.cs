@@ -80,6 +80,12 @@ public class EventJobTests
 		Assert.Equal(0, GameHost.User.ConsumablesOwned.HowManyOwned("Bonus Game"));
 		Assert.False(AppManager.Instance.ActiveGame.QuickBonusGameLength);
 
+		// With no gold left the quick bonus game opens the gold store.
+		shell.purchaseCurrencyDialogPrefab = GameHost.Prefab<DialogPurchaseCurrency>();
+		GameHost.ApplyCurrencyDelta(ECurrencyType.HARD, -(int)GameHost.User.HardCurrency);
+		NewGameDialog().PurchaseBonusGameAndUseForShortSim();
+		GameHost.StepUntil(() => GameHost.Popup<DialogPurchaseCurrency>(shell) != null);
+
 		int iGames = TelbetoServer.Groups.Count;
 		NewGameDialog().PlayoffAction();
 		GameHost.StepUntil(() => TelbetoServer.Groups.Count > iGames);
@@ -195,11 +201,15 @@ public class EventJobTests
 		GameHost.Storage.Configuration.MiscAppConfig.TSB15Available = true;
 		Assert.Null(GameHost.Popup<DialogNewFeatures>(GameHost.StartedShell()));
 
-		// The turn push reaches the opponent through the game server.
+		// The turn push reaches the opponent through the game server; the end of a turn sends it with no callback, and its reply raises no error.
 		TelbetoServer.Player opponent = BootWithOpponent(null);
-		bool bSent = false;
-		GameHost.Storage.SendTurnPushNotification(opponent.playerId, "Your Move with " + GameHost.User.Name + "!", true, delegate(bool b) { bSent = b; });
-		GameHost.StepUntil(() => bSent);
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		GameHost.Storage.SendTurnPushNotification(opponent.playerId, "Your Move with " + GameHost.User.Name + "!", true, null);
+		EngineHost.Step(2);
+		Console.SetOut(console);
+		Assert.DoesNotContain("Exception", log.ToString());
 		TelbetoServer.Push push = TelbetoServer.PushNotifications.Last();
 		Assert.Equal(opponent.playerId, push.recipientId);
 		Assert.Equal(GameHost.User.ID, push.senderId);
