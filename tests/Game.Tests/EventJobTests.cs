@@ -179,14 +179,31 @@ public class EventJobTests
 		Assert.Equal("You Won 100 Cash", GameHost.Popup<DialogLoginStreak>(shell).RewardTextLabel.text);
 		Assert.Equal(1500 + 100, GameHost.ServerCurrency(ECurrencyType.SOFT));
 
+		// Back the day after: day 2's reward is paid.
+		GameHost.Boot(false);
+		GameHost.User.MiscUserData.LoginBonusStartTime = GameHost.Storage.CurrentDateTime().AddHours(-60);
+		shell = GameHost.StartedShell();
+		GameHost.StepUntil(() => GameHost.Popup<DialogLoginStreak>(shell) != null);
+
 		// Missing a day ends the streak: the dialog names the day missed and the streak starts again from now.
 		GameHost.Boot(false);
-		Assert.Equal(1, GameHost.User.MiscUserData.LoginBonusDaysSoFar);
-		GameHost.User.MiscUserData.LoginBonusStartTime = GameHost.Storage.CurrentDateTime().AddDays(-3);
+		Assert.Equal(2, GameHost.User.MiscUserData.LoginBonusDaysSoFar);
+		GameHost.User.MiscUserData.LoginBonusStartTime = GameHost.Storage.CurrentDateTime().AddDays(-4);
 		shell = GameHost.StartedShell();
-		Assert.Equal("You missed out on 200 Cash!", GameHost.Popup<DialogLoginStreakEnded>(shell).MissedOutLabel.text);
+		Assert.Equal("You missed out on 300 Cash!", GameHost.Popup<DialogLoginStreakEnded>(shell).MissedOutLabel.text);
 		Assert.Equal(0, GameHost.User.MiscUserData.LoginBonusDaysSoFar);
 		Assert.True(GameHost.Storage.CurrentDateTime() - GameHost.User.MiscUserData.LoginBonusStartTime < TimeSpan.FromMinutes(1));
+
+		// A new streak kept to day 3: day 3's reward (300 cash) is paid and shown.
+		for (int iDay = 1; iDay <= 3; iDay++)
+		{
+			GameHost.Boot(false);
+			GameHost.User.MiscUserData.LoginBonusStartTime = GameHost.Storage.CurrentDateTime().AddHours(-24 * iDay - 12);
+			shell = GameHost.StartedShell();
+			GameHost.StepUntil(() => GameHost.Popup<DialogLoginStreak>(shell) != null);
+		}
+		Assert.Equal("You Won 300 Cash", GameHost.Popup<DialogLoginStreak>(shell).RewardTextLabel.text);
+		Assert.Equal(1500 + 100 + 200 + 100 + 200 + 300, GameHost.ServerCurrency(ECurrencyType.SOFT));
 	}
 
 	[Fact]

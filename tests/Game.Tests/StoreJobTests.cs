@@ -94,6 +94,18 @@ public class StoreJobTests
 			Assert.True(user.IsPlayerOwned(packPlayer.PlayerID, false));
 		}
 		Assert.Equal(user.HardCurrency, GameHost.ServerCurrency(ECurrencyType.HARD));
+
+		// Bought again once one replacement is owned too (52 handed to the user as an inactive, unless the first pick
+		// drew one of them): that slot's pick joins in its place, and the other replacement bought is shown.
+		if (!user.IsPlayerOwned("51", false) && !user.IsPlayerOwned("52", false))
+			user.InactivePlayers.PlayerIds.Add("52");
+		int iShown = ShellManager.Instance.popupsRoot.GetComponentsInChildren<DialogPlayerAcquired>().Length;
+		GameHost.ApplyCurrencyDelta(ECurrencyType.HARD, pack.GetHardCurrencyPriceForUser());
+		GameHost.Popup<DialogPlayerPacks>(ShellManager.Instance).SendMessage("BuyPressed");
+		GameHost.StepUntil(() => ShellManager.Instance.popupsRoot.GetComponentsInChildren<DialogPlayerAcquired>().Length > iShown);
+		Assert.True(user.IsPlayerOwned("51", false) && user.IsPlayerOwned("52", false));
+		Assert.Equal(2, user.DraftPicksOwned.Ownes(first));
+		Assert.DoesNotContain(null, user.DraftPicksOwned.Items);
 	}
 
 	[Fact]
