@@ -355,6 +355,14 @@ public class GameManager
 		}
 		RecordForfeit(game, LocalUser.ID);
 		game.IsDirtyAndNeedsSave = true;
+		return DoesResigningCountAsLoss(game);
+	}
+
+	/// <summary>
+	/// Resigning counts as a loss in every game but the tutorial.
+	/// </summary>
+	public bool DoesResigningCountAsLoss(GameData game)
+	{
 		return !game.IsTutorial && game.Matchup != MatchType.Tutorial && game.Matchup != MatchType.TutorialSimulation;
 	}
 

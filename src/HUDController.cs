@@ -2073,12 +2073,8 @@ public class HUDController : MonoBehaviour {
 		ShowPauseDialog(null);
 	}
 
-	/// <summary>
-	/// Resigning counts as a loss in every game but the tutorial (GameManager.MarkActiveGameAsResigned).
-	/// </summary>
 	public void ResignPressed() {
-		GameData game = AppManager.Instance.ActiveGame;
-		ShowResignGameConfirmation(null, null, !game.IsTutorial && game.Matchup != MatchType.Tutorial && game.Matchup != MatchType.TutorialSimulation);
+		ShowResignGameConfirmation(null, null, AppManager.Instance.GameManager.DoesResigningCountAsLoss(AppManager.Instance.ActiveGame));
 	}
 	
 	/// <summary>
