@@ -39,6 +39,7 @@ public class AddDraftPickToOwnedAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		List<zenmetor.Telbeto.PlayerAttribute> playerAttributes = new List<zenmetor.Telbeto.PlayerAttribute>();
