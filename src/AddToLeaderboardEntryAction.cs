@@ -14,6 +14,10 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 	
 	private int _wins;
 	
+	private int _pending;
+	
+	private bool _failed;
+	
 	public AddToLeaderboardEntryAction (int hits, int runs, int wins, System.Action<bool> callback)
 	{
 		this._callback = callback;
@@ -35,6 +39,16 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 		}
 		
 		string leaderboardName;
+		
+		this._pending = (this._hits > 0 ? 1 : 0) + (this._runs > 0 ? 1 : 0) + (this._wins > 0 ? 1 : 0);
+		
+		if(this._pending == 0) {
+			this.Finish();
+			if(this._callback != null) {
+				this._callback(true);
+			}
+			return;
+		}
 		
 		if(this._hits > 0) {
 			leaderboardName = LeaderboardName(ELeaderboardType.Hits, ELeaderboardScope.Daily, ELeaderboardRecency.Current);
@@ -60,19 +74,32 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 			Debug.Log("Updated leaderboard: " + message.response.leaderboardName);
 			
 			success = true;
-			
-			this.Finish();
 		}
 		else {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			
 			success = false;
-			
+		}
+		
+		if(!success) {
+			this._failed = true;
+		}
+		
+		this._pending--;
+		
+		if(this._pending > 0) {
+			return;
+		}
+		
+		if(this._failed) {
 			this.Terminate();
+		}
+		else {
+			this.Finish();
 		}
 		
 		if(this._callback != null) {
-			this._callback(success);
+			this._callback(!this._failed);
 		}
 	}
 }
