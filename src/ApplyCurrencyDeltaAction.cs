@@ -35,6 +35,7 @@ public class ApplyCurrencyDeltaAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		Telbeto.Instance.ApplyCurrencyDelta((int)this._type, this._delta, this.ApplyCurrencyDeltaCallback);
