@@ -25,6 +25,7 @@ public class ApplyFacebookRewardAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		List<zenmetor.Telbeto.PlayerAttribute> playerAttributes = new List<zenmetor.Telbeto.PlayerAttribute>();
