@@ -31,6 +31,7 @@ public class ApplyPlayersAndDraftPicksAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 
 		if(this.playersToAdd != null) {
