@@ -29,6 +29,7 @@ public class ApplyUpgradeLevelAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		UpgradesOwned upgradesOwned = AppManager.Instance.StorageManager.UserData.UpgradesOwned;
