@@ -11,7 +11,7 @@ public abstract class BaseLeaderboardAction : GameAction
 			name += "GLOBAL_ALLTIME";
 		}
 		else if(ELeaderboardScope.Daily == leaderboardScope) {
-			name += leaderboardScope.ToString().ToUpper() + "_" + DayDateString(leaderboardRecency);
+			name += leaderboardScope.ToString().ToUpperInvariant() + "_" + DayDateString(leaderboardRecency);
 		}
 		else if(ELeaderboardScope.Weekly == leaderboardScope) {
 			name += leaderboardScope.ToString().ToUpper() + "_" + WeekDateString(leaderboardRecency);
@@ -32,15 +32,15 @@ public abstract class BaseLeaderboardAction : GameAction
 		}
 		while (date.DayOfWeek != fdow)
 			date = date.AddDays(-1);
-		return date.ToString("M/d/yyyy");
+		return date.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	protected string DayDateString(ELeaderboardRecency leaderboardRecency)
 	{
 		if (ELeaderboardRecency.Previous == leaderboardRecency) {
-			return Telbeto.Instance.GetUtcTime().Value.AddDays(-1).ToString("M/d/yyyy");
+			return Telbeto.Instance.GetUtcTime().Value.AddDays(-1).ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 		} else {
-			return Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy");
+			return Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }
