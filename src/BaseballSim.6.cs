@@ -241,7 +241,7 @@ public partial class BaseballSim : MonoBehaviour
 		}
 
 		int iPortionBatting;
-		if (iTeamRankBatting <= handicapTableWhenInningHalfBottom.Length)
+		if (iTeamRankBatting < handicapTableWhenInningHalfBottom.Length)
 		{
 			iPortionBatting = handicapTableWhenInningHalfBottom[iTeamRankBatting];
 		}
@@ -1069,7 +1069,7 @@ public partial class BaseballSim : MonoBehaviour
 				break;
 			}
 		}
-		if (iInningOut > -1)
+		if (iInningOut > -1 && iInningOut < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD)
 		{
 			for (int i = ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD - 1; i > iInningOut; i--)
 			{
@@ -1137,7 +1137,7 @@ public partial class BaseballSim : MonoBehaviour
 				break;
 			}
 		}
-		if (iInningOut > -1)
+		if (iInningOut > -1 && iInningOut < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD)
 		{
 			for (int i = ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD - 1; i > iInningOut; i--)
 			{
