@@ -73,7 +73,7 @@ public class BasicFacebook : FacebookWrapper
 		if (FB.IsLoggedIn) 
 		{
 			Debug.Log("User logged in: " + FB.UserId);
-			_status = FacebookStatus.COMPLETE;
+			_status = FacebookStatus.LOGGING_IN;
 		} 
 		else
 		{
@@ -85,7 +85,7 @@ public class BasicFacebook : FacebookWrapper
         {
             // The callback gets true only when the SDK reports a logged-in user after the auth
             // flow.
-            loginCallback(_status == FacebookStatus.COMPLETE);
+            loginCallback(FB.IsLoggedIn);
         }
     }
 	
