@@ -16,6 +16,11 @@ public class BracketTournamentData : Serializable<BracketTournamentData>
 	/// still reaches the first caller.
 	/// </summary>
 	private System.Action<bool> _callback;
+
+	/// <summary>
+	/// Not serialised; the reward player already added locally while its roster save is pending.
+	/// </summary>
+	private string _pendingRewardPlayerID;
 	
 	#region Attributes
 	[XmlAttribute("BracketTournamentId")]
@@ -70,10 +75,18 @@ public class BracketTournamentData : Serializable<BracketTournamentData>
 			ERosterPositionType eRosterPositionType = ERosterPositionType.Inactive;
 			// Assumes the stored tournament ID exists in the configuration; a null tournament here
 			// would throw.
-			BracketTournament tournament = AppManager.Instance.StorageManager.Configuration.BracketTournaments.GetByID(BracketTournamentId);
-			rewardPlayerID = tournament.GetRewardPlayerIDForTournamentWhoIsNotCurrentlyOnUsersRoster();
-			AppManager.Instance.StorageManager.UserData.InactivePlayers.PlayerIds.Add( rewardPlayerID );
-			AppManager.Instance.StorageManager.UserData.AddNewlyAcquiredPlayerToTeam( rewardPlayerID, out eRosterPositionType );
+			if( _pendingRewardPlayerID == null )
+			{
+				BracketTournament tournament = AppManager.Instance.StorageManager.Configuration.BracketTournaments.GetByID(BracketTournamentId);
+				rewardPlayerID = tournament.GetRewardPlayerIDForTournamentWhoIsNotCurrentlyOnUsersRoster();
+				AppManager.Instance.StorageManager.UserData.InactivePlayers.PlayerIds.Add( rewardPlayerID );
+				AppManager.Instance.StorageManager.UserData.AddNewlyAcquiredPlayerToTeam( rewardPlayerID, out eRosterPositionType );
+				_pendingRewardPlayerID = rewardPlayerID;
+			}
+			else
+			{
+				rewardPlayerID = _pendingRewardPlayerID;
+			}
 			AppManager.Instance.StorageManager.SaveRosterInactivePlayersFranchiseRosterAndMaybeUserTieredSpendingData( true, CollectPlayerCallback );	
 			NetworkPopupsManager.Instance.ShowNetworkProgress();
 		}
@@ -82,12 +95,13 @@ public class BracketTournamentData : Serializable<BracketTournamentData>
 	
 	/// <summary>
 	/// The tournament data is saved only after the roster save succeeds. On failure the flags are
-	/// restored and a retry starts the whole collection again.
+	/// restored and a retry saves the same reward player again.
 	/// </summary>
 	private void CollectPlayerCallback( bool bSuccess )
 	{
 		if( bSuccess )
 		{
+			_pendingRewardPlayerID = null;
 			SaveBracketTournamentData();
 		}
 		else
