@@ -44,10 +44,14 @@ public class CGSMessageAction : GameAction
         base.Start();
 
         // The action ends through Terminate before sending when no login type is set, so
-        // OnTerminate fires and the callback is not invoked.
+        // OnTerminate fires and the callback reports failure.
         if(zenmetor.Telbeto.Telbeto.Instance.loginType == zenmetor.Telbeto.LoginType.NONE)
         {
             LoggerSingleton<TelbeToLogger>.Error("Not Connected");
+            if (this._callback != null)
+            {
+                this._callback(false);
+            }
             this.Terminate();
             return;
         }
