@@ -28,6 +28,7 @@ public class CheckIfUserHasEnoughMoneyAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		Telbeto.Instance.GetCurrencies(this.GetCurrenciesCallback);
