@@ -43,6 +43,9 @@ public class CommonHeader : ShellMenu
 				helpItem = ShellManager.Instance.SetupHelpItem(MenuNavButtonHelpLocation);
 			}
 
+			if(userData == null)
+				return;
+
 			//store help icon on hamburger menu
 			//draft-a-player help
 			bool mustPerformDraftPickHelp = userData.DoesUserNeedDraftPickHelp();
