@@ -29,6 +29,7 @@ public class CreateGameFromAttributesAction : GameAction
 		if(LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		PlayerAttribute oppRoster = _pars.OpponentAttributes.Find(item => item.name == ETelbeToPlayerAttributeKey.Roster.ToString());
