@@ -25,6 +25,7 @@ public class CreatePlayoffGameFromAttributesAction : GameAction
 		if(LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 
 		List<zenmetor.Telbeto.GroupAttribute> groupAttributes = new List<zenmetor.Telbeto.GroupAttribute>();
