@@ -36,8 +36,8 @@ public class DialogBatterCentered : UIDialog {
     private System.Action _okAction;
     public UITexture PictureTexture;
     /// <summary>
-    /// The portrait is requested once per dialog instance; later enables reuse the texture already
-    /// set.
+    /// The portrait is requested once per batter given to Setup; later enables reuse the texture
+    /// already set.
     /// </summary>
     private bool pictureLoaded = false;
     private PlayerData _playerData;
@@ -49,6 +49,9 @@ public class DialogBatterCentered : UIDialog {
     /// message is wanted.
     /// </summary>
     public void Setup(PlayerData player, int iBattingOrderSlot, ERosterPositionType rosterPosition, DictionaryOfStats playerStatDataThisGame, DictionaryOfStats playerStatDataAllTime, bool bOpposingPitcherIsLefty, bool bNeedMatchupMessage, PlayerData playerDataPitcher, bool bFranchisePlayer, System.Action okAction) {
+        if (_playerData != player) {
+            pictureLoaded = false;
+        }
         _playerData = player;
         
         _okAction = okAction;
