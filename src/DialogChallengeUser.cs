@@ -48,9 +48,8 @@ public class DialogChallengeUser : UIDialog
         if (!ShellManager.Instance.ProposeClick(this.gameObject.collider))
             return;
 
-        // The dialog is dismissed before the lookup. OnMatch may still write ErrorMessage and
-        // dismiss again, so errors land on a dialog that is already hidden.
-        if (controller != null) controller.Dismiss();
+        // The dialog stays open during the lookup. OnMatch dismisses it on success or writes
+        // ErrorMessage on failure.
 		
 		if (this.inputField.text != null)
 		{
@@ -81,6 +80,7 @@ public class DialogChallengeUser : UIDialog
     {
         if (pars == null)
         {
+            NetworkPopupsManager.Instance.HideNetworkProgress();
             Debug.Log("Should not happen...");
             return;
         }
@@ -91,12 +91,13 @@ public class DialogChallengeUser : UIDialog
                 ErrorMessage.text = string.Empty;
 
             // The progress popup shown at request time stays up until OnLoadGameplay hides it. On
-            // the error path and on a null result it is not hidden here.
+            // the error path and on a null result it is hidden here.
             AppManager.Instance.StorageManager.LoadActiveGame(pars.GameData.ToMetaData(), OnLoadGameplay);
             if (controller != null) controller.Dismiss();
             return;
         }
 
+        NetworkPopupsManager.Instance.HideNetworkProgress();
         if (ErrorMessage != null)
             ErrorMessage.text = Zenmetor.Localization.Strings.GetString(pars.ErrorDescription);
     }
