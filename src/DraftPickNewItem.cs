@@ -152,12 +152,18 @@ public class DraftPickNewItem : MonoBehaviour  {
 			}
 			if(BuyButtonBlue != null)
 			{
-				SoftCurrencyIcon.SetActive(false);
+				if(SoftCurrencyIcon != null)
+				{
+					SoftCurrencyIcon.SetActive(false);
+				}
 				BuyButtonBlue.SetActive(true);
 			}
 			if(BuyButtonGreen != null)
 			{
-				HardCurrencyIcon.SetActive(false);
+				if(HardCurrencyIcon != null)
+				{
+					HardCurrencyIcon.SetActive(false);
+				}
 				BuyButtonGreen.SetActive(false);
 			}
 			return true;
