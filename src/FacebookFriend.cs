@@ -17,6 +17,7 @@ public class FacebookFriend : MonoBehaviour
 	private System.Action< FacebookFriendData > _callback;
 
 	private bool pictureLoaded;
+	private bool holdingSlot;
 	
 	public void Set( FacebookFriendData facebookFriendData, System.Action< FacebookFriendData > callback )
 	{
@@ -40,17 +41,27 @@ public class FacebookFriend : MonoBehaviour
 			StartCoroutine( LoadPicture() );
 		}
 	}
+
+	void OnDisable()
+	{
+		if ( holdingSlot )
+		{
+			holdingSlot = false;
+			FacebookFriendSelect.CoroutineCount--;
+		}
+	}
 	
 	IEnumerator LoadPicture()
 	{
 		// Waits for a free slot under the cap shared with every friend item. The slot is held
-		// until the download completes.
+		// until the download completes or the item is disabled.
 		while( !FacebookFriendSelect.CanStartCoroutine )
 		{
 			yield return new WaitForSeconds( 0.01f );
 		}
 
 		FacebookFriendSelect.CoroutineCount++;
+		holdingSlot = true;
 
 		WWW www = new WWW( _facebookFriendData.pictureUrl );
 		yield return www;
@@ -59,8 +70,9 @@ public class FacebookFriend : MonoBehaviour
 
 		pictureLoaded = true;
 
-		// This decrement only runs if the coroutine finishes. FacebookFriendSelect resets the
-		// count when it is destroyed.
+		// If the item is disabled first, OnDisable releases the slot instead. FacebookFriendSelect
+		// resets the count when it is destroyed.
+		holdingSlot = false;
 		FacebookFriendSelect.CoroutineCount--;
 	}
 	
