@@ -21,6 +21,7 @@ public class FacebookFriendCheckbox : MonoBehaviour
 	private System.Action< FacebookFriendData, bool > _checkboxClickedCallback;
 
 	private bool pictureLoaded;
+	private bool holdingSlot;
 	
 	public void Set( FacebookFriendData facebookFriendData, System.Action< FacebookFriendData > callback, System.Action< FacebookFriendData, bool > checkboxClickedCallback )
 	{
@@ -57,6 +58,15 @@ public class FacebookFriendCheckbox : MonoBehaviour
 		}
 	}
 
+	void OnDisable()
+	{
+		if ( holdingSlot )
+		{
+			holdingSlot = false;
+			FacebookFriendSelect.CoroutineCount--;
+		}
+	}
+
 	/// <summary>
 	/// Gets called when the user toggles this friend select/deselect via the checkbox.
 	/// </summary>
@@ -90,6 +100,7 @@ public class FacebookFriendCheckbox : MonoBehaviour
 		}
 		
 		FacebookFriendSelect.CoroutineCount++;
+		holdingSlot = true;
 
 		WWW www = new WWW( _facebookFriendData.pictureUrl );
 		yield return www;
@@ -98,6 +109,7 @@ public class FacebookFriendCheckbox : MonoBehaviour
 
 		pictureLoaded = true;
 
+		holdingSlot = false;
 		FacebookFriendSelect.CoroutineCount--;
 	}
 }
