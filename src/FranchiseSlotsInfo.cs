@@ -52,6 +52,10 @@ public class FranchiseSlotsInfo : MonoBehaviour
 			}
 		}
 		
+		if (rosterData == null || franchisePlayers == null)
+		{
+			return;
+		}
 		// Free unlocked slots take priority over buying a slot.
 		if (rosterData.UnlockedSlots > rosterData.Players.Count)
 		{
