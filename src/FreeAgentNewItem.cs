@@ -211,7 +211,7 @@ public class FreeAgentNewItem : MonoBehaviour
 	{
 		if (starRatingInstance != null)
 		{
-			starRatingInstance.SetActive(false);
+			starRatingInstance.SetActive(true);
 		}
 		if (StarRatingItem == null && StarRatingPrefab != null)
 		{
