@@ -43,7 +43,12 @@ public partial class GameplayManager : MonoBehaviour
 			if (draftPickToAddToUser != null)
 			{
 				AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Add(draftPickToAddToUser);
-				AppManager.Instance.StorageManager.SaveDraftPicksOwned(RewardsSaveComplete);
+				AppManager.Instance.StorageManager.SaveDraftPicksOwned(bSuccess =>
+				{
+					if (!bSuccess)
+						AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove(draftPickToAddToUser);
+					RewardsSaveComplete(bSuccess);
+				});
 			}
 			else
 			{
@@ -74,7 +79,12 @@ public partial class GameplayManager : MonoBehaviour
 			if (consumableToAdd != null)
 			{
 				AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Add(consumableToAdd);
-				AppManager.Instance.StorageManager.SaveConsumablesOwned(RewardsSaveComplete);
+				AppManager.Instance.StorageManager.SaveConsumablesOwned(bSuccess =>
+				{
+					if (!bSuccess)
+						AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Remove(consumableToAdd);
+					RewardsSaveComplete(bSuccess);
+				});
 			}
 			else
 			{
@@ -183,7 +193,12 @@ public partial class GameplayManager : MonoBehaviour
 			if (draftPickToAddToUser != null)
 			{
 				AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Add(draftPickToAddToUser);
-				AppManager.Instance.StorageManager.SaveDraftPicksOwned(UserProgressionRewardSaveComplete);
+				AppManager.Instance.StorageManager.SaveDraftPicksOwned(bSuccess =>
+				{
+					if (!bSuccess)
+						AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove(draftPickToAddToUser);
+					UserProgressionRewardSaveComplete(bSuccess);
+				});
 			}
 			else
 			{
@@ -213,7 +228,12 @@ public partial class GameplayManager : MonoBehaviour
 			if (consumableToAdd != null)
 			{
 				AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Add(consumableToAdd);
-				AppManager.Instance.StorageManager.SaveConsumablesOwned(UserProgressionRewardSaveComplete);
+				AppManager.Instance.StorageManager.SaveConsumablesOwned(bSuccess =>
+				{
+					if (!bSuccess)
+						AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Remove(consumableToAdd);
+					UserProgressionRewardSaveComplete(bSuccess);
+				});
 			}
 			else
 			{
