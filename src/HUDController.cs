@@ -495,7 +495,7 @@ public class HUDController : MonoBehaviour {
 				                      AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore, AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore,
 				                      Zenmetor.Localization.Strings.GetString(AppManager.Instance.ActiveGame.Scoreboard.InningHalf.ToString()), stringInning);
 			} else {
-				stringBattingTeamName = AppManager.Instance.ActiveGame.LastInningLog.BattingTeamName;
+				stringBattingTeamName = AppManager.Instance.ActiveGame.LastInningLog != null ? AppManager.Instance.ActiveGame.LastInningLog.BattingTeamName : string.Empty;
 				
 				// Without a run this inning there is no runs argument, so every later index moves
 				// down by one: 3 is the leader, 4 and 5 are the scores, 6 is the half and 7 is the
@@ -574,7 +574,7 @@ public class HUDController : MonoBehaviour {
 				                      AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore, AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore,
 				                      Zenmetor.Localization.Strings.GetString(AppManager.Instance.ActiveGame.Scoreboard.InningHalf.ToString()), stringInning);
 			} else {
-				stringBattingTeamName = AppManager.Instance.ActiveGame.LastInningLog.BattingTeamName;
+				stringBattingTeamName = AppManager.Instance.ActiveGame.LastInningLog != null ? AppManager.Instance.ActiveGame.LastInningLog.BattingTeamName : string.Empty;
 				
 				text1 = string.Format(stringCompleteVsPre,
 				                      AppManager.Instance.ActiveGame.VisitingTeam.Name,
@@ -1561,6 +1561,7 @@ public class HUDController : MonoBehaviour {
 				// SaveActiveGame once the league data has saved.
 				_resignCallbackForTourneyOrLeague = resignCallback;
 				SaveLeagueInfoForLeagueDataForLocalUser(AppManager.Instance.ActiveGame.LeagueID);
+				return;
 			}
 			else
 			{
