@@ -215,6 +215,10 @@ public class LeagueItem : MonoBehaviour
 				{
 					JoinRoot.SetActive(false);
 				}
+				if (WithdrawRoot != null)
+				{
+					WithdrawRoot.SetActive(false);
+				}
 
 				// Every branch sets each root explicitly, because pooled or reused rows may keep
 				// state from an earlier league.
@@ -250,7 +254,7 @@ public class LeagueItem : MonoBehaviour
 					if( WithdrawRoot != null )
 					{
 						// Withdraw is offered only in this branch and only when the league allows
-						// it; the other branches leave WithdrawRoot as it was.
+						// it; for the other branches WithdrawRoot stays hidden from before the switch.
 						WithdrawRoot.SetActive( leagueData.IsWithdrawAllowed() );
 					}
 
