@@ -169,7 +169,7 @@ public class LocalStorageManager : BaseStorageManager
     for (int i = 0; i < UserDataList.Users.Length; i++)
     {
       // Candidates are other users in the same division rank as the current user; if there are
-      // none, activePlayers is empty and indexing it throws.
+      // none, an error is reported through the callback.
       if ((UserDataList.Users[i].UserProgressionData.DivisionRank == AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank) &&
           (UserDataList.Users[i].ID != AppManager.Instance.StorageManager.UserData.ID)) 
       {
@@ -178,6 +178,17 @@ public class LocalStorageManager : BaseStorageManager
     }
     
     int currentActivePlayers = activePlayers.Count;
+    if (currentActivePlayers == 0)
+    {
+      if(callback != null)
+      {
+        StartGameParams errorParams = new StartGameParams();
+        errorParams.Error = true;
+        errorParams.ErrorDescription = "Cannot find a simulated opponent in the same division";
+        callback(errorParams);
+      }
+      return;
+    }
     // The integer overload of Random.Range excludes the upper bound, so the index always falls
     // within activePlayers when it is non-empty.
     int rndIndex = UnityEngine.Random.Range(0, currentActivePlayers);
