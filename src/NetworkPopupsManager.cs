@@ -37,7 +37,7 @@ public class NetworkPopupsManager : MonoBehaviour
 
     public bool IsPopupActive()
     {
-        if (dialogNetworkProgressInstance != null || dialogIAPInProgress != null)
+        if (dialogNetworkProgressInstance != null || dialogInProgress != null)
         {
             return true;
         }
