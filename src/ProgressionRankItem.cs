@@ -120,7 +120,7 @@ public class ProgressionRankItem : MonoBehaviour
         }
 
         // The null check covers only BlueHighlight; GreyHighlight is dereferenced unguarded here
-        // and in the !bCurrent block, so both must be assigned in the Inspector. Net result:
+        // and in the !bCurrent block, so it must be assigned in the Inspector. Net result:
         // current row shows blue only, any other row shows grey only.
         if (BlueHighlight != null)
         {
@@ -132,7 +132,10 @@ public class ProgressionRankItem : MonoBehaviour
         // even though the block above just turned it off.
         if (!bCurrent)
         {
-            BlueHighlight.SetActive(false);
+            if (BlueHighlight != null)
+            {
+                BlueHighlight.SetActive(false);
+            }
             GreyHighlight.SetActive(true);
         }
 
