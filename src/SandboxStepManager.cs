@@ -111,6 +111,7 @@ public class SandboxStepManager : MonoBehaviour
 
   void Update()
   {
+    if (batter == null) return;
     // Overwrites currentSpeed every frame, so edits to speed in the Inspector apply while running,
     // and any other code setting currentSpeed is overridden on the next frame.
     batter.currentSpeed = speed;    
