@@ -67,8 +67,8 @@ public class ScoreBoard : MonoBehaviour
 		
 		// Both scores are reset to white every frame, so any colour set elsewhere lasts at most
 		// one frame.
-		VTeamScore.color = Color.white;
-		HTeamScore.color = Color.white;
+		if (VTeamScore != null) { VTeamScore.color = Color.white; }
+		if (HTeamScore != null) { HTeamScore.color = Color.white; }
 		
 		if (Outs != null) {
 			// Only zero to three outs have text; any other count leaves the previous label in
