@@ -1228,9 +1228,9 @@ public class StoreManager
             resultList.AddRange(listOfPlayersInMyRoster);
             count = resultList.Count;
 
-            // This reads the target's rating even when an override is set. A draft-pick trade
-            // passes the "-1" id, so this line depends on getByID handling that id.
-            float fLowestStarValueAllowed = AppManager.Instance.StorageManager.PlayerDataList.getByID(playerToTradeForID).OverallRating;
+            // This uses the override star value when one is set, since a draft-pick trade passes
+            // the "-1" id. Otherwise it reads the target's rating.
+            float fLowestStarValueAllowed = (fStarValueOfPlayerToTradeFor != this.NO_STAR_OVERRIDE_VALUE) ? fStarValueOfPlayerToTradeFor : AppManager.Instance.StorageManager.PlayerDataList.getByID(playerToTradeForID).OverallRating;
             for (iRealPosition = count - 1; iRealPosition >= 0; iRealPosition--)
             {
                 // In the upgrade case, every inactive player rated at or above the target is
@@ -1296,7 +1296,7 @@ public class StoreManager
             bool bDownGradesAllowed = true;
             // Only draft picks whose equivalent value lies between 1.5 and 5 are tradeable. The
             // trade check then rejects anything above 4.5.
-            if (fMaxPower >= 1.5f && fMaxPower <= 5f)
+            if (fMaxPower >= 1.5f && fMaxPower <= 5f && AppManager.Instance.StorageManager.UserData.InactivePlayers != null)
             {
                 List<string> listOfPlayersInMyRoster = AppManager.Instance.StorageManager.UserData.InactivePlayers.PlayerIds;
                 bCanTrade = this.DoesGivenPlayerListHaveEnoughPlayerValueToTradeForAFreeAgent(listOfPlayersInMyRoster, null, bDownGradesAllowed, fMaxPower);
