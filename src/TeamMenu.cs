@@ -177,7 +177,7 @@ public class TeamMenu : ShellMenu
             item.SwapInAnimationController.Dismiss();
         }
 
-        GameObject newPlayerSwapOutTempInstance = (GameObject)Instantiate(rosterItemPrefab);
+        GameObject newPlayerSwapOutTempInstance = newPlayerCellInstance != null ? (GameObject)Instantiate(rosterItemPrefab) : null;
         if(newPlayerSwapOutTempInstance != null) {
             newPlayerSwapOutTempInstance.transform.position = newPlayerCellInstance.transform.position;
             TeamRosterItem item = newPlayerSwapOutTempInstance.GetComponent<TeamRosterItem>();
