@@ -38,7 +38,7 @@ public class TeamSwapDialog : UIDialog
 
         SetRosterItemForSwap(playerId);
 
-        AddRosterTitle(Strings.GetString("Tap Player Below To Swap"));
+        AddRosterTitle("Tap Player Below To Swap");
 
         List<string> rosterPlayerIDs;
         // An inactive player passes their own ID so eligibility is checked against that player;
