@@ -301,9 +301,9 @@ public class UserTieredSpendingData : Serializable<UserTieredSpendingData>
     }
 
     /// <summary>
-    /// Returns the first completed item that has uncollected tiers, has not shown its completion
-    /// alert, or belongs to a user above rank zero. The last clause makes every completed item
-    /// qualify for such users. The item is marked alerted and saved before returning.
+    /// Returns the first completed item that has uncollected tiers or has not shown its completion
+    /// alert, and only for a user above rank zero. The item is marked alerted and saved before
+    /// returning.
     /// </summary>
     public bool ShouldShowTieredSpendingEventPopupForUserActiveEventThatCompleted( out string eventID)
     {
@@ -314,7 +314,7 @@ public class UserTieredSpendingData : Serializable<UserTieredSpendingData>
             {
                 if (item.Complete == true)
                 {
-                    if (item.iHighestThresholdUnlocked > item.iHighestThresholdCollected || item.UserAlertedThatEventComplete == false || AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank > (int)eProgressionDivisionRank.Division_Rank_000)
+                    if ((item.iHighestThresholdUnlocked > item.iHighestThresholdCollected || item.UserAlertedThatEventComplete == false) && AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank > (int)eProgressionDivisionRank.Division_Rank_000)
                     {
                         eventID = item.EventID;
                         item.UserAlertedThatEventComplete = true;
