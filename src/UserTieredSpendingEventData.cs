@@ -46,6 +46,11 @@ public class UserTieredSpendingEventData:Serializable<UserTieredSpendingEventDat
         {
             // There is a new reward to collect
 
+            if (AppManager.Instance.StorageManager.Configuration.TieredSpenderEvents.GetByID(EventID) == null)
+            {
+                return strPlayerId;
+            }
+
             strPlayerId = GetPlayerAlreadyWonOrRewardForTier(iHighestThresholdCollected + 1);
 
             // Now UPDATE THE PROPER ITEMS
