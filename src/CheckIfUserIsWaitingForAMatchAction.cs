@@ -19,6 +19,7 @@ public class CheckIfUserIsWaitingForAMatchAction : GameAction
 		if(zenmetor.Telbeto.LoginType.NONE == Telbeto.Instance.loginType) {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			this.Terminate();
+			return;
 		}
 		
 		List<string> entityIds = new List<string>();
