@@ -144,12 +144,12 @@ namespace zenmetor.Telbeto
 
 		private static string LeaderboardName(string type, string scope, DateTime date)
 		{
-			if (scope == "Daily") return type + "_DAILY_" + date.ToString("M/d/yyyy");
+			if (scope == "Daily") return type + "_DAILY_" + date.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			if (scope == "Weekly")
 			{
 				DayOfWeek firstDay = System.Globalization.CultureInfo.GetCultureInfo("en-US").DateTimeFormat.FirstDayOfWeek;
 				while (date.DayOfWeek != firstDay) date = date.AddDays(-1);
-				return type + "_WEEKLY_" + date.ToString("M/d/yyyy");
+				return type + "_WEEKLY_" + date.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return type + "_GLOBAL_ALLTIME";
 		}
