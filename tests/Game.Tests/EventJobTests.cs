@@ -66,6 +66,9 @@ public class EventJobTests
 		EngineHost.Step(10);
 		challenge.ChallengeAction();
 		GameHost.StepUntil(() => challenge.ErrorMessage.text != "");
+		// The error shows on the dialog, which stays up, and the lookup's progress popup is gone.
+		Assert.False(challenge.controller.Dismissed());
+		Assert.False(NetworkPopupsManager.Instance.IsPopupActive());
 		challenge.inputField.text = opponent.email;
 		EngineHost.Step(10);
 		challenge.ChallengeAction();
@@ -138,6 +141,12 @@ public class EventJobTests
 		Assert.Equal("49", spent.PlayerIDWonForTier1);
 		item.SendMessage("Update");
 		Assert.Equal("60 / 150 Spent", item.SpentCountLabel.text);
+
+		// Once the event is over, its completion is told once, not at every check.
+		spent.Complete = true;
+		string strEventID;
+		Assert.True(GameHost.User.UserTieredSpendingData.ShouldShowTieredSpendingEventPopupForUserActiveEventThatCompleted(out strEventID));
+		Assert.False(GameHost.User.UserTieredSpendingData.ShouldShowTieredSpendingEventPopupForUserActiveEventThatCompleted(out strEventID));
 		GameHost.Boot(false);
 		Assert.True(GameHost.User.RosterData.Contains("49") || GameHost.User.InactivePlayers.PlayerIds.Contains("49"));
 	}
