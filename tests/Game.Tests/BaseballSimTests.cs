@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the play simulation on two teams from the shipped data (the tutorial side visiting the new user's team).
+// The play simulation on two teams from the shipped data (the tutorial side visiting the new user's team).
 public class BaseballSimTests
 {
 	static BaseballSim sim;

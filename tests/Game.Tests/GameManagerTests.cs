@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Issue 7: the rules of GameManager.CreateGame and of the rewards, on the shipped data and the server stand-in.
+// The rules of GameManager.CreateGame and of the rewards, on the shipped data and the server stand-in.
 public class GameManagerTests
 {
 	static GameData NewGame(MatchType matchType, int iOpponentRank)
