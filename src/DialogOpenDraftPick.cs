@@ -58,7 +58,7 @@ public class DialogOpenDraftPick : UIDialog
 
 	private ERosterPositionType rosterPos;
 
-	private FreeAgentNewItem[] potentialPlayerInstances = new FreeAgentNewItem[40];
+	private FreeAgentNewItem[] potentialPlayerInstances = new FreeAgentNewItem[ROULETTE_ENTRIES_COUNT];
 
 	public void Init(DraftPick dp, bool openRightAway)
 	{
@@ -89,9 +89,7 @@ public class DialogOpenDraftPick : UIDialog
 		SelectorObject.SetActive(false);
 		ListDescriptionLabel.gameObject.SetActive(true);
 		RollDescriptionLabel.gameObject.SetActive(true);
-		bool flag;
-		int num = AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Ownes(draftPick);
-		flag = ((num == 0) ? true : false);
+		bool bMustBuy = AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Ownes(draftPick) == 0;
 		if (again)
 		{
 			if (OpenLabel != null)
@@ -126,7 +124,7 @@ public class DialogOpenDraftPick : UIDialog
 		{
 			CloseButtonController.BringIn();
 		}
-		if (flag)
+		if (bMustBuy)
 		{
 			if (DescriptionLabel != null)
 			{
@@ -201,7 +199,7 @@ public class DialogOpenDraftPick : UIDialog
 		// Only three candidates, matching the three slots filled below. The picked player is
 		// shuffled in with a lower- and a higher-rated player from the same pick.
 		List<PlayerData> list = new List<PlayerData> { player, AppManager.Instance.StoreManager.GetLowestRatingPlayerFromDraftPick(draftPick, player), AppManager.Instance.StoreManager.GetHighestRatingPlayerFromDraftPick(draftPick, player) };
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < INITIAL_ITEMS_COUNT; i++)
 		{
 			int index = Random.Range(0, list.Count);
 			AddPlayerEntry(list[index], i, (float)i * DefaultItemSpacing);
@@ -211,21 +209,21 @@ public class DialogOpenDraftPick : UIDialog
 
 	private void InitRestPlayers()
 	{
-		float num = 3f * DefaultItemSpacing;
+		float fItemY = 3f * DefaultItemSpacing;
 		// Fills slots 3 to 36. Slots 37 to 39 are kept for the final three entries built below.
-		for (int i = 3; i < 40 - 3; i++)
+		for (int i = INITIAL_ITEMS_COUNT; i < ROULETTE_ENTRIES_COUNT - 3; i++)
 		{
 			PlayerData player = AppManager.Instance.StoreManager.GetPlayerFromDraftPick(draftPick);
-			AddPlayerEntry(player, i, num);
+			AddPlayerEntry(player, i, fItemY);
 			// Slots 6 to 34 get double spacing, so the roll covers more distance in the middle.
 			// The three slots on either side of that range keep default spacing.
 			if (i > 5 && i < 40 - 5)
 			{
-				num += DoubleItemSpacing;
+				fItemY += DoubleItemSpacing;
 			}
 			else
 			{
-				num += DefaultItemSpacing;
+				fItemY += DefaultItemSpacing;
 			}
 		}
 		// Chosen before buying or opening, so the entry in slot 38 and the player saved to the
@@ -235,21 +233,21 @@ public class DialogOpenDraftPick : UIDialog
 		// neighbour comes first gives nothing away about the result.
 		if (Random.Range(0f, 1f) > 0.5f)
 		{
-			AddPlayerEntry(AppManager.Instance.StoreManager.GetLowestRatingPlayerFromDraftPick(draftPick, playerToBuy), 37, num);
-			num += DefaultItemSpacing;
-			AddPlayerEntry(playerToBuy, 38, num);
-			num += DefaultItemSpacing;
-			AddPlayerEntry(AppManager.Instance.StoreManager.GetHighestRatingPlayerFromDraftPick(draftPick, playerToBuy), 39, num);
-			num += DefaultItemSpacing;
+			AddPlayerEntry(AppManager.Instance.StoreManager.GetLowestRatingPlayerFromDraftPick(draftPick, playerToBuy), 37, fItemY);
+			fItemY += DefaultItemSpacing;
+			AddPlayerEntry(playerToBuy, 38, fItemY);
+			fItemY += DefaultItemSpacing;
+			AddPlayerEntry(AppManager.Instance.StoreManager.GetHighestRatingPlayerFromDraftPick(draftPick, playerToBuy), 39, fItemY);
+			fItemY += DefaultItemSpacing;
 		}
 		else
 		{
-			AddPlayerEntry(AppManager.Instance.StoreManager.GetHighestRatingPlayerFromDraftPick(draftPick, playerToBuy), 37, num);
-			num += DefaultItemSpacing;
-			AddPlayerEntry(playerToBuy, 38, num);
-			num += DefaultItemSpacing;
-			AddPlayerEntry(AppManager.Instance.StoreManager.GetLowestRatingPlayerFromDraftPick(draftPick, playerToBuy), 39, num);
-			num += DefaultItemSpacing;
+			AddPlayerEntry(AppManager.Instance.StoreManager.GetHighestRatingPlayerFromDraftPick(draftPick, playerToBuy), 37, fItemY);
+			fItemY += DefaultItemSpacing;
+			AddPlayerEntry(playerToBuy, 38, fItemY);
+			fItemY += DefaultItemSpacing;
+			AddPlayerEntry(AppManager.Instance.StoreManager.GetLowestRatingPlayerFromDraftPick(draftPick, playerToBuy), 39, fItemY);
+			fItemY += DefaultItemSpacing;
 		}
 	}
 
@@ -294,12 +292,10 @@ public class DialogOpenDraftPick : UIDialog
 		}
 		// An owned count of zero means the pick must be bought first. Otherwise one owned copy is
 		// opened.
-		bool flag = true;
-		int num = AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Ownes(draftPick);
-		flag = ((num == 0) ? true : false);
+		bool bMustBuy = AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Ownes(draftPick) == 0;
 		// Must run before the buy or open call, because OnDraftPickOpen reads playerToBuy.
 		InitRestPlayers();
-		if (flag)
+		if (bMustBuy)
 		{
 			AppManager.Instance.StorageManager.BuyDraftPick(draftPick, OnDraftPickBuyComplete);
 		}
@@ -364,15 +360,15 @@ public class DialogOpenDraftPick : UIDialog
 		// itself.
 		if (started)
 		{
-			bool flag = true;
+			bool bRollFinished = true;
 			for (int i = 0; i < rollTweens.Length; i++)
 			{
 				if (rollTweens[i].tweenGroup == currentTweenGroup && rollTweens[i].enabled)
 				{
-					flag = false;
+					bRollFinished = false;
 				}
 			}
-			if (flag)
+			if (bRollFinished)
 			{
 				// Cleared before showing the dialog so it opens only once.
 				started = false;
@@ -423,29 +419,29 @@ public class DialogOpenDraftPick : UIDialog
 		AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Pop(draftPick.ID);
 		AppManager.Instance.StorageManager.UserData.InactivePlayers.PlayerIds.Add(playerToBuy.ID);
 		AppManager.Instance.StorageManager.SaveInactivePlayersData(null);
-		bool flag = false;
+		bool bMiscDataChanged = false;
 		// Early-pick analytics report only the first five picks and the first three hard-currency
 		// picks. Misc data is saved only if a counter moved.
 		if (AppManager.Instance.StorageManager.UserData.MiscUserData.FirstFewDraftPickCounter < 5)
 		{
 			AppManager.Instance.StorageManager.UserData.MiscUserData.FirstFewDraftPickCounter++;
 			GameAnalytics.ReportUsersEarlyDraftPick(AppManager.Instance.StorageManager.UserData.MiscUserData.FirstFewDraftPickCounter, draftPick.Name, playerToBuy.ID, playerToBuy.OverallRating, playerToBuy.Firstname + " " + playerToBuy.Lastname);
-			flag = true;
+			bMiscDataChanged = true;
 		}
 		if (AppManager.Instance.StorageManager.UserData.MiscUserData.FirstFewHardCurrencyDraftPickCounter < 3 && draftPick.PriceCurrencyType == ECurrencyType.HARD)
 		{
 			AppManager.Instance.StorageManager.UserData.MiscUserData.FirstFewHardCurrencyDraftPickCounter++;
 			GameAnalytics.ReportUsersEarlyHardCurrencyDraftPick(AppManager.Instance.StorageManager.UserData.MiscUserData.FirstFewHardCurrencyDraftPickCounter, draftPick.Name, playerToBuy.ID, playerToBuy.OverallRating, playerToBuy.Firstname + " " + playerToBuy.Lastname);
-			flag = true;
+			bMiscDataChanged = true;
 		}
-		if (flag)
+		if (bMiscDataChanged)
 		{
 			AppManager.Instance.StorageManager.SaveMiscUserData(null);
 		}
 		// Returns true when the player was placed on the roster. rosterPos gets the slot either
 		// way.
-		bool num = AppManager.Instance.StorageManager.UserData.AddNewlyAcquiredPlayerToTeam(playerToBuy.ID, out rosterPos);
-		if (num)
+		bool bPlacedOnRoster = AppManager.Instance.StorageManager.UserData.AddNewlyAcquiredPlayerToTeam(playerToBuy.ID, out rosterPos);
+		if (bPlacedOnRoster)
 		{
 			AppManager.Instance.StorageManager.SaveRosterInactivePlayersFranchiseRosterAndMaybeUserTieredSpendingData(bSaveUserTieredSpendingData: false, null);
 		}
