@@ -823,7 +823,7 @@ public class GameSoundManager
         // the sound setting is off, the crowd never starts, and the ramp below stays idle because
         // Update ramps only while playing.
         if (bBackgroundCrowdPlaying == false) {
-            if (PlayerPrefs.GetInt("sound") == (int)1) {
+            if (PlayerPrefs.GetInt("sound") == 1) {
                 GameplayManager.Instance.AudioBackgroundCrowd.volume = fVolume;
                 // PlayAudioSource is given volume 0, which SetAudioSourceVolumeImmediate raises to
                 // 0.1. That overwrites the volume just set, so the crowd starts at 0.1 and the
@@ -841,7 +841,7 @@ public class GameSoundManager
     public void PlayAudioSource(AudioSource source, float fDelay = 0.0f, float fVolume = 1.0f) {
         // Plays only when the stored "sound" preference is exactly 1. A missing key reads as 0, so
         // nothing plays until the setting has been saved as on.
-        if (PlayerPrefs.GetInt("sound") == (int)1) {
+        if (PlayerPrefs.GetInt("sound") == 1) {
             // set volume
             SetAudioSourceVolumeImmediate(source, fVolume);
             

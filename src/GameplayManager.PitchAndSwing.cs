@@ -98,7 +98,7 @@ public partial class GameplayManager : MonoBehaviour {
 					if (AppManager.Instance.ActiveGame.IsTutorial) {
 						baseballSim.DetermineTutorialHitResult(AppManager.Instance.ActiveGame.TutorialStep);
 					} else {
-						baseballSim.DetermineHitResult(fieldingManager.Pitcher.Data, fieldingManager.Batter.Data, hitAngle, AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed, (AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed > STATE_SHOW_END_OF_GAME));
+						baseballSim.DetermineHitResult(fieldingManager.Pitcher.Data, fieldingManager.Batter.Data, hitAngle, AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed, (AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed > BaseballSim.ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD));
 						StoreGameHitResult();
 					}
 				} else {

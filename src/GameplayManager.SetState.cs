@@ -806,7 +806,7 @@ public partial class GameplayManager : MonoBehaviour
                 // InningsPlayed rises only at a clean start of an inning: no outs, no count, bases
                 // empty. It stops at 25, so repeated visits to this state after a restore do not
                 // inflate it.
-                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < 25 
+                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < ENOUGH_INNINGS_PLAYED_TO_NOT_TRACK_FURTHER 
                     && AppManager.Instance.ActiveGame.Scoreboard.Outs == 0 && AppManager.Instance.ActiveGame.Scoreboard.Balls == 0 && AppManager.Instance.ActiveGame.Scoreboard.Strikes == 0 
                     && ( !AppManager.Instance.ActiveGame.ManOnBase( 1 ) && !AppManager.Instance.ActiveGame.ManOnBase( 2 ) && !AppManager.Instance.ActiveGame.ManOnBase( 3 ) ) )
                 {
@@ -1934,7 +1934,7 @@ public partial class GameplayManager : MonoBehaviour
 								string strikeText = Strings.GetString( "Strike!" );
                                 // Swing hints are shown only to players with fewer than 7 innings
                                 // played, or during the tutorial.
-                                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < 7 || AppManager.Instance.ActiveGame.IsTutorial )
+                                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < BEGINNING_PLAYER_SHOW_HINTS_INNINGS_THRESHOLD || AppManager.Instance.ActiveGame.IsTutorial )
                                 {
 	                                if ( bSwungTooEarly )
 	                                {
@@ -1974,7 +1974,7 @@ public partial class GameplayManager : MonoBehaviour
 							else
 							{
 								string strikeText = Strings.GetString( "Strike 2!" );
-                                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < 7 || AppManager.Instance.ActiveGame.IsTutorial )
+                                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < BEGINNING_PLAYER_SHOW_HINTS_INNINGS_THRESHOLD || AppManager.Instance.ActiveGame.IsTutorial )
                                 {
 	                                if ( bSwungTooEarly )
 	                                {
@@ -2132,7 +2132,7 @@ public partial class GameplayManager : MonoBehaviour
                         if ( AppManager.Instance.ActiveGame.Scoreboard.Balls == 1 )
 						{
 							ballText = Strings.GetString( "Ball" );
-                            if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < 7 || AppManager.Instance.ActiveGame.IsTutorial )
+                            if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < BEGINNING_PLAYER_SHOW_HINTS_INNINGS_THRESHOLD || AppManager.Instance.ActiveGame.IsTutorial )
                             {
                                 ballText += "\n" + GetWherePitchMissedString();
 							}
@@ -2143,7 +2143,7 @@ public partial class GameplayManager : MonoBehaviour
                         else if ( AppManager.Instance.ActiveGame.Scoreboard.Balls == 2 )
 						{
                             ballText = Strings.GetString( "Ball 2" );
-                            if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < 7 || AppManager.Instance.ActiveGame.IsTutorial )
+                            if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < BEGINNING_PLAYER_SHOW_HINTS_INNINGS_THRESHOLD || AppManager.Instance.ActiveGame.IsTutorial )
                             {
 								ballText += "\n" + GetWherePitchMissedString();
 							}
@@ -2163,7 +2163,7 @@ public partial class GameplayManager : MonoBehaviour
 							else
 							{
                                 ballText = "Ball 3";
-                                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < 7 || AppManager.Instance.ActiveGame.IsTutorial )
+                                if ( AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed < BEGINNING_PLAYER_SHOW_HINTS_INNINGS_THRESHOLD || AppManager.Instance.ActiveGame.IsTutorial )
                                 {
 									ballText += "\n" + GetWherePitchMissedString();
 								}
