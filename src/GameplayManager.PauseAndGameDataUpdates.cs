@@ -370,17 +370,17 @@ public partial class GameplayManager : MonoBehaviour
         {
             baseballSim.hitResult = AppManager.Instance.ActiveGame.SavedHitResult;
 
-            PlayerData byMan;
+            PlayerData batterData;
 
             // The batter comes from the batting team's NextBatterSlot, read before the end-of-play
             // update runs.
             if(AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
             {
-                byMan = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.BattingOrder[AppManager.Instance.ActiveGame.VisitingTeam.NextBatterSlot]);
+                batterData = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.BattingOrder[AppManager.Instance.ActiveGame.VisitingTeam.NextBatterSlot]);
             }
             else
             {
-                byMan = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.BattingOrder[AppManager.Instance.ActiveGame.HomeTeam.NextBatterSlot]);
+                batterData = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.BattingOrder[AppManager.Instance.ActiveGame.HomeTeam.NextBatterSlot]);
             }
 
             // Steal, pickoff and extra-base results restore the runner and base layout first, so
@@ -401,9 +401,9 @@ public partial class GameplayManager : MonoBehaviour
 
             // The end-of-play update must run before the inning log entry is written, and the log
             // must be written before it is copied to LastInningLog.
-            didRunsScore = baseballSim.UpdateGameStatusAtEndOfPlay(byMan);
+            didRunsScore = baseballSim.UpdateGameStatusAtEndOfPlay(batterData);
 
-            baseballSim.UpdateInningLogLastFewPlaysEntry(byMan);
+            baseballSim.UpdateInningLogLastFewPlaysEntry(batterData);
 
             // The value returned above is cleared before the play end is handled, so the replayed
             // play does not count as scoring runs there.

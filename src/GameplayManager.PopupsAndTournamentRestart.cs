@@ -164,9 +164,9 @@ public partial class GameplayManager : MonoBehaviour
 
     private void DismissGamePrizeAndProgressionInfoPopup()
     {
-        bool telbetoRateInPromptOnThisWin = AppManager.Instance.ActiveGame.DidCurrentUserWon() && AppManager.Instance.StorageManager.UserData.UserStatData.OverallWins > 2 && AppManager.Instance.StorageManager.UserData.CanRate;
+        bool bShowRatePrompt = AppManager.Instance.ActiveGame.DidCurrentUserWon() && AppManager.Instance.StorageManager.UserData.UserStatData.OverallWins > 2 && AppManager.Instance.StorageManager.UserData.CanRate;
 
-        if (telbetoRateInPromptOnThisWin)
+        if (bShowRatePrompt)
         {
             SetState(STATE_SHOW_RATE_DIALOG);
         }

@@ -793,8 +793,8 @@ public partial class GameplayManager : MonoBehaviour
                 AppManager.Instance.ActiveGame.Scoreboard.InningHalf = AppManager.Instance.ActiveGame.Scoreboard.InningHalf + 1;
 
                 string scoreboardInningOrdinal = StringUtils.Ordinalize( AppManager.Instance.ActiveGame.Scoreboard.Inning );
-                string threadInTheList = Strings.GetString( "{0} of {1}" );
-                string inningString = string.Format( threadInTheList, AppManager.Instance.ActiveGame.Scoreboard.InningHalf, scoreboardInningOrdinal );
+                string inningFormat = Strings.GetString( "{0} of {1}" );
+                string inningString = string.Format( inningFormat, AppManager.Instance.ActiveGame.Scoreboard.InningHalf, scoreboardInningOrdinal );
                 HUDController.Instance.ShowEndOfInningPopup( AppManager.Instance.ActiveGame.VisitingTeam.Name, AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore, AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamHits, AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamErrors,
                                                             AppManager.Instance.ActiveGame.HomeTeam.Name, AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore, AppManager.Instance.ActiveGame.Scoreboard.HomeTeamHits, AppManager.Instance.ActiveGame.Scoreboard.HomeTeamErrors,
                                                             inningString, new Action( DismissEndOfInningPopup ) );
@@ -1834,9 +1834,9 @@ public partial class GameplayManager : MonoBehaviour
                 break;
 
             case STATE_SHOW_UPDATED_SCORE:
-                string threadListString = StringUtils.Ordinalize( AppManager.Instance.ActiveGame.Scoreboard.Inning );
+                string inningOrdinalString = StringUtils.Ordinalize( AppManager.Instance.ActiveGame.Scoreboard.Inning );
                 string scoreString;
-                string menwareOrdinalString;
+                string leadOrTieString;
                 string firstSecondString;
                 if ( AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore != AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore )
 				{
@@ -1857,23 +1857,23 @@ public partial class GameplayManager : MonoBehaviour
 						currentDeficitPoints = AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore;
 					}
 
-                    menwareOrdinalString = string.Format( firstSecondString, leadString );
+                    leadOrTieString = string.Format( firstSecondString, leadString );
 
                     firstSecondString = Strings.GetString( "{0} - {1}" );
                     scoreString = string.Format( firstSecondString, currentLeadPoints, currentDeficitPoints );
 				}
 				else
 				{
-                    menwareOrdinalString = Strings.GetString( "It's all tied up!" );
+                    leadOrTieString = Strings.GetString( "It's all tied up!" );
 
                     firstSecondString = Strings.GetString( "{0} - {1}" );
                     scoreString = string.Format( firstSecondString, AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore, AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore );
 				}
 
                 firstSecondString = Strings.GetString( "{0} of {1}" );
-                firstSecondString = string.Format( firstSecondString, AppManager.Instance.ActiveGame.Scoreboard.InningHalf, threadListString );
+                firstSecondString = string.Format( firstSecondString, AppManager.Instance.ActiveGame.Scoreboard.InningHalf, inningOrdinalString );
 
-                HUDController.Instance.ShowUpdatedScorePopup( menwareOrdinalString, scoreString, firstSecondString, new Action<ControlStateController>( DismissUpdatedScorePopup ) );
+                HUDController.Instance.ShowUpdatedScorePopup( leadOrTieString, scoreString, firstSecondString, new Action<ControlStateController>( DismissUpdatedScorePopup ) );
                 break;
 
 			case STATE_PRE_AT_BAT:
@@ -1911,7 +1911,7 @@ public partial class GameplayManager : MonoBehaviour
 
 				// True when two or more bases are occupied. It is used to make crowd reactions
 				// louder.
-				bool bIsGstAndChinRuns = iNumMenOnBase > 1;
+				bool bTwoOrMoreMenOnBase = iNumMenOnBase > 1;
 
 				if ( WasPitchAStrike() )
 				{
@@ -2017,7 +2017,7 @@ public partial class GameplayManager : MonoBehaviour
 
 						if ( AppManager.Instance.ActiveGame.Scoreboard.Strikes == 1 )
 						{
-							if ( fCrowdVolumePitchCall > 0.4f || bIsGstAndChinRuns || ( AppManager.Instance.ActiveGame.Scoreboard.Balls > 1 && !DidBatterSwingAndMiss() ) )
+							if ( fCrowdVolumePitchCall > 0.4f || bTwoOrMoreMenOnBase || ( AppManager.Instance.ActiveGame.Scoreboard.Balls > 1 && !DidBatterSwingAndMiss() ) )
 							{
 								soundManager.PlayAudioSource( AudioCrowdGroan, 0.2f, fCrowdVolumePitchCall * 0.5f );
 							}
@@ -2074,7 +2074,7 @@ public partial class GameplayManager : MonoBehaviour
 
 							// When the crowd is loud or the bases are busy, boo is forced on.
 							// Groan and surprise are checked first, so they still win over it.
-							if ( fCrowdVolumePitchCall > 0.5f || bIsGstAndChinRuns )
+							if ( fCrowdVolumePitchCall > 0.5f || bTwoOrMoreMenOnBase )
 							{
 								crowdBoo = true;
 							}
@@ -2231,7 +2231,7 @@ public partial class GameplayManager : MonoBehaviour
 
                                     if ( AppManager.Instance.ActiveGame.Scoreboard.Balls == 1 )
                                     {
-                                        if ( fCrowdVolumePitchCall > 0.75f || bIsGstAndChinRuns )
+                                        if ( fCrowdVolumePitchCall > 0.75f || bTwoOrMoreMenOnBase )
                                         {
                                             crowdGroan = true;
                                             crowdBooVol = fCrowdVolumePitchCall * 0.5f;
@@ -2239,7 +2239,7 @@ public partial class GameplayManager : MonoBehaviour
                                     }
                                     else if ( AppManager.Instance.ActiveGame.Scoreboard.Balls == 2 )
                                     {
-                                        if ( fCrowdVolumePitchCall > 0.75f || AppManager.Instance.ActiveGame.Scoreboard.Strikes == 0 || bIsGstAndChinRuns )
+                                        if ( fCrowdVolumePitchCall > 0.75f || AppManager.Instance.ActiveGame.Scoreboard.Strikes == 0 || bTwoOrMoreMenOnBase )
                                         {
                                             crowdGroan = true;
                                             crowdBooVol = fCrowdVolumePitchCall * 0.75f;
