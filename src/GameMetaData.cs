@@ -22,8 +22,7 @@ public partial class GameMetaData : Serializable<GameMetaData>
     {
         get {
             if (CustomAndroidUtils.Instance != null) {
-                string _tempHash = _VisitingTeamName;
-                return CustomAndroidUtils.Instance.HashNameFix(_tempHash);
+                return CustomAndroidUtils.Instance.HashNameFix(_VisitingTeamName);
             } else {
                 return _VisitingTeamName;
             }
@@ -53,8 +52,7 @@ public partial class GameMetaData : Serializable<GameMetaData>
     {
         get {
             if (CustomAndroidUtils.Instance != null) {
-                string _tempHash = _HomeTeamName;
-                return CustomAndroidUtils.Instance.HashNameFix(_tempHash);
+                return CustomAndroidUtils.Instance.HashNameFix(_HomeTeamName);
             } else {
                 return _HomeTeamName;
             }

@@ -1992,9 +1992,9 @@ public class HUDController : MonoBehaviour {
 	private void GameStateChanged(int newState, int oldState) {
 
 		switch(newState) {
-		// In state 0 the bunt or hit interface is swapped in, but only if it is currently
+		// Before the pitch the bunt or hit interface is swapped in, but only if it is currently
 		// dismissed, so repeated entries into this state do not restart the animation.
-		case 0:
+		case GameplayManager.STATE_PRE_PITCH:
 			if(GameplayManager.Instance.IsBunting) {
 				if(buntInterfaceController.Dismissed()) {
 					buntInterfaceController.BringIn();

@@ -128,8 +128,7 @@ public partial class InningLogEntry : Serializable<InningLogEntry>
 	{
 		get { 
 			if (CustomAndroidUtils.Instance != null) {
-				string _tempHash = _BattingTeamName;
-				return CustomAndroidUtils.Instance.HashNameFix (_tempHash);
+				return CustomAndroidUtils.Instance.HashNameFix (_BattingTeamName);
 			} else {
 				return _BattingTeamName;
 			}
@@ -143,8 +142,7 @@ public partial class InningLogEntry : Serializable<InningLogEntry>
 	{
 		get { 
 			if (CustomAndroidUtils.Instance != null) {
-				string _tempHash = _PitchingTeamName;
-				return CustomAndroidUtils.Instance.HashNameFix (_tempHash);
+				return CustomAndroidUtils.Instance.HashNameFix (_PitchingTeamName);
 			} else {
 				return _PitchingTeamName;
 			}

@@ -205,7 +205,7 @@ public class LocalStorageManager : BaseStorageManager
     {
       newGame.QuickBonusGameLength = true;
       // A short bonus game starts at the ninth inning so only the end is played.
-      newGame.Scoreboard.Inning = 9;
+      newGame.Scoreboard.Inning = InGame.NINTH_INNING;
     }
 
     UserData.GameList.AddOrUpdate(newGame.ToMetaData());
@@ -419,9 +419,8 @@ public class LocalStorageManager : BaseStorageManager
     // when the game is not partly simulated, so simulated games started through StartSimGame are
     // hidden from this list.
     List<GameData> resultList = LocalGameData.FindAll(item => {
-      Boolean trueBoolean = true;
       return item.HomeTeam.UserID == UserData.ID ||
-      (item.VisitingTeam.UserID == UserData.ID && item.SimulatePartsOfGame != trueBoolean);});
+      (item.VisitingTeam.UserID == UserData.ID && !item.SimulatePartsOfGame);});
     
     // The game list is rebuilt from scratch, dropping any entries added earlier that the filter
     // above does not match.
@@ -979,7 +978,7 @@ public class LocalStorageManager : BaseStorageManager
   /// </summary>
   public override void ApplyCurrencyDelta(ECurrencyType type, Int32 delta, Action<Boolean> callback, Boolean suppressCurrencyFailDialog = false)
   {
-    bool currencyFound = true;
+    bool bApplied = true;
     if (type == ECurrencyType.HARD)
     {
         // Only a balance that stays strictly above zero is accepted: with 100 hard currency, a
@@ -991,7 +990,7 @@ public class LocalStorageManager : BaseStorageManager
         }
         else
         {
-            currencyFound = false;
+            bApplied = false;
         }
     }
     else if (type == ECurrencyType.SOFT)
@@ -1002,12 +1001,12 @@ public class LocalStorageManager : BaseStorageManager
         }
         else
         {
-            currencyFound = false;
+            bApplied = false;
         }
     }
     
     if (callback != null)
-      callback(currencyFound);
+      callback(bApplied);
   }
 
   public override void CheckIfUserHasEnoughCurrency(Int32 soft, Int32 hard, Action successCallback, Action failCallback)

@@ -481,7 +481,7 @@ public class PacksAndFreeGoldItem : MonoBehaviour
 
             // Each reference name is reduced to its base pack; the _VGP_ variants count as sale
             // versions of that pack. Unknown names fall back to the stack pack.
-            CurrencyPack bestDealCurrencyPackDBKey;
+            CurrencyPack basePack;
             // A null reference name makes switch on a string go to default.
             switch (currencyPackToShow.AppleIAPReferenceName)
             {
@@ -489,30 +489,30 @@ public class PacksAndFreeGoldItem : MonoBehaviour
                 case "BASEBALL MOUNTAIN_GOLD_VGP_10":
                 case "BASEBALL MOUNTAIN_GOLD_VGP_20":
                 case "BASEBALL MOUNTAIN_GOLD_VGP_30":
-                    bestDealCurrencyPackDBKey = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL MOUNTAIN_GOLD" );
+                    basePack = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL MOUNTAIN_GOLD" );
                     break;
                 case "BASEBALL TON_GOLD":
                 case "BASEBALL TON_GOLD_VGP_10":
                 case "BASEBALL TON_GOLD_VGP_20":
                 case "BASEBALL TON_GOLD_VGP_30":
-                    bestDealCurrencyPackDBKey = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL TON_GOLD" );
+                    basePack = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL TON_GOLD" );
                     break;
                 case "BASEBALL PILE_GOLD":
                 case "BASEBALL PILE_GOLD_VGP_10":
                 case "BASEBALL PILE_GOLD_VGP_20":
                 case "BASEBALL PILE_GOLD_VGP_30":
-                    bestDealCurrencyPackDBKey = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL PILE_GOLD" );
+                    basePack = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL PILE_GOLD" );
                     break;
                 case "BASEBALL HEAP_GOLD":
                 case "BASEBALL HEAP_GOLD_VGP_10":
                 case "BASEBALL HEAP_GOLD_VGP_20":
                 case "BASEBALL HEAP_GOLD_VGP_30":
-                    bestDealCurrencyPackDBKey = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL HEAP_GOLD" );
+                    basePack = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL HEAP_GOLD" );
                     break;
                 case "BASEBALL STACK_GOLD":
                 case "BASEBALL STACK_GOLD_VGP_20":
                 default:
-                    bestDealCurrencyPackDBKey = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL STACK_GOLD" );
+                    basePack = AppManager.Instance.StorageManager.Configuration.HardCurrencyPacks.GetByAppleIAPReferenceName( "BASEBALL STACK_GOLD" );
                     break;
             }
             
@@ -520,23 +520,23 @@ public class PacksAndFreeGoldItem : MonoBehaviour
             // returns null, these reads throw.
             if (MountainOfGoldIcon != null)
             {
-                MountainOfGoldIcon.SetActive(bestDealCurrencyPackDBKey.AppleIAPReferenceName == "BASEBALL MOUNTAIN_GOLD");
+                MountainOfGoldIcon.SetActive(basePack.AppleIAPReferenceName == "BASEBALL MOUNTAIN_GOLD");
             }
             if (TonOfGoldIcon != null)
             {
-                TonOfGoldIcon.SetActive(bestDealCurrencyPackDBKey.AppleIAPReferenceName == "BASEBALL TON_GOLD");
+                TonOfGoldIcon.SetActive(basePack.AppleIAPReferenceName == "BASEBALL TON_GOLD");
             }
             if (PileOfGoldIcon != null)
             {
-                PileOfGoldIcon.SetActive(bestDealCurrencyPackDBKey.AppleIAPReferenceName == "BASEBALL PILE_GOLD");
+                PileOfGoldIcon.SetActive(basePack.AppleIAPReferenceName == "BASEBALL PILE_GOLD");
             }
             if (HeapOfGoldIcon != null)
             {
-                HeapOfGoldIcon.SetActive(bestDealCurrencyPackDBKey.AppleIAPReferenceName == "BASEBALL HEAP_GOLD");
+                HeapOfGoldIcon.SetActive(basePack.AppleIAPReferenceName == "BASEBALL HEAP_GOLD");
             }
             if (StackOfGoldIcon != null)
             {
-                StackOfGoldIcon.SetActive(bestDealCurrencyPackDBKey.AppleIAPReferenceName == "BASEBALL STACK_GOLD");
+                StackOfGoldIcon.SetActive(basePack.AppleIAPReferenceName == "BASEBALL STACK_GOLD");
             }
 
             if (GoldAmountIcon != null)
@@ -574,7 +574,7 @@ public class PacksAndFreeGoldItem : MonoBehaviour
             
             // This is a reference comparison. A pack that is its own base counts as not on sale,
             // and sale info is hidden.
-            if (currencyPackToShow == bestDealCurrencyPackDBKey)
+            if (currencyPackToShow == basePack)
             {
                 if (SaleInfo != null)
                 {
@@ -597,7 +597,7 @@ public class PacksAndFreeGoldItem : MonoBehaviour
                 }
 
                 // The base pack's price is shown as the original price next to the sale price.
-                Zenmetor.IAP.Product currencyProduct = AppManager.Instance.GetIAPProduct(bestDealCurrencyPackDBKey);           
+                Zenmetor.IAP.Product currencyProduct = AppManager.Instance.GetIAPProduct(basePack);           
                 if (OriginalPriceLabel != null &&
                     currencyProduct != null)
                 {

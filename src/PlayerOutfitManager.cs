@@ -606,9 +606,9 @@ public class PlayerOutfitManager : MonoBehaviour
 		TextureRenderManager renderMan	= PlayerRenderManagerInstance.GetComponent<TextureRenderManager>();
 		renderMan.Init();
 		
-		// SkinTone is cast straight to an index into the three SkinToneColors entries, so values
+		// SkinTone is used directly as an index into the three SkinToneColors entries, so values
 		// must stay between 0 and 2.
-		SetLayerTextureAndColor(renderMan,	LAYER_Skin,				"Outfits/Batter_Skin",								SkinToneColors[(int)player.SkinTone]);
+		SetLayerTextureAndColor(renderMan,	LAYER_Skin,				"Outfits/Batter_Skin",								SkinToneColors[player.SkinTone]);
 		renderMan.SetOverlayColor(			LAYER_JerseyGeneral,	uniform.JerseyGeneralColor32);
 		renderMan.SetOverlayColor(			LAYER_JerseySleeves,	uniform.JerseySleevesColor32);
 		SetLayerTextureAndColor(renderMan,	LAYER_JerseyTrim1,		"Outfits/Jersey_"+uniform.JerseyTrim1,				uniform.JerseyTrim1Color32);
@@ -755,7 +755,7 @@ public class PlayerOutfitManager : MonoBehaviour
 		TextureRenderManager renderMan	= PlayerRenderManagerInstance.GetComponent<TextureRenderManager>();
 		renderMan.Init();
 		
-		SetLayerTextureAndColor(renderMan,	LAYER_Skin,				"Outfits/Pitcher_Skin",						SkinToneColors[(int)player.SkinTone]);
+		SetLayerTextureAndColor(renderMan,	LAYER_Skin,				"Outfits/Pitcher_Skin",						SkinToneColors[player.SkinTone]);
 		renderMan.SetOverlayColor(			LAYER_JerseyGeneral,	uniform.JerseyGeneralColor32);
 		renderMan.SetOverlayColor(			LAYER_JerseySleeves,	uniform.JerseySleevesColor32);
 		SetLayerTextureAndColor(renderMan,	LAYER_JerseyTrim1,		"Outfits/Jersey_"+uniform.JerseyTrim1,		uniform.JerseyTrim1Color32);

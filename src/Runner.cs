@@ -691,7 +691,7 @@ public class Runner : Player
 			this.StopRunning(true);
 			break;
 		case Runner.RunnerState.ReturnToBench:
-			this.RunTo(FieldingManager.v3BattingTeamBenchLocation, 17f, 12f, 0f, true, false);
+			this.RunTo(FieldingManager.v3BattingTeamBenchLocation, JOG_SPEED, JOG_ACCEL, 0f, true, false);
 			break;
 		case Runner.RunnerState.RemoveImportantFlag:
 			this.isImportant = false;
