@@ -547,22 +547,22 @@ public partial class BaseballSim : MonoBehaviour
 	/// </summary>
 	private void UpdatePotentialSavePitcherForScoreAndMenOnBase()
 	{
-		TeamData battingTeam;
+		TeamData pitchingTeam;
 		int scoreDiff;
 		
 		if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
 		{
-			battingTeam = AppManager.Instance.ActiveGame.HomeTeam;
+			pitchingTeam = AppManager.Instance.ActiveGame.HomeTeam;
 			scoreDiff = AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore - AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore;
 		}
 		else
 		{
-			battingTeam = AppManager.Instance.ActiveGame.VisitingTeam;
+			pitchingTeam = AppManager.Instance.ActiveGame.VisitingTeam;
 			scoreDiff = AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore - AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore;
 		}
 		
 		// Only a pitcher other than the one holding the win can become the save candidate.
-		if (scoreDiff > 0 && battingTeam.PotentialWinningPitcher != "-1" && battingTeam.PotentialWinningPitcher != battingTeam.Pitcher && AppManager.Instance.ActiveGame.Scoreboard.Outs < 3)
+		if (scoreDiff > 0 && pitchingTeam.PotentialWinningPitcher != "-1" && pitchingTeam.PotentialWinningPitcher != pitchingTeam.Pitcher && AppManager.Instance.ActiveGame.Scoreboard.Outs < 3)
 		{
 			int iBasesWithRunnersGreater = 0;
 			if (AppManager.Instance.ActiveGame.ManOnBase(1))
@@ -574,7 +574,7 @@ public partial class BaseballSim : MonoBehaviour
 			// Save situation: the lead is at most the runners on base plus 2. Example: a lead of 3
 			// with one runner gives 1 + 2 >= 3.
 			if (iBasesWithRunnersGreater + 2 >= scoreDiff) {
-				battingTeam.PotentialSavePitcher = battingTeam.Pitcher;
+				pitchingTeam.PotentialSavePitcher = pitchingTeam.Pitcher;
 			}
 		}
 	}
@@ -738,13 +738,13 @@ public partial class BaseballSim : MonoBehaviour
 		// Through 5 innings a starter struggles at 4 runs. After that the limit is innings minus
 		// 1, so 7 innings needs 6 runs.
 		if (currentPitcherData.PlayerPosition == EPlayerPosition.Starter) { // starting pitcher
-			int iGraceFouls;
+			int iRunsAllowedLimit;
 			if (teamData.CurrentPitcherInningsPitched > 5)
-				iGraceFouls = teamData.CurrentPitcherInningsPitched - 1;
+				iRunsAllowedLimit = teamData.CurrentPitcherInningsPitched - 1;
 			else
-				iGraceFouls = 4;
+				iRunsAllowedLimit = 4;
 
-			if (teamData.CurrentPitcherRunsAllowed >= iGraceFouls) {
+			if (teamData.CurrentPitcherRunsAllowed >= iRunsAllowedLimit) {
 				bResult = true;
 			}
 		}

@@ -208,7 +208,7 @@ public partial class BaseballSim : MonoBehaviour
 			float fExtraHeight       = ( v3HitTarget.y - v3WallPosAndHeight.y );
 			// fHRDist is fence distance plus 4 units per unit of clearance. Example: 400 to the
 			// wall and 6 over it gives 424. It is not used for the launch itself.
-			fHRDist   = v3DistVec.magnitude + ( (float) fExtraHeight * 4.0f );
+			fHRDist   = v3DistVec.magnitude + ( fExtraHeight * 4.0f );
 			if( hitResultUsed == EHitResult.HomeRunWeak )
 			{
 				if( bBallPulled == true )
@@ -1745,7 +1745,7 @@ public partial class BaseballSim : MonoBehaviour
 							FieldingManager.SetFielderForGroundBall( iFielderNumL );
 						}
 					}
-					fAngleDiff         = (float) ( fFinalHitAngleUsed - afAngleFromHomeToFielders[ iFielderNumL ] ) * 0.5f;
+					fAngleDiff         = ( fFinalHitAngleUsed - afAngleFromHomeToFielders[ iFielderNumL ] ) * 0.5f;
 					fFinalHitAngleUsed -= fAngleDiff;
 					v3HitDirection     = Quaternion.Euler( 0, -fFinalHitAngleUsed, 0 ) * Vector3.right;
 					//Adjust the end spot from the new angle now
@@ -1985,11 +1985,11 @@ public partial class BaseballSim : MonoBehaviour
 		v3HitTarget.z                += v3BallStartPos.z;
 		
 		//recalc angle to be the hang amount given the speed of impact
-		float fHangAngle             = (float) ( fFinalHitAngleUsed - 45.0f ) / 70.0f;
+		float fHangAngle             = ( fFinalHitAngleUsed - 45.0f ) / 70.0f;
 		// Angles above 180 are wrapped to negative before computing hang.
 		if( fFinalHitAngleUsed > 180.0f )
 		{
-			fHangAngle = (float) ( fFinalHitAngleUsed - 360.0f - 45.0f ) / 70.0f;
+			fHangAngle = ( fFinalHitAngleUsed - 360.0f - 45.0f ) / 70.0f;
 		}
 		
 		fHangAngle *= (fBallSpeed / 30.0f);
@@ -2154,23 +2154,23 @@ public partial class BaseballSim : MonoBehaviour
 		float fSprayAngleSquared     = sprayAngleWithoutSpin.x * sprayAngleWithoutSpin.x + 
 			sprayAngleWithoutSpin.z * sprayAngleWithoutSpin.z;
 			
-		float v3AngleOfContact;
+		float fContactSpeedMPH;
 		if( fSprayAngleSquared > 0.0f )	
 		{
 			// Effective contact speed is rate × (1 + vertical²/horizontal²). Pure vertical
 			// launches fall back to the rate alone.
-			v3AngleOfContact = (float) ( fSprayAngleSquared + fHangAngleSquared ) / fSprayAngleSquared * fSolvedSpeedMPH;
+			fContactSpeedMPH = ( fSprayAngleSquared + fHangAngleSquared ) / fSprayAngleSquared * fSolvedSpeedMPH;
 		}
 		else
 		{
-			v3AngleOfContact = fSolvedSpeedMPH;
+			fContactSpeedMPH = fSolvedSpeedMPH;
 		}
 		
 		//this is another of these curve fits
 		float fVisualSpinRPS;
 		// Linear fit: 17 rev/s at 102, plus 0.295 per unit. Example: 132 gives 25.85 before the
 		// visual multiplier.
-		fVisualSpinRPS               = ( 17.0f + 0.295f * ( v3AngleOfContact - 102.0f ) );
+		fVisualSpinRPS               = ( 17.0f + 0.295f * ( fContactSpeedMPH - 102.0f ) );
 		fVisualSpinRPS              *= TrajectoryManager.SPIN_RATE_SLOW_DOWN_VISUALS_MULTIPLIER;
 
 		spinRotationSpeed            = fVisualSpinRPS * 360.0f;//degrees per second from rev/s

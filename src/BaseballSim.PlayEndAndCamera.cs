@@ -900,8 +900,8 @@ public partial class BaseballSim : MonoBehaviour {
 		
 		// Offset Ratings Based on Position
 		// Position Starters
-		float fCatcherOffset = 10f;
-		float fInfielderOffset = 2f;
+		float fPositionStarterOffset = 10f;
+		float fBenchOffset = 2f;
 		float fSPOffset = 10f;
 		float fSetupCloserOffset = 10f;
 		float fReliefOffset = 6f;
@@ -918,7 +918,7 @@ public partial class BaseballSim : MonoBehaviour {
 			PlayerData playerData = AppManager.Instance.StorageManager.PlayerDataList.getByID(idPosition);
 			// Each starter adds 4 * rating² * weight. Example: a rating of 8 at weight 10 adds
 			// 4*64*10 = 2560.
-			float fValue = 4 * (playerData.OverallRating * playerData.OverallRating) * fCatcherOffset;
+			float fValue = 4 * (playerData.OverallRating * playerData.OverallRating) * fPositionStarterOffset;
 			fStarterBaseStrength += fValue;
 		}
 		
@@ -927,7 +927,7 @@ public partial class BaseballSim : MonoBehaviour {
 		for (; i <= ERosterPositionType.Sub4; i++) {
 			string idPosition = rosterData.GetID(i);
 			PlayerData playerData = AppManager.Instance.StorageManager.PlayerDataList.getByID(idPosition);
-			float fValue = 4 * (playerData.OverallRating * playerData.OverallRating) * fInfielderOffset;
+			float fValue = 4 * (playerData.OverallRating * playerData.OverallRating) * fBenchOffset;
 			fStarterPPStrength += fValue;
 		}
 		

@@ -691,16 +691,16 @@ public partial class BaseballSim : MonoBehaviour
                     {
                         // This counts the runners on bases 1 to 3. When behind, the offer needs at
                         // least as many runners as the deficit.
-                        int iManConOrTwoCount = 0;
+                        int iRunnersOnBase = 0;
                         for (int i = 1; i < 4; i++)
                         {
                             if (AppManager.Instance.ActiveGame.ManOnBase(i))
                             {
-                                iManConOrTwoCount++;
+                                iRunnersOnBase++;
                             }
                         }
 
-                        if (iManConOrTwoCount >= -iRunScoreMargin)
+                        if (iRunnersOnBase >= -iRunScoreMargin)
                         {
                             bShouldUserGetChoiceForBunt = true;
                         }
@@ -791,12 +791,10 @@ public partial class BaseballSim : MonoBehaviour
         Gameplan.EFrequency eInfieldShiftFrequency;
         Gameplan.EFrequency eInfieldTeamGameplanFrequency;
 
-        int iHomeTeamRunMargin;
+        int iFieldingTeamRunMargin;
         if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
         {
-            // The margin is from the fielding team's side, even though the variable name says home
-            // team.
-            iHomeTeamRunMargin = AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore - AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore;
+            iFieldingTeamRunMargin = AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore - AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore;
             batter = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.BattingOrder[AppManager.Instance.ActiveGame.VisitingTeam.NextBatterSlot]);
             pitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
             eInfieldShiftFrequency = AppManager.Instance.ActiveGame.HomeTeam.Gameplan.InfieldShifts;
@@ -804,7 +802,7 @@ public partial class BaseballSim : MonoBehaviour
         }
         else
         {
-            iHomeTeamRunMargin = AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore - AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore;
+            iFieldingTeamRunMargin = AppManager.Instance.ActiveGame.Scoreboard.VisitingTeamScore - AppManager.Instance.ActiveGame.Scoreboard.HomeTeamScore;
             batter = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.BattingOrder[AppManager.Instance.ActiveGame.HomeTeam.NextBatterSlot]);
             pitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
             eInfieldShiftFrequency = AppManager.Instance.ActiveGame.VisitingTeam.Gameplan.InfieldShifts;
@@ -827,14 +825,14 @@ public partial class BaseballSim : MonoBehaviour
             int iMaximumRunDiffToHappenToPlayInfieldIn = 0;
 
             int iInningNeededToInfieldInWithRunnerOnThird = 5;
-            int iInningNeededToInfieldInWithOrama = 8;
+            int iInningNeededToInfieldInWithRunnersOnFirstAndThird = 8;
 
             if (eInfieldTeamGameplanFrequency == Gameplan.EFrequency.Rare)
             {
                 iMinRunDiffToPlayInfieldIn = -1;
                 iMinRunDiffToPlayInfieldInWithRunnerOnThird = 0;
                 iInningNeededToInfieldInWithRunnerOnThird = 7;
-                iInningNeededToInfieldInWithOrama = 9;
+                iInningNeededToInfieldInWithRunnersOnFirstAndThird = 9;
             }
             else if (eInfieldTeamGameplanFrequency == Gameplan.EFrequency.Lots)
             {
@@ -842,7 +840,7 @@ public partial class BaseballSim : MonoBehaviour
                 iMinRunDiffToPlayInfieldInWithRunnerOnThird = -3;
                 iMaximumRunDiffToHappenToPlayInfieldIn = 1;
                 iInningNeededToInfieldInWithRunnerOnThird = 4;
-                iInningNeededToInfieldInWithOrama = 7;
+                iInningNeededToInfieldInWithRunnersOnFirstAndThird = 7;
             }
             else if (eInfieldTeamGameplanFrequency == Gameplan.EFrequency.Extreme)
             {
@@ -850,7 +848,7 @@ public partial class BaseballSim : MonoBehaviour
                 iMinRunDiffToPlayInfieldInWithRunnerOnThird = -3;
                 iMaximumRunDiffToHappenToPlayInfieldIn = 2;
                 iInningNeededToInfieldInWithRunnerOnThird = 1;
-                iInningNeededToInfieldInWithOrama = 6;
+                iInningNeededToInfieldInWithRunnersOnFirstAndThird = 6;
             }
             
             if (AppManager.Instance.ActiveGame.Scoreboard.Outs < BallPitch.TWO_OUTS)
@@ -858,21 +856,21 @@ public partial class BaseballSim : MonoBehaviour
                 // With third occupied and first empty, infield in needs the fielding side's margin
                 // within the allowed range and a minimum inning. With both first and third
                 // occupied, a narrower margin range and a later inning are required.
-                if (iHomeTeamRunMargin >= iMinRunDiffToPlayInfieldIn && iHomeTeamRunMargin <= iMaximumRunDiffToHappenToPlayInfieldIn
+                if (iFieldingTeamRunMargin >= iMinRunDiffToPlayInfieldIn && iFieldingTeamRunMargin <= iMaximumRunDiffToHappenToPlayInfieldIn
                     && AppManager.Instance.ActiveGame.ManOnBase(BaseTypes.THIRD) && !AppManager.Instance.ActiveGame.ManOnBase(BaseTypes.FIRST)
                     && AppManager.Instance.ActiveGame.Scoreboard.Inning >= iInningNeededToInfieldInWithRunnerOnThird)
                 {
                     eDefenseType = FieldingManager.DefenseType.InfieldIn;
                 }
-                else if (iHomeTeamRunMargin >= iMinRunDiffToPlayInfieldInWithRunnerOnThird && iHomeTeamRunMargin <= iMaximumRunDiffToHappenToPlayInfieldIn
+                else if (iFieldingTeamRunMargin >= iMinRunDiffToPlayInfieldInWithRunnerOnThird && iFieldingTeamRunMargin <= iMaximumRunDiffToHappenToPlayInfieldIn
                     && AppManager.Instance.ActiveGame.ManOnBase(BaseTypes.THIRD) && AppManager.Instance.ActiveGame.ManOnBase(BaseTypes.FIRST)
-                    && AppManager.Instance.ActiveGame.Scoreboard.Inning >= iInningNeededToInfieldInWithOrama)
+                    && AppManager.Instance.ActiveGame.Scoreboard.Inning >= iInningNeededToInfieldInWithRunnersOnFirstAndThird)
                 {
                     eDefenseType = FieldingManager.DefenseType.InfieldIn;
                 }
             }
         }
-        else if (AppManager.Instance.ActiveGame.Scoreboard.Outs < BallPitch.TWO_OUTS && iHomeTeamRunMargin == 0 && AppManager.Instance.ActiveGame.Scoreboard.Inning >= InGame.NINTH_INNING 
+        else if (AppManager.Instance.ActiveGame.Scoreboard.Outs < BallPitch.TWO_OUTS && iFieldingTeamRunMargin == 0 && AppManager.Instance.ActiveGame.Scoreboard.Inning >= InGame.NINTH_INNING 
             && AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Bottom
             && AppManager.Instance.ActiveGame.ManOnBase(BaseTypes.THIRD))
         {

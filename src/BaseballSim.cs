@@ -331,9 +331,8 @@ public partial class BaseballSim : MonoBehaviour
 
     public YesNoAlmostButNo ComputeIfANonWalkAtBatShouldBeAStrikeout(PlayerData pitcher, PlayerData batter, int iUserInningsPlayed)
     {
-        // Despite its name, this holds 1 minus the hit chance, i.e. the share of at-bats that are
-        // not hits. Strikeouts are carved out of that share below.
-        float chanceOfHitIfContact = 1f - ComputeHitChanceGivenPitcherBatter(pitcher, batter);
+        // The share of at-bats that are not hits. Strikeouts are carved out of that share below.
+        float chanceOfNoHit = 1f - ComputeHitChanceGivenPitcherBatter(pitcher, batter);
         float chanceOfStrikeout = STRIKEOUT_PERCENTAGE_PER_OUT_MEDIAN;
         int iSpeed = pitcher.ArmRating;
         iSpeed = GetModifiedArmRatingDueToCurrentPitcherFatigue(iSpeed);
@@ -361,9 +360,9 @@ public partial class BaseballSim : MonoBehaviour
         // Example: hit chance 0.255, effective arm 5, no pitch calling. That gives 0.745 × 0.27 ≈
         // 0.201 strikeouts and 0.544 outs on contact. The hit chance per ball in play is then
         // 0.255 / 0.799 ≈ 0.319.
-        float chanceOfStriketTwo = chanceOfHitIfContact * chanceOfStrikeout;
-        fCurrentOutChanceIfContact = chanceOfHitIfContact - chanceOfStriketTwo;
-        float chanceOfHit = (1f - chanceOfHitIfContact);
+        float chanceOfStriketTwo = chanceOfNoHit * chanceOfStrikeout;
+        fCurrentOutChanceIfContact = chanceOfNoHit - chanceOfStriketTwo;
+        float chanceOfHit = (1f - chanceOfNoHit);
         // Both fields are set before the beginner scaling below, so they never reflect it. They
         // are refreshed only when the walk roll fails, because a walk skips this method.
         fCurrentHitChanceIfContact = chanceOfHit / (chanceOfHit + fCurrentOutChanceIfContact);

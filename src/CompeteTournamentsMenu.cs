@@ -102,9 +102,9 @@ public class CompeteTournamentsMenu : ShellMenu
 			table.InsertItem(newGo, listPosition);
 			listPosition++;
 			
-			SinglePlayerTournamentItem ocj = newGo.GetComponent<SinglePlayerTournamentItem>();
+			SinglePlayerTournamentItem tournamentItem = newGo.GetComponent<SinglePlayerTournamentItem>();
 			
-			ocj.Set(bracketTournament, JoinTournament);
+			tournamentItem.Set(bracketTournament, JoinTournament);
 			
 			SetForwardEventsTarget(newGo, table.gameObject);
 		}
@@ -118,9 +118,9 @@ public class CompeteTournamentsMenu : ShellMenu
 			table.InsertItem(newGo, listPosition);
 			listPosition++;
 			
-			TurnHeader bth = newGo.GetComponent<TurnHeader>();
+			TurnHeader turnHeader = newGo.GetComponent<TurnHeader>();
 			
-			bth.Set(strText);
+			turnHeader.Set(strText);
 			
 			SetForwardEventsTarget(newGo, table.gameObject);
 		}

@@ -20,8 +20,6 @@ public class CreateGameFromAttributesAction : GameAction
 	
 	public override void Start ()
 	{
-		bool success = true;
-		
 		base.Start ();
 		
 		UnityEngine.Debug.Log("Creating game from opponent attributes ... ");
@@ -94,7 +92,7 @@ public class CreateGameFromAttributesAction : GameAction
 				null,
 				System.DateTime.MaxValue
 				);
-			_gameData.QuickBonusGameLength = !(success == _pars.FullSimulation);
+			_gameData.QuickBonusGameLength = !_pars.FullSimulation;
 			_gameData.SimulatePartsOfGame = true;
 			AppManager.Instance.SettingUpGame = true;
 			if (_gameData.QuickBonusGameLength) _gameData.Scoreboard.Inning = 9;
