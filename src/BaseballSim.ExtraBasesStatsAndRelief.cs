@@ -68,14 +68,14 @@ public partial class BaseballSim : MonoBehaviour
 				if (bTwoOutsNow)
 					fChanceOfMakingExtraBase = 1.0f;
 				else
-					fChanceOfMakingExtraBase = PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+					fChanceOfMakingExtraBase = 0.80f;
 			}
 			else if (iSpeedRating > 3 && bTwoOutsNow)
-				fChanceOfMakingExtraBase = PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+				fChanceOfMakingExtraBase = 0.80f;
 			else if (iSpeedRating > 3)
-				fChanceOfMakingExtraBase = PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS;
+				fChanceOfMakingExtraBase = 0.60f;
 			else if (bTwoOutsNow)
-				fChanceOfMakingExtraBase = BUNT_GOES_FOUL_MEDIAN_CHANCE;
+				fChanceOfMakingExtraBase = 0.30f;
 		}
 		else
 		{
@@ -86,7 +86,7 @@ public partial class BaseballSim : MonoBehaviour
 			// Both branches need fewer than two outs, so with two outs the runner on second never
 			// tries for third. Speed 4 to 6 gets 0.35.
 			if (iSpeedRating > 6 && bTwoOutsNow == false)
-				fChanceOfMakingExtraBase = PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+				fChanceOfMakingExtraBase = 0.80f;
 			else if (iSpeedRating > 3 && bTwoOutsNow == false)
 				fChanceOfMakingExtraBase = 0.35f;
 		}
@@ -723,7 +723,7 @@ public partial class BaseballSim : MonoBehaviour
 		// keeps precision.
 		if (bLateInnings && iResult > 0) {
 			iResult = iResult * 8;
-			iResult = iResult / MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS;
+			iResult = iResult / 10;
 		}
 		
 		return iResult;

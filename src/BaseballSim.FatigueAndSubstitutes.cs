@@ -1058,10 +1058,10 @@ public partial class BaseballSim : MonoBehaviour
 		}
 		
 		int iInningOut = -1;
-		// BoxScoreOrderBatters has ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD slots. The new player
+		// BoxScoreOrderBatters has 12 slots. The new player
 		// goes in directly after the replaced one, later entries shift down one and the last slot
 		// is dropped. Example: original at index 2 puts the new player at index 3.
-		for (int i = 0; i < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD; i ++)
+		for (int i = 0; i < 12; i ++)
 		{
 			if (teamData.BoxScoreOrderBatters[i] == playerDataOriginalBatter.ID)
 			{
@@ -1069,9 +1069,9 @@ public partial class BaseballSim : MonoBehaviour
 				break;
 			}
 		}
-		if (iInningOut > -1 && iInningOut < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD)
+		if (iInningOut > -1 && iInningOut < 12)
 		{
-			for (int i = ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD - 1; i > iInningOut; i--)
+			for (int i = 12 - 1; i > iInningOut; i--)
 			{
 				teamData.BoxScoreOrderBatters[i] = teamData.BoxScoreOrderBatters[i - 1];
 			}
@@ -1129,7 +1129,7 @@ public partial class BaseballSim : MonoBehaviour
 		int iInningOut = -1;
 		// Same insertion rule as for a pinch hitter: the runner goes right after the player he
 		// replaces, and the final slot falls off.
-		for (int i = 0; i < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD; i ++)
+		for (int i = 0; i < 12; i ++)
 		{
 			if (teamData.BoxScoreOrderBatters[i] == playerDataOriginalRunner.ID)
 			{
@@ -1137,9 +1137,9 @@ public partial class BaseballSim : MonoBehaviour
 				break;
 			}
 		}
-		if (iInningOut > -1 && iInningOut < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD)
+		if (iInningOut > -1 && iInningOut < 12)
 		{
-			for (int i = ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD - 1; i > iInningOut; i--)
+			for (int i = 12 - 1; i > iInningOut; i--)
 			{
 				teamData.BoxScoreOrderBatters[i] = teamData.BoxScoreOrderBatters[i - 1];
 			}

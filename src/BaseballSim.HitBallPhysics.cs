@@ -117,10 +117,10 @@ public partial class BaseballSim : MonoBehaviour
 		case EHitResult.BalkOnPickoff:
 		default:
 			// This is a fallback for outcomes with no batted ball. It gives a random ground roll
-			// of 10..200 with a flight time offset by a constant plus 1..3.
+			// of 10..200 with a flight time of 1.5 plus 1..3.
 			fBallSpeed              = UnityEngine.Random.Range( 10.0f, 200.0f );
 			v3HitTarget.y           = 0;
-			fFlightTime             = INTERMEDIATE_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST + UnityEngine.Random.Range( 1.0f, 3.0f ); break;
+			fFlightTime             = 1.5f + UnityEngine.Random.Range( 1.0f, 3.0f ); break;
 		case EHitResult.HomeRun:
 		case EHitResult.HomeRunWeak:
 			// Weak home runs in the 20..70 range have this chance of being pushed 25 degrees
@@ -130,7 +130,7 @@ public partial class BaseballSim : MonoBehaviour
 			{
 				if( fFinalHitAngleUsed > 20.0f && fFinalHitAngleUsed < 70.0f )
 				{
-					if( UnityEngine.Random.Range( 0.0f, 1.0f ) < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS )
+					if( UnityEngine.Random.Range( 0.0f, 1.0f ) < 0.60f )
 					{
 						if( fFinalHitAngleUsed > 45.0f )
 						{
@@ -166,9 +166,9 @@ public partial class BaseballSim : MonoBehaviour
 				{
 					int iPullPowerRating = fieldingManager.Batter.Data.PowerRating;
 					float fPullHeightExtra = 8.0f;
-					float fPullAddedBaseChance = INCREASED_EXTRA_BASE_CHANCE_PER_BASERUNNING_COACH_UPGRADE_POINT;
+					float fPullAddedBaseChance = 0.035f;
 					// Power ratings 7..9 give higher arcs and longer carry. Any other rating keeps
-					// 8 ft of height and the constant's fraction.
+					// 8 ft of height and the 0.035 fraction.
 					if( iPullPowerRating == 7 )
 					{
 						fPullHeightExtra = 14.0f;
@@ -640,7 +640,7 @@ public partial class BaseballSim : MonoBehaviour
 			}
 			// Short singles happen this often, always with infield in, and always against a shift
 			// on that side. The ball is sent into the gap between two infielders.
-			if( fRoll < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS || fieldingManager.defenseTypeInfield == FieldingManager.DefenseType.InfieldIn || bGapSingle )
+			if( fRoll < 0.60f || fieldingManager.defenseTypeInfield == FieldingManager.DefenseType.InfieldIn || bGapSingle )
 			{
 				if( bBallPulled )
 				{
@@ -942,7 +942,7 @@ public partial class BaseballSim : MonoBehaviour
 			fMaxSpeedMPH             = 140.0f;
 			
 			//some foul pops are well hit, some are sky balls!
-			if( UnityEngine.Random.Range( 0.0f, 1.0f ) < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT )
+			if( UnityEngine.Random.Range( 0.0f, 1.0f ) < 0.10f )
 			{
 				fMinSpeedMPH    = 10.0f;
 				fMaxSpeedMPH    = 30.0f;
@@ -1317,12 +1317,12 @@ public partial class BaseballSim : MonoBehaviour
 				{
 					fFlightTime         = fMinTimeNeededForFielder;
 					
-					// Near the lines some fly-outs get extra hang time of a constant to 0.75 s.
+					// Near the lines some fly-outs get extra hang time of 0.3 to 0.75 s.
 					if( fFinalHitAngleUsed > 87.0f || fFinalHitAngleUsed < 3.0f )
 					{
-						if( UnityEngine.Random.Range( 0.0f, 1.0f ) < PCT_EXPECTED_HRS_ON_PULLED_BALLS )
+						if( UnityEngine.Random.Range( 0.0f, 1.0f ) < 0.90f )
 						{
-							fFlightTime     += UnityEngine.Random.Range( BUNT_GOES_FOUL_MEDIAN_CHANCE, 0.75f );
+							fFlightTime     += UnityEngine.Random.Range( 0.30f, 0.75f );
 						}
 					}
 				}
@@ -1395,9 +1395,9 @@ public partial class BaseballSim : MonoBehaviour
 					
 					if( fFinalHitAngleUsed > 87.0f || fFinalHitAngleUsed < 3.0f )
 					{
-						if( UnityEngine.Random.Range( 0.0f, 1.0f ) < PCT_EXPECTED_HRS_ON_PULLED_BALLS )
+						if( UnityEngine.Random.Range( 0.0f, 1.0f ) < 0.90f )
 						{
-							fFlightTime     += UnityEngine.Random.Range( BUNT_GOES_FOUL_MEDIAN_CHANCE, 0.75f );
+							fFlightTime     += UnityEngine.Random.Range( 0.30f, 0.75f );
 						}
 					}
 				}
@@ -1426,7 +1426,7 @@ public partial class BaseballSim : MonoBehaviour
 			// This unbraced if guards only the next if. With bases empty, sometimes the ball is
 			// sent to the warning track with slow hang.
 			if( !AppManager.Instance.ActiveGame.ManOnBase(1) && !AppManager.Instance.ActiveGame.ManOnBase(2) && !AppManager.Instance.ActiveGame.ManOnBase(3) )
-			if( UnityEngine.Random.Range( 0.0f, 1.0f ) < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT )
+			if( UnityEngine.Random.Range( 0.0f, 1.0f ) < 0.10f )
 			{
 				v3WallPosAndHeight       = fieldingManager.GetWallPosAndHeight( fFinalHitAngleUsed );
 				v3WallPosAndHeight.y     = 0;
@@ -1459,9 +1459,9 @@ public partial class BaseballSim : MonoBehaviour
 					
 					if( fFinalHitAngleUsed > 87.0f || fFinalHitAngleUsed < 3.0f )
 					{
-						if( UnityEngine.Random.Range( 0.0f, 1.0f ) < PCT_EXPECTED_HRS_ON_PULLED_BALLS )
+						if( UnityEngine.Random.Range( 0.0f, 1.0f ) < 0.90f )
 						{
-							fFlightTime += UnityEngine.Random.Range( BUNT_GOES_FOUL_MEDIAN_CHANCE, 0.75f );
+							fFlightTime += UnityEngine.Random.Range( 0.30f, 0.75f );
 						}
 					}
 				}
@@ -1528,9 +1528,8 @@ public partial class BaseballSim : MonoBehaviour
 			fMaxSpeedMPH                 = 35.0f;
 			fBallSpeed                   = UnityEngine.Random.Range( fMinSpeedMPH, fMaxSpeedMPH );
 			float fPopInfieldRoll        = UnityEngine.Random.Range( 0.0f, 1.0f );
-			// Operator precedence reads this as (pulled and below the median constant) or (below
-			// the offset constant).
-			bool bHitInFrontOfPlate      = bBallPulled && fPopInfieldRoll < BUNT_GOES_FOUL_MEDIAN_CHANCE || fPopInfieldRoll < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+			// Operator precedence reads this as (pulled and below 0.30) or (below 0.10).
+			bool bHitInFrontOfPlate      = bBallPulled && fPopInfieldRoll < 0.30f || fPopInfieldRoll < 0.10f;
 
 			// With a runner on first and fewer than two outs the ball is always hit at a fielder,
 			// to set up the double play.
@@ -1680,7 +1679,7 @@ public partial class BaseballSim : MonoBehaviour
 				fMinSpeedMPH         = 15.0f;
 				fMaxSpeedMPH         = 35.0f;
 				fBallSpeed           = UnityEngine.Random.Range( fMinSpeedMPH, fMaxSpeedMPH );
-				if( UnityEngine.Random.Range( 0.0f, 1.0f ) > BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT ||
+				if( UnityEngine.Random.Range( 0.0f, 1.0f ) > 0.10f ||
 				    (AppManager.Instance.ActiveGame.ManOnBase(1) && AppManager.Instance.ActiveGame.Scoreboard.Outs < 2) ||
 				    (fFinalHitAngleUsed > 42.0f) )
 				{
@@ -1941,9 +1940,9 @@ public partial class BaseballSim : MonoBehaviour
 				fTimeNeededForBallToGetToSpot       = v3IntersectedSpot.magnitude / fMinSpeedMPH;
 				
 				//chops need a little more time here to make the 3rd fielder position being near the ball effective, like in a 3-6-3 DP 
-				if( fMinTimeNeededForFielder - fTimeNeededForBallToGetToSpot < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT )
+				if( fMinTimeNeededForFielder - fTimeNeededForBallToGetToSpot < 0.10f )
 				{
-					fMinTimeNeededForFielder += BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+					fMinTimeNeededForFielder += 0.10f;
 				}
 				
 				if( fMinTimeNeededForFielder > fTimeNeededForBallToGetToSpot )

@@ -730,7 +730,7 @@ public partial class BaseballSim : MonoBehaviour {
 									iDifferenceNeeded -= 4;
 								}
 							} else {
-								iDifferenceNeeded = INNINGS_PLAYED_CONST_FOR_SIMULATION;
+								iDifferenceNeeded = 200;
 							}
 						} else if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1) {
 							if (iRunnersOnBase == 2 && iDiff <= 2) {
@@ -828,7 +828,7 @@ public partial class BaseballSim : MonoBehaviour {
 				}
 				float fControlRatingUsed = 0.055f;
 				if (iControlRating < 5) {
-					fControlRatingUsed += (5 - iControlRating) * STRIKEOUT_CHANCE_INCREASE_PER_CATCHER_PITCH_CALLING;
+					fControlRatingUsed += (5 - iControlRating) * 0.008f;
 				} else if (iControlRating > 5) {
 					// Each control point above 5 takes off 2%. Control 7 gives 1.5%, and from
 					// control 8 up the chance is negative, so the batter is never hit.
@@ -879,7 +879,7 @@ public partial class BaseballSim : MonoBehaviour {
 			&& !bIsStealing
 			&& AppManager.Instance.ActiveGame.ManOnBase(1) && ShouldUserGetChoiceForSteal()
 			&& AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.Scoreboard.PlayerOnFirst).SpeedRating >= 7
-			&& UnityEngine.Random.Range(0f, 1f) < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT) {
+			&& UnityEngine.Random.Range(0f, 1f) < 0.10f) {
 			bReturn = true;
 		}
 		

@@ -472,7 +472,7 @@ public partial class BaseballSim : MonoBehaviour
                     // it shows about 60% of the time.
                     int iDiff = iUpgradeLevel - iPitchingRatingUpgradeLevelOffense;
                     // The 0.33 floor applies only when the batting team owns none of this upgrade.
-                    // When the difference is zero or negative, a fixed constant is used instead.
+                    // When the difference is zero or negative, a fixed 0.10 is used instead.
                     if (iDiff > 0)
                     {
                         changeInChanceOfSucceeding = iDiff / 10f;
@@ -483,7 +483,7 @@ public partial class BaseballSim : MonoBehaviour
                     }
                     else
                     {
-                        changeInChanceOfSucceeding = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+                        changeInChanceOfSucceeding = 0.10f;
                     }
 
                     float randVal = Random.Range(0.0f, 1.0f);
@@ -507,14 +507,14 @@ public partial class BaseballSim : MonoBehaviour
                     if (iDiff > 0)
                     {
                         changeInChanceOfSucceeding = iDiff * 0.25f;  // 25% chance of success per point of difference
-                        if ((iPitchCallingRatingUpgradeLevelOffense == 0) && (changeInChanceOfSucceeding < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS))
+                        if ((iPitchCallingRatingUpgradeLevelOffense == 0) && (changeInChanceOfSucceeding < 0.60f))
                         {
-                            changeInChanceOfSucceeding = PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS;   // at least 60% chance to get it back
+                            changeInChanceOfSucceeding = 0.60f;   // at least 60% chance to get it back
                         }
                     }
                     else
                     {
-                        changeInChanceOfSucceeding = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+                        changeInChanceOfSucceeding = 0.10f;
                     }
 
                     float randVal = Random.Range(0.0f, 1.0f);
@@ -556,7 +556,7 @@ public partial class BaseballSim : MonoBehaviour
                     }
                     else
                     {
-                        changeInChanceOfSucceeding = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+                        changeInChanceOfSucceeding = 0.10f;
                     }
 
                     float randVal = Random.Range(0.0f, 1.0f);
@@ -588,7 +588,7 @@ public partial class BaseballSim : MonoBehaviour
                     }
                     else
                     {
-                        changeInChanceOfSucceeding = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+                        changeInChanceOfSucceeding = 0.10f;
                     }
 
                     float randVal = Random.Range(0.0f, 1.0f);

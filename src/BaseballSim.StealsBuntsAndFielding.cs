@@ -278,14 +278,14 @@ public partial class BaseballSim : MonoBehaviour
                     float fBuntPercent = 0.0f;
                     int iBuntRatingVsHitting = iBuntRating - iHitting;
 
-                    // The chance is the gap times a per-point factor: BUNT_GOES_FOUL_MEDIAN_CHANCE
-                    // with one out, or 0.15 otherwise. For example, a gap of 3 with no outs gives
-                    // 0.45. A result of 1 or more means the batter always bunts.
+                    // The chance is the gap times a per-point factor: 0.30 with one out, or 0.15
+                    // otherwise. For example, a gap of 3 with no outs gives 0.45. A result of 1 or
+                    // more means the batter always bunts.
                     if ((iRunDiff == 0 || iRunDiff == -1) && AppManager.Instance.ActiveGame.ManOnBase(BaseTypes.THIRD))
                     {
                         if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
                         {
-                            fBuntPercent = iBuntRatingVsHitting * BUNT_GOES_FOUL_MEDIAN_CHANCE;
+                            fBuntPercent = iBuntRatingVsHitting * 0.30f;
                         }
                         else
                         {
@@ -298,7 +298,7 @@ public partial class BaseballSim : MonoBehaviour
                         {
                             if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
                             {
-                                fBuntPercent = iBuntRatingVsHitting * BUNT_GOES_FOUL_MEDIAN_CHANCE;
+                                fBuntPercent = iBuntRatingVsHitting * 0.30f;
                             }
                             else
                             {
@@ -309,7 +309,7 @@ public partial class BaseballSim : MonoBehaviour
                         {
                             if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
                             {
-                                fBuntPercent = iBuntRatingVsHitting * BUNT_GOES_FOUL_MEDIAN_CHANCE;
+                                fBuntPercent = iBuntRatingVsHitting * 0.30f;
                             }
                             else
                             {
@@ -370,9 +370,8 @@ public partial class BaseballSim : MonoBehaviour
         if (iBaseToStealTo == BaseTypes.SECOND)
         {
             // Chance of a steal of second being safe falls by 0.08 for each speed point below 9,
-            // starting from the PCT_EXPECTED_HRS_ON_PULLED_BALLS constant. A runner rated 9 gets
-            // the base value, and one rated 4 gets that value minus 0.40.
-            fSafeChance = PCT_EXPECTED_HRS_ON_PULLED_BALLS - 0.08f * (9 - iRunnerSpeedRating);
+            // starting from 0.90. A runner rated 9 gets 0.90, and one rated 4 gets 0.50.
+            fSafeChance = 0.90f - 0.08f * (9 - iRunnerSpeedRating);
         }
         else
         {
@@ -466,13 +465,13 @@ public partial class BaseballSim : MonoBehaviour
         if (hitResult == BaseballSim.EHitResult.SafeOnSteal)
         {
             // Faster runners who are safe get fewer close calls, because the chance shrinks by
-            // BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT per speed point. When they are out, the
+            // 0.10 per speed point. When they are out, the
             // close-call chance grows with speed instead.
-            fChanceOfCloseCall = 1.0f - BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iRunnerSpeedRating;
+            fChanceOfCloseCall = 1.0f - 0.10f * iRunnerSpeedRating;
         }
         else
         {
-            fChanceOfCloseCall = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iRunnerSpeedRating;
+            fChanceOfCloseCall = 0.10f * iRunnerSpeedRating;
         }
 
         float fMinTimeDelta;
@@ -528,11 +527,11 @@ public partial class BaseballSim : MonoBehaviour
 
         if (hitResult == BaseballSim.EHitResult.SafeGoingForExtraBase)
         {
-            fChanceOfCloseCall = 1.0f - BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iRunnerSpeedRating;
+            fChanceOfCloseCall = 1.0f - 0.10f * iRunnerSpeedRating;
         }
         else
         {
-            fChanceOfCloseCall = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iRunnerSpeedRating;
+            fChanceOfCloseCall = 0.10f * iRunnerSpeedRating;
         }
 
         float fMinTimeDelta;

@@ -120,7 +120,7 @@ public partial class BaseballSim : MonoBehaviour
 
     public int GetBuntRatingFromPowerAndSpeed( int iPowerRating, int iSpeedRating )
     {
-        int iPowerPointsWithinRange = MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS - iPowerRating;
+        int iPowerPointsWithinRange = 10 - iPowerRating;
 
         int iRating = iSpeedRating;
         // Averages the inverted power and speed, rounding up, but never returns less than speed: 4

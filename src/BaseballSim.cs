@@ -281,11 +281,10 @@ public partial class BaseballSim : MonoBehaviour
             chanceToWalk = chanceToWalk + (catcherPitchCalling * WALK_CHANCE_DECREASE_PER_CATCHER_PITCH_CALLING);
         }
         float rndNumber = UnityEngine.Random.Range(0f, 1f);
-        // This reuses the 1.75 hit multiplier constant, so editing that constant also moves this
-        // band. One roll is tested against both values, so near misses fall between chanceToWalk
+        // Near walks are the band up to 1.75 times the walk chance. One roll is tested against both values, so near misses fall between chanceToWalk
         // and this threshold. Example: control 5, hitting 5 makes rolls from 0.078 to 0.1365
         // almost-walks.
-        float walkNearThreshold = chanceToWalk * BEGINNING_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
+        float walkNearThreshold = chanceToWalk * 1.75f;
         if(iControl > 5)
         {
             walkNearThreshold = walkNearThreshold * 0.5f;
@@ -634,8 +633,8 @@ public partial class BaseballSim : MonoBehaviour
 
 
     /// <summary>
-    /// Adds (arm - 5) × a per-style step to the table speed. The steps reuse the 1.75 and 1.5 hit
-    /// multiplier constants, so changing those changes pitch speeds too. Example: FastStraight with
+    /// Adds (arm - 5) × a per-style step to the table speed: 1.75 for FastStraight and 1.5 for
+    /// FastMovement. Example: FastStraight with
     /// arm 9 comes out 7 above table speed, and unlisted styles use 0.5 per point. pitchType must
     /// be a valid index into TrajectoryManager.pitchData.
     /// </summary>
@@ -647,11 +646,11 @@ public partial class BaseballSim : MonoBehaviour
         float thisPitchMultiplier;
         if (thisPitchData.pitchStyle == EPitchStyle.FastStraight)
         {
-            thisPitchMultiplier = BEGINNING_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
+            thisPitchMultiplier = 1.75f;
         }
         else if (thisPitchData.pitchStyle == EPitchStyle.FastMovement)
         {
-            thisPitchMultiplier = INTERMEDIATE_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
+            thisPitchMultiplier = 1.5f;
         }
         else if(thisPitchData.pitchStyle == EPitchStyle.SlowMovement)
         {

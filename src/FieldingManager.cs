@@ -987,9 +987,8 @@ public class FieldingManager : MonoBehaviour
         else
             fSpeed = fDistanceToBase;
 
-        // The chance of throwing on a bounce reuses the walk delay constant, so its value (0.6) is
-        // the probability. Changing BATTER_DELAY_TIME_BEFORE_WALK changes this behavior too.
-        float throwOnBouncePercentage = BATTER_DELAY_TIME_BEFORE_WALK;
+        // The chance of throwing on a bounce.
+        float throwOnBouncePercentage = 0.6f;
         
         // Throws from beyond 265 units bounce 85% of the time.
         if (fDistanceToBase > 265f)

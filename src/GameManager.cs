@@ -222,7 +222,7 @@ public class GameManager
 		if (team.UsedSubs == null)
 		{
 			team.BoxScoreOrderBatters = new List<string>(team.BattingOrder);
-			while (team.BoxScoreOrderBatters.Count < BaseballSim.ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD)
+			while (team.BoxScoreOrderBatters.Count < 12)
 			{
 				team.BoxScoreOrderBatters.Add("-1");
 			}

@@ -411,7 +411,7 @@ public partial class GameplayManager : MonoBehaviour
                 case 3:
                     {
                         sName = "Great_Job";
-                        stepNum = STATE_SHOW_UPDATED_SCORE;
+                        stepNum = 11;
                         break;
                     }
 

@@ -731,8 +731,8 @@ public partial class GameplayManager : MonoBehaviour
 				case BaseballSim.EHitResult.Triple:
 					float crowdVolume;
 					// 11-25-2012 - Set volume no matter what for cheer, to 0.75f if needed.
-					if (fCurrentVolume < GAMEPLAY_PITCH_SPEED_MULTIPLIER)
-						crowdVolume = GAMEPLAY_PITCH_SPEED_MULTIPLIER;
+					if (fCurrentVolume < 0.85f)
+						crowdVolume = 0.85f;
 					else
 						crowdVolume = fCurrentVolume;
 					

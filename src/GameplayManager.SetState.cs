@@ -2185,7 +2185,7 @@ public partial class GameplayManager : MonoBehaviour
                             }
 							else
 							{
-								soundManager.PlayAudioSource( AudioCrowdMediumCheer, 0.2f, fCrowdVolumePitchCall * TAP_HOME_DURATION );
+								soundManager.PlayAudioSource( AudioCrowdMediumCheer, 0.2f, fCrowdVolumePitchCall * 1.2f );
 								fieldingManager.MakePitcherUnhappy();
 							}
 
@@ -2220,7 +2220,7 @@ public partial class GameplayManager : MonoBehaviour
                                     if ( basicVertTarget == EVerticalTarget.Medium || ( basicVertTarget != EVerticalTarget.Low && basicVertTarget != EVerticalTarget.Out ) )
                                     {
                                         crowdSurprise = true;
-                                        crowdBooVol = soundManager.CrowdCurrentVolume() * PRACTICE_SWING_DURATION;
+                                        crowdBooVol = soundManager.CrowdCurrentVolume() * 1.5f;
                                         soundManager.PlayAudioSource( AudioCrowdSurprise, 0.2f, crowdBooVol );
                                     }
                                 }
@@ -2260,7 +2260,7 @@ public partial class GameplayManager : MonoBehaviour
                                         crowdGroan = true;
                                         if ( AppManager.Instance.ActiveGame.Scoreboard.Strikes == 0 || AppManager.Instance.ActiveGame.Scoreboard.Strikes == 2 )
                                         {
-                                            crowdBooVol = fCrowdVolumePitchCall * PRACTICE_SWING_DURATION;
+                                            crowdBooVol = fCrowdVolumePitchCall * 1.5f;
                                         }
                                         else
                                         {
