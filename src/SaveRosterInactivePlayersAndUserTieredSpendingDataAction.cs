@@ -36,9 +36,9 @@ public class SaveRosterInactivePlayersAndUserTieredSpendingDataAction : GameActi
         // attributes.
         if (_bSaveUserTieredSpendingData)
         {
-            zenmetor.Telbeto.PlayerAttribute bReachedAnyHardCurrencySpenderEventAttribute = TelbeToAttribute.SaveUserTieredSpendingDataAttribute(AppManager.Instance.StorageManager.UserData);
+            zenmetor.Telbeto.PlayerAttribute userTieredSpendingDataAttribute = TelbeToAttribute.SaveUserTieredSpendingDataAttribute(AppManager.Instance.StorageManager.UserData);
 
-            playerAttributes.Add(bReachedAnyHardCurrencySpenderEventAttribute);
+            playerAttributes.Add(userTieredSpendingDataAttribute);
         }
 
         zenmetor.Telbeto.PlayerAttribute rosterAttribute = TelbeToAttribute.RosterAttribute(AppManager.Instance.StorageManager.UserData);

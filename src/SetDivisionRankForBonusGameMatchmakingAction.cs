@@ -37,11 +37,11 @@ public class SetDivisionRankForBonusGameMatchmakingAction : GameAction
         // example, rank 3 becomes 603 under ja.
         if (Zenmetor.Localization.Strings.Locale.Equals("ja"))
         {
-            score.score += 600;
+            score.score += UserData.JAPAN_MATCH_SCORE_OFFSET;
         }
         else if (Zenmetor.Localization.Strings.Locale.Equals("ko"))
         {
-            score.score += 500;
+            score.score += UserData.KOREA_MATCH_SCORE_OFFSET;
         }
         System.Collections.Generic.List<zenmetor.Telbeto.MatchmakingScore> scoreList = new System.Collections.Generic.List<zenmetor.Telbeto.MatchmakingScore>();
         scoreList.Add(score);

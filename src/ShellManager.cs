@@ -1331,7 +1331,7 @@ public class ShellManager : MonoBehaviour
         }
     }
 
-    public void ShowConsumeablePurchasedDialog(string itemInfo, int iLevel, bool bRewardNotPurchase, Action<bool> postOKAction)
+    public void ShowConsumeablePurchasedDialog(string itemInfo, int iQuantity, bool bRewardNotPurchase, Action<bool> postOKAction)
     {
         GameObject child = Instantiate(consumeablePurchasedPrefab) as GameObject;
         child.transform.parent = popupsRoot;
@@ -1339,7 +1339,7 @@ public class ShellManager : MonoBehaviour
         child.transform.localRotation = Quaternion.identity;
         child.transform.localScale = Vector3.one;
         DialogConsumeablePurchased d = child.GetComponent<DialogConsumeablePurchased>();
-        d.Set(itemInfo, iLevel, bRewardNotPurchase, postOKAction);
+        d.Set(itemInfo, iQuantity, bRewardNotPurchase, postOKAction);
 
         if (d != null)
         {
@@ -1933,22 +1933,21 @@ public class ShellManager : MonoBehaviour
 
     public void StartPlayoffGame(Action<GameData> callback)
     {
-        // tutorialUser holds the playoff opponent roster picked by the user's current
-        // DivisionRank.
-        UserData tutorialUser = AppManager.Instance.StorageManager.Configuration.PlayoffRosters.getByRank(AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank);
+        // The playoff opponent's roster is picked by the user's current DivisionRank.
+        UserData playoffOpponent = AppManager.Instance.StorageManager.Configuration.PlayoffRosters.getByRank(AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank);
 
         UserData myUser = AppManager.Instance.StorageManager.UserData;
 
         GameData gameData = AppManager.Instance.GameManager.CreateGame(
                                     MatchType.PlayoffSimulation,
-                                    tutorialUser.ID,
-                                    tutorialUser.Name,
-                                    tutorialUser.RosterData,
+                                    playoffOpponent.ID,
+                                    playoffOpponent.Name,
+                                    playoffOpponent.RosterData,
                                     null,
-                                    tutorialUser.UpgradesOwned,
-                                    tutorialUser.Gameplan,
-                                    tutorialUser.ActiveUniform,
-                                    tutorialUser.UserProgressionData,
+                                    playoffOpponent.UpgradesOwned,
+                                    playoffOpponent.Gameplan,
+                                    playoffOpponent.ActiveUniform,
+                                    playoffOpponent.UserProgressionData,
                                     myUser.ID,
                                     myUser.Name,
                                     myUser.RosterData,
@@ -2712,7 +2711,7 @@ public class ShellManager : MonoBehaviour
         bStreakEnded = false;
         iDayWhenStreakEnded = -1; 
         
-        DateTime birthDay = AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusStartTime;
+        DateTime streakStart = AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusStartTime;
         DateTime now = AppManager.Instance.StorageManager.CurrentDateTime();
         int ConsecutiveDays = AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusDaysSoFar + 1;
 
@@ -2721,9 +2720,9 @@ public class ShellManager : MonoBehaviour
         // Example: the streak started Monday 09:00 with n = 2, so day 3 is due. On Thursday 10:00,
         // 3 days 1 hour have passed, which falls in the 3 to 4 day window, so the user is rewarded
         // for day 3. Before 3 days have passed nothing changes and nothing is saved.
-        if (now - birthDay >= TimeSpan.FromDays(ConsecutiveDays))
+        if (now - streakStart >= TimeSpan.FromDays(ConsecutiveDays))
         {
-            if (now - birthDay < TimeSpan.FromDays(ConsecutiveDays + 1))
+            if (now - streakStart < TimeSpan.FromDays(ConsecutiveDays + 1))
             {
                 // ok to reward user for this day..then save it
                 AppManager.Instance.StorageManager.UserData.MiscUserData.LoginBonusDaysSoFar += 1;

@@ -52,8 +52,8 @@ public class StoreConvertHardCurrencyMenu : ShellMenu
 				if (go != null) {
 						// The prefab needs a ConvertHardCurrencyItem component, or Set fails on
 						// null.
-						ConvertHardCurrencyItem cvhcp = go.GetComponent<ConvertHardCurrencyItem> ();
-						cvhcp.Set (hcp, ConvertHardCurrencyCallback);
+						ConvertHardCurrencyItem convertItem = go.GetComponent<ConvertHardCurrencyItem> ();
+						convertItem.Set (hcp, ConvertHardCurrencyCallback);
 
 						table.AddItem (go, 0, null);
 				}

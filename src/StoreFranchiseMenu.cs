@@ -104,11 +104,11 @@ public class StoreFranchiseMenu : ShellMenu
 
         AddHeader(Zenmetor.Localization.Strings.GetString("Available Players"));
 
-        List<FranchisePlayer> freeAgentIds = franchisePlayers.GetFranchisePlayersToShowInStoreForThisUser();
+        List<FranchisePlayer> storePlayers = franchisePlayers.GetFranchisePlayersToShowInStoreForThisUser();
 
-        for (int i = 0; i < freeAgentIds.Count; i++)
+        for (int i = 0; i < storePlayers.Count; i++)
         {
-            AddStorePlayer(freeAgentIds[i], (i == 0));
+            AddStorePlayer(storePlayers[i], (i == 0));
         }	
     }
 
@@ -176,8 +176,8 @@ public class StoreFranchiseMenu : ShellMenu
 				SetForwardEventsTarget( go, table.gameObject );
 			}
 
-			bool dpHelp = AppManager.Instance.StorageManager.UserData.DoesUserNeedFranchisePlayerHelp();
-			if (dpHelp && bMayDisplayHelpIndicator)
+			bool fpHelp = AppManager.Instance.StorageManager.UserData.DoesUserNeedFranchisePlayerHelp();
+			if (fpHelp && bMayDisplayHelpIndicator)
 			{
 				if (helpItem == null)
 				{

@@ -908,8 +908,7 @@ public class StoreManager
             selectedStars = starLevels[indexFound];
         }
 
-        PlayerData playerData = GetRandomPlayerWithGivenStarRating(selectedStars, battersOnly, draftPick);
-        return playerData;
+        return GetRandomPlayerWithGivenStarRating(selectedStars, battersOnly, draftPick);
     }
     private PlayerData GetRandomPlayerWithGivenStarRating(float fStars, bool battersOnly, DraftPick draftPick)
     {

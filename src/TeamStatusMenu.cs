@@ -52,10 +52,10 @@ public class TeamStatusMenu : ShellMenu
         table.Clear();
 
         Configuration uniformConfig = AppManager.Instance.StorageManager.Configuration;
-        UserData config = AppManager.Instance.StorageManager.UserData;
+        UserData userData = AppManager.Instance.StorageManager.UserData;
 
         // Builds the list only from owned IDs, so every column here is an owned uniform.
-        foreach (string id in config.UniformsOwned.Items)
+        foreach (string id in userData.UniformsOwned.Items)
         {
             Uniform uniform = uniformConfig.Uniforms.GetByID(id);
 
@@ -73,9 +73,9 @@ public class TeamStatusMenu : ShellMenu
 
             UniformItem anItem = anInstance.GetComponent<UniformItem>();
 
-            bool isActive = AppManager.Instance.StorageManager.UserData.UniformsOwned.Items.Contains(uniform.ID);
+            bool isOwned = AppManager.Instance.StorageManager.UserData.UniformsOwned.Items.Contains(uniform.ID);
             
-            anItem.Set(uniform, isActive, null);
+            anItem.Set(uniform, isOwned, null);
         }
     }
 

@@ -1890,7 +1890,7 @@ public class TelbetoStorageManager : BaseStorageManager
 		
 		this.SavedUpgradeCallback = callback;
 		
-		int upgradeLevel = (int)upgrades.GetUpgradeLevel(category);
+		int upgradeLevel = upgrades.GetUpgradeLevel(category);
         // Nothing happens when the category is already at or above the max level, or when no
         // Upgrade is configured for it. No sequence starts and the callback is not called.
         int maxUpgradeLevel = this.Configuration.UpgradeCosts.GetMaxLevel();
@@ -1899,7 +1899,7 @@ public class TelbetoStorageManager : BaseStorageManager
 		if(upgradeLevel < maxUpgradeLevel)
 		{
 			// Next level & pricing
-			int nextUpgradeLevel = (int)upgrades.GetUpgradeLevel(category) + 1;
+			int nextUpgradeLevel = upgrades.GetUpgradeLevel(category) + 1;
 			Upgrade upgrade = this.Configuration.Upgrades.GetByCategory(category);
 			UpgradeCost price = this.Configuration.UpgradeCosts.GetByLevel(nextUpgradeLevel);
 			
@@ -3033,8 +3033,8 @@ public class TelbetoStorageManager : BaseStorageManager
 		{
 			// The payload is parsed into a typed response, and only its LeaderboardData is passed
 			// on.
-			GetLeaderboardEntriesResponse jsonReq = BaseResponse<GetLeaderboardEntriesResponse>.FromJSON(message.response.payload.ToString());
-			LeaderboardData leaderboardData = jsonReq.LeaderboardData;
+			GetLeaderboardEntriesResponse leaderboardResponse = BaseResponse<GetLeaderboardEntriesResponse>.FromJSON(message.response.payload.ToString());
+			LeaderboardData leaderboardData = leaderboardResponse.LeaderboardData;
 			
 			if(this.GetLeaderboardEntriesCallback != null)
 			{

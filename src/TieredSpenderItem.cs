@@ -43,13 +43,13 @@ public class TieredSpenderItem : MonoBehaviour
 		if (eventUserData == null)
 			return;
 		
-		string playerName = eventUserData.GetPlayerAlreadyWonOrRewardForTier(eventUserData.iHighestThresholdCollected + 1);
+		string rewardPlayerID = eventUserData.GetPlayerAlreadyWonOrRewardForTier(eventUserData.iHighestThresholdCollected + 1);
 		if (RewardPlayer != null &&
-			!string.IsNullOrEmpty(playerName) &&
-			!playerName.Equals(prevRewardPlayer))
+			!string.IsNullOrEmpty(rewardPlayerID) &&
+			!rewardPlayerID.Equals(prevRewardPlayer))
 		{
 			RewardPlayer.Set(eventUserData.GetPlayerAlreadyWonOrRewardForTier(eventUserData.iHighestThresholdCollected + 1), null);
-			prevRewardPlayer = playerName;
+			prevRewardPlayer = rewardPlayerID;
 		}
 	}
 	

@@ -33,8 +33,8 @@ public class UpdateUserTieredSpenderEventAction : GameAction
         bool bNeedToSaveAttributes = AppManager.Instance.StorageManager.UserData.UserTieredSpendingData.UpdateActiveEventForHardCurrencySpent(_iCurrency);
         if (bNeedToSaveAttributes)
         {
-            zenmetor.Telbeto.PlayerAttribute bReachedAnyHardCurrencySpenderEventAttribute = TelbeToAttribute.SaveUserTieredSpendingDataAttribute(AppManager.Instance.StorageManager.UserData);
-            playerAttributes.Add(bReachedAnyHardCurrencySpenderEventAttribute);
+            zenmetor.Telbeto.PlayerAttribute userTieredSpendingDataAttribute = TelbeToAttribute.SaveUserTieredSpendingDataAttribute(AppManager.Instance.StorageManager.UserData);
+            playerAttributes.Add(userTieredSpendingDataAttribute);
 
             zenmetor.Telbeto.Telbeto.Instance.SetAttributes(
                 zenmetor.Telbeto.Telbeto.Instance.playerInfo.playerId,

@@ -686,7 +686,7 @@ public class UserData
 
                     if (playerData != null)
                     {
-                        bool bRemovePlayerFromStats = false;
+                        bool bKeepPlayerStats = false;
                         iGameStat = PlayerStats.Get(strID, EStats.GamesPlayed);
 
                         if (playerData.IsBatter() == true)
@@ -696,7 +696,7 @@ public class UserData
                             // and drops one with 19.
                             if (iGameStat + iGameStat >= iTeamGamesPlayed)
                             {
-                                bRemovePlayerFromStats = true;
+                                bKeepPlayerStats = true;
                             }
                         }
                         else
@@ -708,18 +708,17 @@ public class UserData
                             // keeps 15 appearances or 5 starts.
                             if (iGameStat * 4 >= iTeamGamesPlayed)
                             {
-                                bRemovePlayerFromStats = true;
+                                bKeepPlayerStats = true;
                             }
                             else
                             if (iGamesStartedStat * 12 >= iTeamGamesPlayed)
                             {
-                                bRemovePlayerFromStats = true;
+                                bKeepPlayerStats = true;
                             }
                         }
 
-                        // The flag marks players to keep; only those failing every threshold are
-                        // removed.
-                        if (bRemovePlayerFromStats == false)
+                        // Only players failing every threshold are removed.
+                        if (bKeepPlayerStats == false)
                         {
                             PlayerStats.Items.Remove(strID);
                             bMadeChanges = true;

@@ -393,20 +393,20 @@ public class UserTieredSpendingData : Serializable<UserTieredSpendingData>
         if (AppManager.Instance.StorageManager.UserData.UserProgressionData.DivisionRank > (int)eProgressionDivisionRank.Division_Rank_000)
         {
             // Stays true only when no item has tse's ID.
-            bool found = true;
+            bool notFound = true;
             if (Items != null)
             {
                 foreach (UserTieredSpendingEventData item in Items)
                 {
                     if (item.EventID == tse.ID)
                     {
-                        found = false;
+                        notFound = false;
                         break;
                     }
                 }
             }
 
-            if (found)
+            if (notFound)
             {
                 bShown = true;
                 UserTieredSpendingEventData ute = CreateNewUserTieredSpendingEventDataItem(false, tse.ID);
