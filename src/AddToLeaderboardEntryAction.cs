@@ -68,20 +68,12 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 	
 	private void OnApplyDeltaToLeaderboardEntry(ApplyDeltaToLeaderboardEntryMessage message)
 	{
-		bool success = true;
-		
 		if(zenmetor.Telbeto.ErrorCode.SUCCESS == message.response.status) {
 			Debug.Log("Updated leaderboard: " + message.response.leaderboardName);
-			
-			success = true;
 		}
 		else {
 			LoggerSingleton<TelbeToLogger>.Error("Not Connected");
 			
-			success = false;
-		}
-		
-		if(!success) {
 			this._failed = true;
 		}
 		
