@@ -43,12 +43,7 @@ public partial class GameplayManager : MonoBehaviour
 			if (draftPickToAddToUser != null)
 			{
 				AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Add(draftPickToAddToUser);
-				AppManager.Instance.StorageManager.SaveDraftPicksOwned(bSuccess =>
-				{
-					if (!bSuccess)
-						AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove(draftPickToAddToUser);
-					RewardsSaveComplete(bSuccess);
-				});
+				AppManager.Instance.StorageManager.SaveDraftPicksOwned(TakeBackIfSaveFails(AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items, draftPickToAddToUser, RewardsSaveComplete));
 			}
 			else
 			{
@@ -79,12 +74,7 @@ public partial class GameplayManager : MonoBehaviour
 			if (consumableToAdd != null)
 			{
 				AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Add(consumableToAdd);
-				AppManager.Instance.StorageManager.SaveConsumablesOwned(bSuccess =>
-				{
-					if (!bSuccess)
-						AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Remove(consumableToAdd);
-					RewardsSaveComplete(bSuccess);
-				});
+				AppManager.Instance.StorageManager.SaveConsumablesOwned(TakeBackIfSaveFails(AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items, consumableToAdd, RewardsSaveComplete));
 			}
 			else
 			{
@@ -97,6 +87,20 @@ public partial class GameplayManager : MonoBehaviour
 			RewardsSaveComplete(true);
 			break;
 		}
+	}
+	
+	/// <summary>
+	/// The save callback for an item just added to an owned list: a failed save takes it out
+	/// again, so a retry adds it only once.
+	/// </summary>
+	private static Action<bool> TakeBackIfSaveFails<T>(System.Collections.Generic.List<T> owned, T item, Action<bool> onSaved)
+	{
+		return bSuccess =>
+		{
+			if (!bSuccess)
+				owned.Remove(item);
+			onSaved(bSuccess);
+		};
 	}
 	
 	/// <summary>
@@ -193,12 +197,7 @@ public partial class GameplayManager : MonoBehaviour
 			if (draftPickToAddToUser != null)
 			{
 				AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Add(draftPickToAddToUser);
-				AppManager.Instance.StorageManager.SaveDraftPicksOwned(bSuccess =>
-				{
-					if (!bSuccess)
-						AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove(draftPickToAddToUser);
-					UserProgressionRewardSaveComplete(bSuccess);
-				});
+				AppManager.Instance.StorageManager.SaveDraftPicksOwned(TakeBackIfSaveFails(AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items, draftPickToAddToUser, UserProgressionRewardSaveComplete));
 			}
 			else
 			{
@@ -228,12 +227,7 @@ public partial class GameplayManager : MonoBehaviour
 			if (consumableToAdd != null)
 			{
 				AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Add(consumableToAdd);
-				AppManager.Instance.StorageManager.SaveConsumablesOwned(bSuccess =>
-				{
-					if (!bSuccess)
-						AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Remove(consumableToAdd);
-					UserProgressionRewardSaveComplete(bSuccess);
-				});
+				AppManager.Instance.StorageManager.SaveConsumablesOwned(TakeBackIfSaveFails(AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items, consumableToAdd, UserProgressionRewardSaveComplete));
 			}
 			else
 			{
