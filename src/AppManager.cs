@@ -76,6 +76,7 @@ public class AppManager : MonoBehaviour
 
 	Zenmetor.AssetBundles.IndexInfo		configsBundleInfo;
     public string AssetBundlesTag { get { if (configsBundleInfo != null) { return configsBundleInfo.BuildTag; } return "null"; } }
+    public bool ConfigBundleLoaded { get { return configsBundleInfo.state == IndexInfo.State.Succeeded; } }
 	
 	#region Awake
 	//
@@ -387,14 +388,13 @@ public class AppManager : MonoBehaviour
         configsBundleInfo = Zenmetor.AssetBundles.AssetBundles.GetOrCreateIndex(Config.AssetBundlesURLs);
 		configsBundleInfo.LoadFromCacheOrDownload();
 		
-		// Waits with no timeout until the index reports Succeeded. A failed download keeps this
-		// loop running forever.
-		while( configsBundleInfo.state != IndexInfo.State.Succeeded)
+		// Waits until the index reports Succeeded or Failed.
+		while( configsBundleInfo.state != IndexInfo.State.Succeeded && configsBundleInfo.state != IndexInfo.State.Failed)
 		{
             yield return null;
             
         }
-        Debug.Log("Config bundle info initialized");
+        Debug.Log("Config bundle info " + configsBundleInfo.state);
 		yield break;
 	}
 	

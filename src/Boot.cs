@@ -24,6 +24,11 @@ public class Boot : MonoBehaviour
 		// The configuration bundle comes before the storage manager, which reads the configuration from it.
 		LoadingStatus.Set(Strings.GetString("Loading configuration..."));
 		yield return StartCoroutine(app.InitConfigBundle());
+		if (!app.ConfigBundleLoaded)
+		{
+			LoadingStatus.Set(Strings.GetString("Could not load the configuration, try again later."));
+			yield break;
+		}
 
 		// InitSoundManager sets up the quality category and the sound manager that GameSoundManager plays through.
 		yield return StartCoroutine(app.InitSoundManager());

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class BootTests
@@ -18,5 +19,14 @@ public class BootTests
 		GameHost.Boot(false);
 		Assert.Equal(strID, GameHost.User.ID);
 		Assert.Equal(configuration.NewUserDefaults.DefaultSoftCurrency - 500, GameHost.User.SoftCurrency);
+
+		// Without the configuration bundle, none cached and none to download, the boot stops and says so.
+		Zenmetor.AssetBundles.AssetBundles.GetOrCreateIndex("configs").Folder = null;
+		string strVersion = Config.VersionNumber;
+		Config.VersionNumber = "missing";
+		EngineHost.LoadScene("Boot");
+		bool bStopped = EngineHost.StepUntil(delegate { return Program.LoadingLabel.text == "Could not load the configuration, try again later."; }, 100);
+		Config.VersionNumber = strVersion;
+		Assert.True(bStopped);
 	}
 }
