@@ -1,17 +1,24 @@
+using System;
 using UnityEngine;
 using Zenmetor.Localization;
 
 /// <summary>
-/// Confirms resigning the active game. Yes records the resignation through the HUD and returns to
-/// the menus once it is saved; a failed save offers a retry.
+/// Confirms resigning the active game. Yes runs the caller's yes action, or else records the
+/// resignation through the HUD and returns to the menus once it is saved; a failed save offers a
+/// retry. No runs the caller's no action.
 /// </summary>
 public class DialogResignationConfirmation : UIDialog
 {
 	public UILabel textLabel;
 	public GameObject penaltyWarning;
 
-	public void Setup(bool bWillUserGetPenaltyByResigning)
+	private Action yesAction;
+	private Action noAction;
+
+	public void Setup(Action onYes, Action onNo, bool bWillUserGetPenaltyByResigning)
 	{
+		yesAction = onYes;
+		noAction = onNo;
 		if (textLabel != null)
 		{
 			textLabel.text = bWillUserGetPenaltyByResigning
@@ -32,12 +39,19 @@ public class DialogResignationConfirmation : UIDialog
 		}
 
 		Close();
-		Resign();
+		if (yesAction != null)
+		{
+			yesAction();
+		}
+		else
+		{
+			Resign();
+		}
 	}
 
 	public void NoAction()
 	{
-		Close();
+		Choose(noAction);
 	}
 
 	private static void Resign()

@@ -1507,7 +1507,7 @@ public class HUDController : MonoBehaviour {
 		go.transform.localScale = Vector3.one;
 		DialogResignationConfirmation dialog = go.GetComponent<DialogResignationConfirmation>();
 		if(dialog != null) {
-			dialog.Setup(bWillUserGetPenaltyByResigning);
+			dialog.Setup(YesAction, NoAction, bWillUserGetPenaltyByResigning);
 			dialog.Show();
 		}
 	}

@@ -411,6 +411,13 @@ public class GameplayJobTests
 		Loading.LoadGameplay();
 		EngineHost.Step(10);
 
+		// A caller's no action runs when the user declines.
+		bool bDeclined = false;
+		hud.ShowResignGameConfirmation(null, delegate { bDeclined = true; }, false);
+		Shown<DialogResignationConfirmation>().NoAction();
+		Assert.True(bDeclined);
+		EngineHost.Step(1);
+
 		// Resigning a playoff game at 0-0 forfeits it 9-0 and counts as a loss.
 		hud.ResignPressed();
 		DialogResignationConfirmation confirm = Shown<DialogResignationConfirmation>();
